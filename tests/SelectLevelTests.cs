@@ -24,16 +24,15 @@ public class SelectLevelTests : GameTest
     {
         Store.SetBought(true);
         Load(Scenes.SelectLevel);
-        var dragons = new[] { "Forest", "SkyIsland", "Mountain" };
         var starts = new System.Collections.Generic.List<string>();
         Engine.Played += (animator, state) => starts.Add(animator.transform.parent.name + " " + state + " " + Time.time.ToString("F2", System.Globalization.CultureInfo.InvariantCulture));
         Host.Run(1f);
         Assert.Equal(new[] { "Forest DragonStart 0.22", "SkyIsland DragonStart 0.42", "Mountain DragonStart 0.62" }, starts);
-        foreach (string island in dragons)
+        foreach (string island in new[] { "Forest", "SkyIsland", "Mountain" })
         {
             Assert.Equal(Color.white, Island(island).GetComponent<SpriteRenderer>().color);
-            Assert.Null(GameObject.Find("Lock"));
         }
+        Assert.Null(GameObject.Find("Lock"));
     }
 
     [Fact]

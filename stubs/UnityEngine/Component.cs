@@ -43,21 +43,6 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public T[] GetComponents<T>() where T : Component
-        {
-            return m_GameObject.GetComponents<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            m_GameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_GameObject.SendMessage(methodName, value);
-        }
-
         internal Component CloneComponent()
         {
             Component copy = (Component)MemberwiseClone();

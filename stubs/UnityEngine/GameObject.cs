@@ -14,11 +14,6 @@ namespace UnityEngine
         bool m_ActiveSelf = true;
 
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, false)
         {
@@ -38,11 +33,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return (Transform)m_Components[0]; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -81,17 +71,12 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            Component c = AddComponentInternal(type);
+            Component c = AddComponentInternal(typeof(T));
             if (activeInHierarchy)
             {
                 Engine.Activate(c);
             }
-            return c;
+            return (T)c;
         }
 
         Component AddComponentInternal(Type type)
@@ -117,19 +102,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T[] GetComponents<T>() where T : Component
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && c is T)
-                {
-                    found.Add((T)c);
-                }
-            }
-            return found.ToArray();
         }
 
         /// <summary>Calls the method of that name, whatever its access, on each script of this
@@ -210,7 +182,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(original.name);
             copy.m_ActiveSelf = false;
             copy.tag = original.tag;
-            copy.layer = original.layer;
             map[original] = copy;
             Transform from = original.transform, to = copy.transform;
             map[from] = to;

@@ -14,15 +14,11 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-        public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
     }
 
     public struct Vector3
@@ -34,10 +30,6 @@ namespace UnityEngine
             this.x = x;
             this.y = y;
             this.z = z;
-        }
-
-        public Vector3(float x, float y) : this(x, y, 0f)
-        {
         }
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
@@ -76,14 +68,7 @@ namespace UnityEngine
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-        /// <summary>The rotation about z only, which is all a 2D game turns by.</summary>
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            double half = z * Math.PI / 360.0;
-            return new Quaternion(0f, 0f, (float)Math.Sin(half), (float)Math.Cos(half));
-        }
-
-        /// <summary>The angle about z in degrees, from 0 to 360.</summary>
+        /// <summary>The angle about z in degrees, from 0 to 360: all a 2D game turns by.</summary>
         public Vector3 eulerAngles
         {
             get
@@ -124,8 +109,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-
-        public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
     public static class Mathf

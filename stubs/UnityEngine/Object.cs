@@ -58,16 +58,10 @@ namespace UnityEngine
             go.transform.root.gameObject.m_KeepOnLoad = true;
         }
 
-        /// <summary>A copy of a GameObject (or of a component's GameObject, giving the copy's
-        /// component); references inside the copied tree point at the copies.</summary>
+        /// <summary>A copy of a GameObject in the scene; references inside the copied tree point at
+        /// the copies.</summary>
         public static Object Instantiate(Object original)
         {
-            if (original is Component)
-            {
-                Component c = (Component)original;
-                GameObject copy = GameObject.Clone(c.gameObject);
-                return copy.m_Components[c.gameObject.m_Components.IndexOf(c)];
-            }
             return GameObject.Clone((GameObject)original);
         }
     }
