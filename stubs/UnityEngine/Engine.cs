@@ -190,26 +190,42 @@ namespace UnityEngine
         }
 
         /// <summary>Runs Awake and OnEnable on the scripts of each object under go that became
-        /// active, or OnDisable on those that became inactive, and ends their coroutines.</summary>
+        /// active, or OnDisable on those that became inactive, and ends their coroutines. The objects
+        /// are those that changed when go did; one that a script changes meanwhile is left to its own
+        /// SetActive.</summary>
         internal static void HierarchyActiveChanged(GameObject go, bool active)
         {
-            foreach (Component c in go.m_Components.ToArray())
+            List<GameObject> changed = new List<GameObject>();
+            Collect(go, changed);
+            foreach (GameObject each in changed)
             {
-                if (active)
+                if (each.activeInHierarchy != active)
                 {
-                    Activate(c);
+                    continue;
                 }
-                else if (c is MonoBehaviour && c.m_Awoken && ((Behaviour)c).enabled)
+                foreach (Component c in each.m_Components.ToArray())
                 {
-                    Call(c, "OnDisable", null, false);
-                    ((MonoBehaviour)c).StopAllCoroutines();
+                    if (active)
+                    {
+                        Activate(c);
+                    }
+                    else if (c is MonoBehaviour && c.m_Awoken && ((Behaviour)c).enabled)
+                    {
+                        Call(c, "OnDisable", null, false);
+                        ((MonoBehaviour)c).StopAllCoroutines();
+                    }
                 }
             }
-            foreach (Transform child in go.transform.m_Children.ToArray())
+        }
+
+        static void Collect(GameObject go, List<GameObject> changed)
+        {
+            changed.Add(go);
+            foreach (Transform child in go.transform.m_Children)
             {
                 if (child.gameObject.activeSelf)
                 {
-                    HierarchyActiveChanged(child.gameObject, active);
+                    Collect(child.gameObject, changed);
                 }
             }
         }
