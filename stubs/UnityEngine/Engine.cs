@@ -34,16 +34,6 @@ namespace UnityEngine
         /// <summary>An AudioSource started (true) or stopped (false).</summary>
         public static event Action<AudioSource, bool> Sounded;
 
-        /// <summary>Runs frames until that much game time has passed.</summary>
-        public static void Advance(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames; i++)
-            {
-                Step();
-            }
-        }
-
         /// <summary>Runs one frame.</summary>
         public static void Step()
         {
