@@ -27,7 +27,7 @@ public class MgrAudio : MonoBehaviour
         AudioSource source = m_MultSources.Find(s => !s.isPlaying);
         if (source == null)
         {
-            source = NewSource(name);
+            source = gameObject.AddComponent<AudioSource>();
             m_MultSources.Add(source);
         }
         source.clip = Resources.Load<AudioClip>(name);

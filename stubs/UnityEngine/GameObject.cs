@@ -134,27 +134,18 @@ namespace UnityEngine
         /// <summary>The first active object with that tag.</summary>
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Engine.s_Objects)
-            {
-                if (go.tag == tag && go.activeInHierarchy && !go.m_Destroyed)
-                {
-                    return go;
-                }
-            }
-            return null;
+            return FindActive(go => go.tag == tag);
         }
 
         /// <summary>The first active object with that name.</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.s_Objects)
-            {
-                if (go.name == name && go.activeInHierarchy && !go.m_Destroyed)
-                {
-                    return go;
-                }
-            }
-            return null;
+            return FindActive(go => go.name == name);
+        }
+
+        static GameObject FindActive(Predicate<GameObject> match)
+        {
+            return Engine.s_Objects.Find(go => match(go) && go.activeInHierarchy && !go.m_Destroyed);
         }
 
         /// <summary>Copies the tree under original into the scene; fields of the copied components
