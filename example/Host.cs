@@ -67,9 +67,14 @@ public static class Host
         s_Report(string.Format(CultureInfo.InvariantCulture, "{0,6:F2}s  {1}", Time.time, line));
     }
 
-    /// <summary>A tap on go, as NGUI tells it: pressed, released, clicked.</summary>
+    /// <summary>A tap on go, as NGUI tells it: pressed, released, clicked. NGUI's camera finds an
+    /// object only through an enabled collider on it: a tap on one without hits nothing.</summary>
     public static void Tap(GameObject go)
     {
+        if (!Hit(go))
+        {
+            return;
+        }
         Touch(go);
         go.SendMessage("OnPress", true);
         go.SendMessage("OnPress", false);
@@ -94,6 +99,10 @@ public static class Host
     /// <summary>Presses go, drags it by move (screen pixels) in steps, one a frame, and drops it.</summary>
     public static void Drag(GameObject go, Vector2 move, int steps)
     {
+        if (!Hit(go))
+        {
+            return;
+        }
         Touch(go);
         go.SendMessage("OnPress", true);
         go.SendMessage("OnDragStart");
@@ -104,6 +113,12 @@ public static class Host
         }
         go.SendMessage("OnDragEnd");
         go.SendMessage("OnPress", false);
+    }
+
+    static bool Hit(GameObject go)
+    {
+        Collider2D collider = go.GetComponent<Collider2D>();
+        return go.activeInHierarchy && collider != null && collider.enabled;
     }
 
     static void Touch(GameObject under)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays one short session: the logo, the home page, the level select, then the forest level, where
-/// the dragon walks right and left, is tapped, and is dragged and dropped.
+/// the dragon walks right and left, is tapped, is dragged up and dropped, lands and walks again.
 /// </summary>
 public static class Program
 {
@@ -38,7 +38,13 @@ public static class Program
 
         Host.Tap(dragon);
         Host.Run(0.5f);
-        Host.Drag(dragon, new Vector2(0f, 150f), 10);
+        Host.Drag(dragon, new Vector2(0f, 400f), 10);
+        Host.Run(1.5f);
+
+        right = (Vector2)Camera.main.WorldToScreenPoint(dragon.transform.position) + new Vector2(200f, 0f);
+        Host.FingerDown(dragon, right, ground);
         Host.Run(1f);
+        Host.FingerUp(dragon, right);
+        Host.Run(1.5f);
     }
 }

@@ -29,6 +29,7 @@ public static class Scenes
     static void BuildLogo(GameObject root)
     {
         Logo logo = Make("Logo", root).AddComponent<Logo>();
+        logo.gameObject.AddComponent<BoxCollider2D>();
         logo._Logo = Make("LogoImage", logo.gameObject);
         logo._NextLevelName = HomePage;
     }
@@ -39,6 +40,7 @@ public static class Scenes
         page._Eye = Make("Eye", root);
         page._Eye.AddComponent<Animator>();
         page._Button = Make("Button", root);
+        page._Button.AddComponent<BoxCollider2D>();
         page._EnglishTitle = Make("EnglishTitle", root);
         page._ChineseTitle = Make("ChineseTitle", root);
         page._NextLevelName = SelectLevel;
@@ -74,6 +76,7 @@ public static class Scenes
         GameObject island = Make(type.ToString(), root);
         island.transform.localPosition = new Vector3(x, 0f, 0f);
         island.AddComponent<SpriteRenderer>();
+        island.AddComponent<BoxCollider2D>();
         SelectLevels select = island.AddComponent<SelectLevels>();
         select._Island = type;
         select._PayMode = pay;
@@ -88,7 +91,8 @@ public static class Scenes
         return select;
     }
 
-    /// <summary>An island's level: the scene manager, the camera, the ground and the dragon.</summary>
+    /// <summary>An island's level: the scene manager, the camera, the ground and its water, the sky
+    /// where a dropped dragon falls, the dragon, and the island's scenery and props.</summary>
     static void BuildIslandLevel(GameObject root, bool isFree)
     {
         Make("MS_EXP", root).AddComponent<MS_EXP>()._IsFree = isFree;
@@ -96,20 +100,111 @@ public static class Scenes
         camera.tag = "MainCamera";
         camera.transform.localPosition = new Vector3(0f, 0f, -10f);
         camera.AddComponent<Camera>();
-        Make("Ground", root).transform.localPosition = new Vector3(0f, -3f, 0f);
+        camera.AddComponent<UICamera>();
+        CameraFollow follow = camera.AddComponent<CameraFollow>();
+        follow._MinXAndY = new Vector2(-15f, 0f);
+        follow._MaxXAndY = new Vector2(200f, 10f);
 
-        GameObject dragon = Make("Player", root);
-        dragon.tag = "Player";
+        // The ground's top is at y -2, where the dragon stands at y -1; the pool at its left end
+        // has a deeper bed.
+        Box(Make("Ground", root), 100f, -3f, 220f, 2f, false);
+        Box(Make("PoolBed", root), -15f, -6f, 10f, 2f, false);
+        Box(Tagged("Floor", "Floor", root), 100f, -1.9f, 220f, 0.2f, true);
+        Box(Tagged("Water", "Water", root), -15f, -2.75f, 10f, 2.5f, true).AddComponent<Water>();
+        Box(Make("DragLimit", root), 95f, 11f, 230f, 20f, true).AddComponent<DragLimit>();
+
+        GameObject dragon = Tagged("Player", "Player", root);
         dragon.transform.localPosition = new Vector3(0f, -1f, 0f);
         dragon.AddComponent<SpriteRenderer>();
         dragon.AddComponent<Animator>();
-        dragon.AddComponent<Rigidbody2D>();
+        dragon.AddComponent<Rigidbody2D>().mass = 200f;
         dragon.AddComponent<UIDragObject>();
+        dragon.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 2f);
+        BoxCollider2D head = dragon.AddComponent<BoxCollider2D>();
+        head.size = new Vector2(0.8f, 0.8f);
+        head.offset = new Vector2(0.6f, 0.4f);
+        dragon.AddComponent<CircleCollider2D>();
+        dragon.AddComponent<FloatingObject>();
+        dragon.AddComponent<PlayerCollisionEvent>()._Player = dragon;
         Player_Controller control = dragon.AddComponent<Player_Controller>();
         control._FrontLegSp = Make("FrontLeg", dragon).AddComponent<SpriteRenderer>();
         control._HindLegSp = Make("HindLeg", dragon).AddComponent<SpriteRenderer>();
         control._HeadSp = Make("Head", dragon).AddComponent<SpriteRenderer>();
         control._CenterOfMass = new Vector2(0f, -0.5f);
+        Box(Tagged("Foot", "Player_Foot", dragon), 0f, -0.9f, 0.6f, 0.2f, true);
+
+        if (isFree)
+        {
+            BuildForest(root, camera);
+        }
+    }
+
+    /// <summary>The forest's scenery, each piece at its own place along the island.</summary>
+    static void BuildForest(GameObject root, GameObject camera)
+    {
+        Box(Make("Obstacle", root), -8f, -1f, 1f, 2f, true).AddComponent<Obstacles>();
+
+        Box(Tagged("Mushroom", "Up", root), -4f, -1.5f, 2f, 1f, true);
+
+        GameObject door = Box(Make("Door", root), 6f, -1f, 1.5f, 3f, true);
+        door.AddComponent<SpriteRenderer>();
+        door.AddComponent<DoorEvent>();
+
+
+        GameObject marker = Make("CaneMarker", root);
+        marker.transform.localPosition = new Vector3(16f, 0f, 0f);
+        marker.AddComponent<SpriteRenderer>();
+        GameObject cane = Box(Make("Cane", root), 16f, -1f, 0.4f, 2f, true);
+        cane.AddComponent<Rigidbody2D>().gravityScale = 0f;
+        cane.AddComponent<CaneTriggerEvent>();
+        marker.AddComponent<CaneVisible>()._Cane = cane;
+
+        GameObject windmill = Make("Windmill", root);
+        windmill.transform.localPosition = new Vector3(24f, 1f, 0f);
+        windmill.AddComponent<SpriteRenderer>();
+        windmill.AddComponent<Animator>();
+        windmill.AddComponent<AnimatorPlayAndStop>();
+
+        Rain rain = Make("Rain", root).AddComponent<Rain>();
+        rain._Visible = Make("RainCloud", root);
+        rain._Visible.transform.localPosition = new Vector3(30f, 3f, 0f);
+        rain._Visible.AddComponent<SpriteRenderer>();
+
+        MoveBG bg = Make("Backgrounds", root).AddComponent<MoveBG>();
+        bg._CameraTra = camera.transform;
+        bg._Background01 = Make("Background01", bg.gameObject);
+        bg._Background02 = Make("Background02", bg.gameObject);
+        bg._Background02.transform.localPosition = new Vector3(20f, 0f, 0f);
+        bg.m_Space = 20f;
+
+        Adjust adjust = Box(Make("SoftLanding", root), 40f, 1f, 4f, 6f, true).AddComponent<Adjust>();
+        adjust._FloorCollider = Box(Make("Branch", root), 40f, 2f, 3f, 0.4f, false).GetComponent<Collider2D>();
+
+        // Under the ground: a dragon that went through it is pushed back up.
+        Box(Make("RestZone", root), 48f, -4f, 8f, 3.9f, true).AddComponent<RestPlayerPos>();
+
+        PlayerSurprised surprised = Box(Make("SurpriseZone", root), 61.5f, -1.9f, 3f, 0.4f, true).AddComponent<PlayerSurprised>();
+        PanicMiceEvent mice = Box(Make("MiceZone", root), 60f, -1.9f, 1f, 0.4f, true).AddComponent<PanicMiceEvent>();
+        mice._PlayerSurprised = surprised;
+        mice._LoadMiceParent = Make("MiceParent", root);
+        mice._LoadMiceParent.transform.localPosition = new Vector3(60.5f, -1.5f, 0f);
+    }
+
+    static GameObject Tagged(string name, string tag, GameObject parent)
+    {
+        GameObject go = Make(name, parent);
+        go.tag = tag;
+        return go;
+    }
+
+    /// <summary>Puts go at (x, y) with a box collider of that size, solid or a trigger.</summary>
+    static GameObject Box(GameObject go, float x, float y, float width, float height, bool trigger)
+    {
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.isTrigger = trigger;
+        return go;
     }
 
     static GameObject Make(string name, GameObject parent)

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the game's sounds by clip name: Play keeps one source a clip, so that Stop and IsPlaying
-/// find it; MultPlay gives each call a source of its own, so the same clip can overlap.
+/// find it, and a loop that is already sounding keeps on with the new settings; MultPlay gives each
+/// call a source of its own, so the same clip can overlap.
 /// </summary>
 public class MgrAudio : MonoBehaviour
 {
@@ -17,6 +18,13 @@ public class MgrAudio : MonoBehaviour
         {
             source = NewSource(name);
             m_Sources[name] = source;
+        }
+        if (loop && source.loop && source.isPlaying)
+        {
+            // A loop already sounding goes on, with the new settings.
+            source.volume = volume;
+            source.pitch = pitch;
+            return source;
         }
         return Play(source, loop, volume, pitch);
     }

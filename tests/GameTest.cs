@@ -31,6 +31,39 @@ public abstract class GameTest : IDisposable
         Host.Run(Engine.FrameTime);
     }
 
+    protected GameObject m_Dragon;
+    protected Player_Controller m_Control;
+
+    /// <summary>Loads an island's level and lets it settle.</summary>
+    protected void LoadLevel(string island)
+    {
+        Load(island);
+        Host.Run(0.1f);
+        m_Dragon = GameObject.FindGameObjectWithTag("Player");
+        m_Control = m_Dragon.GetComponent<Player_Controller>();
+    }
+
+    /// <summary>A finger down this many pixels right (or left, when negative) of the dragon.</summary>
+    protected Vector2 BesideDragon(float pixels)
+    {
+        return (Vector2)Camera.main.WorldToScreenPoint(m_Dragon.transform.position) + new Vector2(pixels, 0f);
+    }
+
+    /// <summary>A finger held down right (or left) of the dragon for that long, over the ground.</summary>
+    protected void Walk(bool right, float seconds)
+    {
+        Vector2 at = BesideDragon(right ? 200f : -200f);
+        Host.FingerDown(m_Dragon, at, GameObject.Find("Ground"));
+        Host.Run(seconds);
+        Host.FingerUp(m_Dragon, at);
+    }
+
+    /// <summary>Drags the dragon by that many world units, in steps of a frame each, and drops it.</summary>
+    protected void DragBy(float x, float y, int steps)
+    {
+        Host.Drag(m_Dragon, new Vector2(x, y) * (Screen.height / (2f * Camera.main.orthographicSize)), steps);
+    }
+
     /// <summary>The game times at which the host reported exactly this.</summary>
     protected List<float> TimesOf(string report)
     {

@@ -3,23 +3,6 @@ using Xunit;
 
 public class LevelTests : GameTest
 {
-    GameObject m_Dragon;
-    Player_Controller m_Control;
-
-    void LoadLevel(string island)
-    {
-        Load(island);
-        Host.Run(0.1f);
-        m_Dragon = GameObject.FindGameObjectWithTag("Player");
-        m_Control = m_Dragon.GetComponent<Player_Controller>();
-    }
-
-    /// <summary>A finger down this many pixels right (or left, when negative) of the dragon.</summary>
-    Vector2 BesideDragon(float pixels)
-    {
-        return (Vector2)Camera.main.WorldToScreenPoint(m_Dragon.transform.position) + new Vector2(pixels, 0f);
-    }
-
     [Fact]
     public void APaidLevelTakesControlAwayAfterThreeSecondsUntilAPurchaseSucceeds()
     {
@@ -59,7 +42,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void AFingerDownWalksTheDragonThatWayAndTheFingerUpStopsItASecondLater()
+    public void AFingerDownWalksTheDragonThatWayAtLandSpeedAndTheFingerUpStopsItASecondLater()
     {
         LoadLevel("Forest");
         GameObject ground = GameObject.Find("Ground");
@@ -67,7 +50,7 @@ public class LevelTests : GameTest
         Host.FingerDown(m_Dragon, right, ground);
         Host.Run(1f);
         Assert.Equal(Player_Controller.State.Walk, m_Control._State);
-        Assert.Equal(2f, m_Dragon.transform.position.x, 1);
+        Assert.Equal(4f, m_Dragon.transform.position.x, 1);
         Assert.True(App.MgrAudio.IsPlaying("dino_walking_loop"));
 
         Host.FingerUp(m_Dragon, right);
@@ -77,12 +60,12 @@ public class LevelTests : GameTest
         Assert.Equal(Player_Controller.State.Stop, m_Control._State);
         Assert.False(App.MgrAudio.IsPlaying("dino_walking_loop"));
         float stoppedAt = m_Dragon.transform.position.x;
-        Assert.Equal(4f, stoppedAt, 1);
+        Assert.Equal(8f, stoppedAt, 1);
 
         Host.FingerDown(m_Dragon, BesideDragon(-200f), ground);
         Host.Run(1f);
         Assert.Equal(-1f, m_Dragon.transform.localScale.x);
-        Assert.Equal(stoppedAt - 2f, m_Dragon.transform.position.x, 1);
+        Assert.Equal(stoppedAt - 4f, m_Dragon.transform.position.x, 1);
     }
 
     [Theory]
@@ -116,7 +99,8 @@ public class LevelTests : GameTest
         LoadLevel("Forest");
         Host.Drag(m_Dragon, new Vector2(0f, 384f), 10);
         Assert.Single(TimesOf("Player plays Drag"));
-        Assert.Equal(4f, m_Dragon.transform.position.y, 3);
+        // Five units up, less what gravity took while it was held.
+        Assert.InRange(m_Dragon.transform.position.y, 2.5f, 4f);
         Assert.Equal(Player_Controller.State.DragEnd, m_Control._State);
         Assert.Equal(200, m_Dragon.GetComponent<SpriteRenderer>().sortingOrder);
     }

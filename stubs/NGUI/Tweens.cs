@@ -71,6 +71,26 @@ public class TweenPosition : UITweener
     }
 }
 
+/// <summary>Fades the alpha of the object's SpriteRenderer colour.</summary>
+public class TweenAlpha : UITweener
+{
+    public float from, to;
+
+    protected override void Sample(float factor)
+    {
+        SpriteRenderer sprite = GetComponent<SpriteRenderer>();
+        sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, from + (to - from) * factor);
+    }
+
+    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
+    {
+        TweenAlpha tween = Begin<TweenAlpha>(go, duration);
+        tween.from = go.GetComponent<SpriteRenderer>().color.a;
+        tween.to = alpha;
+        return tween;
+    }
+}
+
 public class TweenScale : UITweener
 {
     public Vector3 from, to;

@@ -1,8 +1,8 @@
-// Stand-in for NGUI's UICamera: which object lies under the touch. The host sets both when it
-// touches; nothing is ray-cast.
+// Stand-in for NGUI's UICamera, a component on the main camera: which object lies under the touch.
+// The host sets both when it touches; nothing is ray-cast.
 using UnityEngine;
 
-public static class UICamera
+public class UICamera : MonoBehaviour
 {
     /// <summary>The object under the touch.</summary>
     public static GameObject hoveredObject;

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIDragObject, with the game's own fields: while dragging is allowed, each
-// OnDrag step moves the object by the finger's move.
+// OnDrag step moves the object by the finger's move; a disabled one does nothing.
 using UnityEngine;
 
 public class UIDragObject : MonoBehaviour
@@ -18,13 +18,17 @@ public class UIDragObject : MonoBehaviour
 
     void OnPress(bool pressed)
     {
+        if (!enabled)
+        {
+            return;
+        }
         _IsMove = pressed && _Move;
     }
 
     /// <summary>delta is the finger's move on screen, in pixels.</summary>
     void OnDrag(Vector2 delta)
     {
-        if (!_Move)
+        if (!_Move || !enabled)
         {
             return;
         }

@@ -38,6 +38,12 @@ namespace UnityEngine
             get { return GetComponent<Rigidbody2D>(); }
         }
 
+        /// <summary>Unity 4's shortcut to the object's Renderer.</summary>
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
         public T GetComponent<T>() where T : Component
         {
             return m_GameObject.GetComponent<T>();

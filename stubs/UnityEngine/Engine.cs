@@ -1,7 +1,7 @@
-// Stand-in for Unity's engine: its player loop (Awake, Start, FixedUpdate, Update, coroutines,
-// LateUpdate, destroys and level loads at the end of the frame), and the host's side of it: the
-// fewest members a host needs to advance game time, build the level that loads, and see and hear
-// what the game does.
+// Stand-in for Unity's engine: its player loop (Awake, Start, FixedUpdate, the physics step, Update,
+// coroutines, LateUpdate, visibility, destroys and level loads at the end of the frame), and the
+// host's side of it: the fewest members a host needs to advance game time, build the level that
+// loads, and see and hear what the game does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,6 +42,7 @@ namespace UnityEngine
             RunStarts();
             s_InFixedStep = true;
             CallAll("FixedUpdate");
+            Physics2D.Simulate(FrameTime);
             s_InFixedStep = false;
             RunStarts();
             CallAll("Update");
@@ -62,6 +63,7 @@ namespace UnityEngine
             }
             s_Coroutines.RemoveAll(co => co.m_Done);
             CallAll("LateUpdate");
+            Renderer.UpdateVisibility();
             EndOfFrame();
         }
 
@@ -77,6 +79,7 @@ namespace UnityEngine
             }
             s_Coroutines.Clear();
             s_ToDestroy.Clear();
+            Physics2D.Reset();
             s_Time = 0;
             s_Frame = 0;
             s_LevelName = "";

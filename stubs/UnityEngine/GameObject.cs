@@ -35,6 +35,18 @@ namespace UnityEngine
             get { return (Transform)m_Components[0]; }
         }
 
+        /// <summary>Unity 4's shortcut to the object's Renderer.</summary>
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
+        /// <summary>Unity 4's shortcut to the object's Rigidbody2D.</summary>
+        public Rigidbody2D rigidbody2D
+        {
+            get { return GetComponent<Rigidbody2D>(); }
+        }
+
         public bool activeSelf
         {
             get { return m_ActiveSelf; }
@@ -102,6 +114,12 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        /// <summary>The object's components of type T, in the order they were added.</summary>
+        public T[] GetComponents<T>() where T : Component
+        {
+            return m_Components.FindAll(c => !c.m_Destroyed && c is T).ConvertAll(c => (T)c).ToArray();
         }
 
         /// <summary>Calls the method of that name, whatever its access, on each script of this

@@ -35,12 +35,20 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+        public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+        public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator *(float d, Vector3 a) { return a * d; }
+
+        public static float Distance(Vector3 a, Vector3 b)
+        {
+            Vector3 d = a - b;
+            return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
+        }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
@@ -67,6 +75,13 @@ namespace UnityEngine
         }
 
         public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
+        /// <summary>The rotation of z degrees about z: all a 2D game turns by (x and y are left out).</summary>
+        public static Quaternion Euler(float x, float y, float z)
+        {
+            double half = z * Math.PI / 360.0;
+            return new Quaternion(0f, 0f, (float)Math.Sin(half), (float)Math.Cos(half));
+        }
 
         /// <summary>The angle about z in degrees, from 0 to 360: all a 2D game turns by.</summary>
         public Vector3 eulerAngles
@@ -113,6 +128,10 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public static float Abs(float f) { return Math.Abs(f); }
+
+        public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
     }
 

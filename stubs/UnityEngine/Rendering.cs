@@ -1,5 +1,7 @@
 // Stand-in for Unity's engine: what is seen (Renderer, SpriteRenderer, Animator, Camera, Screen).
-// Nothing is drawn; the host reads the states an Animator is told to play.
+// Nothing is drawn; the host reads the states an Animator is told to play. A renderer is seen while
+// its position lies in the main camera's view, and is told when that changes.
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -7,6 +9,34 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
+        bool m_Visible;
+
+        /// <summary>The renderer's position lies in the main camera's view.</summary>
+        public bool isVisible
+        {
+            get { return m_Visible; }
+        }
+
+        /// <summary>After the frame's updates: each renderer whose being seen changed is set so, and
+        /// its object gets OnBecameVisible or OnBecameInvisible. A renderer starts unseen.</summary>
+        internal static void UpdateVisibility()
+        {
+            Camera camera = Camera.main;
+            List<Renderer> changed = new List<Renderer>();
+            foreach (GameObject go in Engine.s_Objects.ToArray())
+            {
+                Renderer r = go.activeInHierarchy ? go.GetComponent<Renderer>() : null;
+                if (r != null && r.m_Visible != (camera != null && camera.Sees(go.transform.position)))
+                {
+                    r.m_Visible = !r.m_Visible;
+                    changed.Add(r);
+                }
+            }
+            foreach (Renderer r in changed)
+            {
+                r.gameObject.SendMessage(r.m_Visible ? "OnBecameVisible" : "OnBecameInvisible");
+            }
+        }
     }
 
     public class SpriteRenderer : Renderer
@@ -50,6 +80,12 @@ namespace UnityEngine
             get { return orthographicSize * Screen.width / Screen.height; }
         }
 
+        internal bool Sees(Vector3 position)
+        {
+            Vector3 d = position - transform.position;
+            return System.Math.Abs(d.x) <= HalfWidth && System.Math.Abs(d.y) <= orthographicSize;
+        }
+
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 d = position - transform.position;
@@ -61,6 +97,18 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(c.x + (position.x * 2f / Screen.width - 1f) * HalfWidth,
                 c.y + (position.y * 2f / Screen.height - 1f) * orthographicSize, c.z + position.z);
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        /// <summary>Writes the message to the console.</summary>
+        public static void Log(object message)
+        {
+            System.Console.WriteLine(message);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
 
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        Quaternion m_LocalRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
         /// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
@@ -39,6 +39,23 @@ namespace UnityEngine
                     Engine.HierarchyActiveChanged(gameObject, !wasActive);
                 }
             }
+        }
+
+        /// <summary>A zero quaternion, which the scripts set to reset a rotation, stands for no
+        /// rotation.</summary>
+        public Quaternion localRotation
+        {
+            get { return m_LocalRotation; }
+            set
+            {
+                bool zero = value.x == 0f && value.y == 0f && value.z == 0f && value.w == 0f;
+                m_LocalRotation = zero ? Quaternion.identity : value;
+            }
+        }
+
+        public Transform GetChild(int index)
+        {
+            return m_Children[index];
         }
 
         public Transform root

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// On each "Water"-tagged trigger. While _UsePhysics, it holds up the floating bodies inside it, so
+/// that a swimming dragon does not sink; scripts switch it off, and to Animation, while the dragon
+/// is dragged over it or dives.
+/// </summary>
+public class Water : MonoBehaviour
+{
+    public enum Type
+    {
+        Animation,
+        Interaction,
+    }
+
+    public Type _Type = Type.Interaction;
+    public bool _UsePhysics = true;
+
+    void OnTriggerStay2D(Collider2D other)
+    {
+        Rigidbody2D body = other.attachedRigidbody;
+        if (!_UsePhysics || body == null || body.isKinematic || body.GetComponent<FloatingObject>() == null)
+        {
+            return;
+        }
+        // Its sinking stops: it keeps just the speed that the next step's gravity takes away.
+        float hold = -Physics2D.gravity.y * body.gravityScale * Time.fixedDeltaTime;
+        if (body.velocity.y < hold)
+        {
+            body.velocity = new Vector2(body.velocity.x, hold);
+        }
+    }
+}
