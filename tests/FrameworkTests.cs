@@ -74,3 +74,50 @@ public class FrameworkTests : GameTest
         Assert.False(made);
     }
 }
+
+public class PhysicsRulesTests : GameTest
+{
+    static GameObject Box(string name, float y, bool trigger)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector3(0f, y, 0f);
+        go.AddComponent<BoxCollider2D>().isTrigger = trigger;
+        return go;
+    }
+
+    [Fact]
+    public void TriggersNeedABodyAndAnEnabledColliderAndAnEventWithoutSubscriberIsNoError()
+    {
+        GameObject zone = Box("Zone", 0.5f, true);
+        GameObject still = Box("Still", 0f, false);
+        var seen = new List<string>();
+        Collider2DEvent.Get(zone).Event_TriggerEnter2D += (go, other) => seen.Add("enter " + other.name);
+        Collider2DEvent.Get(zone).Event_TriggerExit2D += (go, other) => seen.Add("exit " + other.name);
+        Collider2DEvent.Get(still);
+        Host.Run(0.1f);
+        Assert.Empty(seen);
+
+        GameObject falling = Box("Falling", 3f, false);
+        falling.AddComponent<Rigidbody2D>();
+        Host.Run(1f);
+        Assert.Equal(new[] { "enter Falling" }, seen);
+        Assert.Equal(1f, falling.transform.position.y, 3);
+        Assert.Equal(0f, falling.rigidbody2D.velocity.y);
+
+        zone.GetComponent<Collider2D>().enabled = false;
+        Host.Run(Engine.FrameTime);
+        Assert.Equal(new[] { "enter Falling", "exit Falling" }, seen);
+    }
+
+    [Fact]
+    public void ATapOnAnObjectWithoutAnEnabledColliderReachesNothing()
+    {
+        GameObject button = Box("Button", 0f, true);
+        int clicks = 0;
+        UIEventListener.Get(button).onClick += go => clicks++;
+        Host.Tap(button);
+        button.GetComponent<Collider2D>().enabled = false;
+        Host.Tap(button);
+        Assert.Equal(1, clicks);
+    }
+}

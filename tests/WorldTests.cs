@@ -112,3 +112,141 @@ public class WorldTests : GameTest
         Assert.False(m_Dragon.rigidbody2D.isKinematic);
     }
 }
+
+public class ZoneTests : GameTest
+{
+    public ZoneTests()
+    {
+        LoadLevel("Forest");
+    }
+
+    [Fact]
+    public void ASoftLandingTurnsItsFloorOffUntilTheDragonLeavesAndDampsItsTurning()
+    {
+        Collider2D branch = GameObject.Find("Branch").GetComponent<Collider2D>();
+        DragBy(40f, 5f, 10);
+        Assert.Equal(0.05f, m_Dragon.rigidbody2D.angularDrag);
+        Host.Run(1.5f);
+        Assert.False(branch.enabled);
+        Assert.Equal(-1f, m_Dragon.transform.position.y, 3);
+        Assert.Equal(100f, m_Dragon.rigidbody2D.angularDrag);
+        Walk(true, 1.5f);
+        Assert.True(branch.enabled);
+        Assert.Equal(10f, m_Dragon.rigidbody2D.angularDrag);
+    }
+
+    [Fact]
+    public void AFootDraggedUnderTheGroundIsPushedUpOnReleaseAndUpright()
+    {
+        DragBy(48f, 0f, 10);
+        m_Dragon.transform.rotation = Quaternion.Euler(0f, 0f, 30f);
+        DragBy(0f, -2f, 1);
+        float v = m_Dragon.rigidbody2D.velocity.y;
+        Host.Run(Engine.FrameTime);
+        float gravity = 9.81f * m_Dragon.rigidbody2D.gravityScale * Engine.FrameTime;
+        // 24000 over the fixed step on a body of 200: 2.4 units/s up.
+        Assert.Equal(v - gravity + 2.4f, m_Dragon.rigidbody2D.velocity.y, 2);
+        Assert.Equal(0f, m_Dragon.transform.rotation.eulerAngles.z, 3);
+    }
+
+    [Fact]
+    public void AnObstacleStopsTheDragonWalkingLeftButNotRight()
+    {
+        Walk(false, 3f);
+        Assert.Equal(Player_Controller.State.Stop, m_Control._State);
+        Assert.InRange(m_Dragon.transform.position.x, -6.8f, -6.5f);
+        Assert.Single(TimesOf("Player plays Idle"));
+        Walk(true, 0.5f);
+        Assert.Equal(Player_Controller.State.Walk, m_Control._State);
+        Assert.True(m_Dragon.transform.position.x > -6f);
+    }
+
+    [Fact]
+    public void PanickingMiceSurpriseTheWalkingDragonForTwoAndAHalfSeconds()
+    {
+        DragBy(55f, 2f, 10);
+        Host.Run(1.5f);
+        Walk(true, 0.5f);
+        Host.Run(1f);
+        float panic = Assert.Single(TimesOf("Mice Load plays Mice_Panic"));
+        Assert.Equal(new[] { panic }, TimesOf("sound started: mouse_up"));
+        Assert.Equal(Player_Controller.ControlMode.SystemControl, m_Control._ControlMode);
+        Assert.Equal(Player_Controller.State.Surprised, m_Control._State);
+        Assert.False(m_Dragon.GetComponent<UIDragObject>().enabled);
+        Host.Run(3f);
+        Assert.Equal(panic + 1f, Assert.Single(TimesOf("sound started: mouse_down")), 2);
+        Assert.Null(GameObject.Find("Mice Load"));
+        int en = TimesOf("sound started: m_en_1").Count + TimesOf("sound started: m_en_2").Count + TimesOf("sound started: m_en_3").Count;
+        Assert.Equal(1, en);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Assert.Equal(Player_Controller.State.Stop, m_Control._State);
+        Assert.True(m_Dragon.GetComponent<UIDragObject>().enabled);
+        Assert.NotEmpty(TimesOf("Player plays Idle"));
+    }
+
+    [Fact]
+    public void TheDoorFadesWhileTheDragonIsInIt()
+    {
+        SpriteRenderer door = GameObject.Find("Door").GetComponent<SpriteRenderer>();
+        Walk(true, 0.2f);
+        Host.Run(2f);
+        Assert.Equal(0.6f, door.color.a, 2);
+        Walk(true, 0.5f);
+        Host.Run(1f);
+        Assert.Equal(1f, door.color.a, 3);
+    }
+
+    [Fact]
+    public void TheCaneIsThereOnlyOnScreenAndTheDragonPushesItAway()
+    {
+        GameObject cane = GameObject.Find("CaneMarker").GetComponent<CaneVisible>()._Cane;
+        Assert.False(cane.activeSelf);
+        DragBy(13f, 2f, 10);
+        Host.Run(1.5f);
+        Assert.True(cane.activeSelf);
+        Walk(true, 0.5f);
+        Assert.True(cane.rigidbody2D.velocity.x > 0f);
+        DragBy(-15f, 0f, 10);
+        Host.Run(0.1f);
+        Assert.False(cane.activeSelf);
+    }
+
+    [Fact]
+    public void AnAnimatorRunsOnlyOnScreen()
+    {
+        Animator windmill = GameObject.Find("Windmill").GetComponent<Animator>();
+        Assert.False(windmill.enabled);
+        DragBy(24f, 0f, 10);
+        Assert.True(windmill.enabled);
+        DragBy(-24f, 0f, 10);
+        Assert.False(windmill.enabled);
+    }
+
+    [Fact]
+    public void TheBackgroundsLeapfrogAsTheCameraPassesThemBothWays()
+    {
+        Transform bg1 = GameObject.Find("Background01").transform;
+        DragBy(25f, 0f, 10);
+        Assert.Equal(40f, bg1.localPosition.x, 3);
+        DragBy(-20f, 0f, 10);
+        Assert.Equal(0f, bg1.localPosition.x, 3);
+    }
+
+    [Fact]
+    public void RainSwellsWhileItsCloudIsOnScreenAndFadesOutAfter()
+    {
+        AudioSource rain = null;
+        Engine.Sounded += (source, started) => rain = source.clip.name == "rain_loop" ? source : rain;
+        DragBy(30f, 0f, 10);
+        Host.Run(0.1f);
+        Assert.InRange(rain.volume, 0.2f, 0.5f);
+        Host.Run(1f);
+        Assert.Equal(1f, rain.volume, 3);
+        DragBy(-30f, 0f, 10);
+        Host.Run(0.5f);
+        Assert.True(rain.isPlaying && rain.volume < 1f);
+        Host.Run(1f);
+        Assert.Single(TimesOf("sound started: rain_loop"));
+        Assert.Single(TimesOf("sound stopped: rain_loop"));
+    }
+}
