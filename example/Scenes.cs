@@ -136,6 +136,7 @@ public static class Scenes
         if (isFree)
         {
             BuildForest(root, camera);
+            BuildScenery(root);
         }
     }
 
@@ -188,6 +189,87 @@ public static class Scenes
         mice._PlayerSurprised = surprised;
         mice._LoadMiceParent = Make("MiceParent", root);
         mice._LoadMiceParent.transform.localPosition = new Vector3(60.5f, -1.5f, 0f);
+    }
+
+    /// <summary>The forest's animated scenery, further along the island.</summary>
+    static void BuildScenery(GameObject root)
+    {
+        GameObject fire = Sprite("Fire", root, 70f, 0f);
+        fire.AddComponent<Animator>();
+        fire.AddComponent<FireAudio>()._Visible = fire;
+
+        GameObject sea = Make("Sea", root);
+        sea.transform.localPosition = new Vector3(85f, 0f, 0f);
+        BigFish big = Sprite("BigFish", sea, 0f, 0f).AddComponent<BigFish>();
+        big.gameObject.AddComponent<Animator>();
+        big.m_LimitMinX = -5f;
+        big.m_LimitMaxX = 5f;
+        big._TargetGo = Make("FishTarget", sea);
+        big._SmallFishs = new SmallFish[2];
+        for (int i = 0; i < big._SmallFishs.Length; i++)
+        {
+            big._SmallFishs[i] = Sprite("SmallFish" + i, sea, i - 1f, -1f).AddComponent<SmallFish>();
+            big._SmallFishs[i].gameObject.AddComponent<Animator>();
+            big._SmallFishs[i]._BigFish = big;
+        }
+
+        Monster monster = Make("MonsterPath", root).AddComponent<Monster>();
+        monster._Monster = Make("Monster", monster.gameObject);
+        monster._LeftTr = Make("MonsterLeft", monster.gameObject).transform;
+        monster._LeftTr.localPosition = new Vector3(-3f, 0f, 0f);
+        monster._RightTr = Make("MonsterRight", monster.gameObject).transform;
+        monster._RightTr.localPosition = new Vector3(3f, 0f, 0f);
+        monster.transform.localPosition = new Vector3(100f, -1f, 0f);
+
+        GameObject diplodocus = Sprite("Diplodocus", root, 108f, 1f);
+        diplodocus.AddComponent<Animator>();
+        diplodocus.AddComponent<Diplodocus_BlinkEye>();
+
+        ShellHide shells = Make("Shells", root).AddComponent<ShellHide>();
+        shells._Shells = new[] { Sprite("Shell0", root, 111f, -1.8f), Sprite("Shell1", root, 112f, -1.8f), Sprite("Shell2", root, 113f, -1.8f) };
+
+        SprayEffect spray = Make("Spray", root).AddComponent<SprayEffect>();
+        spray._Left = Sprite("LeftDrop", root, 115f, 2f);
+        spray._Right = Sprite("RightDrop", root, 117f, 2f);
+        spray._Left.AddComponent<Rigidbody2D>().isKinematic = true;
+        spray._Right.AddComponent<Rigidbody2D>().isKinematic = true;
+
+        BubbleEvent bubbles = Make("Bubbles", root).AddComponent<BubbleEvent>();
+        bubbles.transform.localPosition = new Vector3(120f, -1f, 0f);
+        bubbles._Bubble = Resources.Load<GameObject>("Bubble");
+
+        Sprite("Gear", root, 124f, 1f).AddComponent<GearRotate>();
+
+        GameObject sounds = Make("AnimationSounds", root);
+        sounds.transform.localPosition = new Vector3(128f, 0f, 0f);
+        sounds.AddComponent<Animator>();
+        sounds.AddComponent<EnterAndExitAudio>();
+        sounds.AddComponent<PlayBallAudio>();
+
+        ChangeSpriterLayer layer = Make("TrampolineScenery", root).AddComponent<ChangeSpriterLayer>();
+        layer._Player = Sprite("TrampolineDragon", layer.gameObject, 130f, 0f);
+        Sprite("Sleeper", root, 134f, -1f).AddComponent<SleepEvent>();
+
+        springEvent spring = Make("Spring", root).AddComponent<springEvent>();
+        spring._SpringLow = Make("SpringLow", spring.gameObject);
+        spring._SpringTop = Make("SpringTop", spring.gameObject);
+        spring._SpringTop.transform.localPosition = new Vector3(0f, 4f, 0f);
+        spring._Springs = new GameObject[4];
+        for (int i = 0; i < spring._Springs.Length; i++)
+        {
+            spring._Springs[i] = Make("Coil" + i, spring.gameObject);
+        }
+        spring.transform.localPosition = new Vector3(138f, -2f, 0f);
+        Make("Fountain", root).AddComponent<FountainEvent>();
+    }
+
+    /// <summary>An object with a SpriteRenderer at (x, y) under parent.</summary>
+    static GameObject Sprite(string name, GameObject parent, float x, float y)
+    {
+        GameObject go = Make(name, parent);
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        go.AddComponent<SpriteRenderer>();
+        return go;
     }
 
     static GameObject Tagged(string name, string tag, GameObject parent)

@@ -64,7 +64,13 @@ public class TweenPosition : UITweener
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
+        return Begin(go, duration, pos, false);
+    }
+
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
+    {
         TweenPosition tween = Begin<TweenPosition>(go, duration);
+        tween.worldSpace = worldSpace;
         tween.from = tween.value;
         tween.to = pos;
         return tween;

@@ -35,6 +35,7 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+        public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
         public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 
@@ -129,6 +130,9 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) { return Math.Abs(f); }
+
+        /// <summary>The angle in radians whose tangent is y / x.</summary>
+        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 

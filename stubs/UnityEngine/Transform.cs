@@ -4,6 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space
+    {
+        World,
+        Self,
+    }
+
     public sealed class Transform : Component
     {
         internal Transform m_Parent;
@@ -51,6 +57,12 @@ namespace UnityEngine
                 bool zero = value.x == 0f && value.y == 0f && value.z == 0f && value.w == 0f;
                 m_LocalRotation = zero ? Quaternion.identity : value;
             }
+        }
+
+        /// <summary>Turns by eulers.z degrees about z; in 2D the turn is the same in either space.</summary>
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            localRotation = localRotation * Quaternion.Euler(0f, 0f, eulers.z);
         }
 
         public Transform GetChild(int index)
