@@ -152,24 +152,18 @@ public static class Scenes
         door.AddComponent<DoorEvent>();
 
 
-        GameObject marker = Make("CaneMarker", root);
-        marker.transform.localPosition = new Vector3(16f, 0f, 0f);
-        marker.AddComponent<SpriteRenderer>();
+        GameObject marker = Sprite("CaneMarker", root, 16f, 0f);
         GameObject cane = Box(Make("Cane", root), 16f, -1f, 0.4f, 2f, true);
         cane.AddComponent<Rigidbody2D>().gravityScale = 0f;
         cane.AddComponent<CaneTriggerEvent>();
         marker.AddComponent<CaneVisible>()._Cane = cane;
 
-        GameObject windmill = Make("Windmill", root);
-        windmill.transform.localPosition = new Vector3(24f, 1f, 0f);
-        windmill.AddComponent<SpriteRenderer>();
+        GameObject windmill = Sprite("Windmill", root, 24f, 1f);
         windmill.AddComponent<Animator>();
         windmill.AddComponent<AnimatorPlayAndStop>();
 
         Rain rain = Make("Rain", root).AddComponent<Rain>();
-        rain._Visible = Make("RainCloud", root);
-        rain._Visible.transform.localPosition = new Vector3(30f, 3f, 0f);
-        rain._Visible.AddComponent<SpriteRenderer>();
+        rain._Visible = Sprite("RainCloud", root, 30f, 3f);
 
         MoveBG bg = Make("Backgrounds", root).AddComponent<MoveBG>();
         bg._CameraTra = camera.transform;
