@@ -137,6 +137,7 @@ public static class Scenes
         {
             BuildForest(root, camera);
             BuildScenery(root);
+            BuildBumpTree(root, 150f);
         }
     }
 
@@ -255,6 +256,30 @@ public static class Scenes
         }
         spring.transform.localPosition = new Vector3(138f, -2f, 0f);
         Make("Fountain", root).AddComponent<FountainEvent>();
+    }
+
+    /// <summary>The apple tree that the dragon bumps, its spots at the dragon's standing height.</summary>
+    static void BuildBumpTree(GameObject root, float x)
+    {
+        GameObject tree = Sprite("AppleTree", root, x, 1f);
+        tree.AddComponent<Animator>();
+        BumpTree bump = tree.AddComponent<BumpTree>();
+        bump._Tree = Sprite("TreeSprite", root, x, 1f).GetComponent<SpriteRenderer>();
+        bump._StartPos = Box(Make("BumpTreeStart", root), x - 2f, -1f, 3f, 2f, true);
+        bump._EndPos = Make("BumpTreeEnd", root);
+        bump._EndPos.transform.localPosition = new Vector3(x + 2f, -1f, 0f);
+        bump._Button = Button("BumpTreeButton", root, x, 1f);
+        bump._AppleTrue = Make("Apples", root);
+        bump._AppleFlase = Make("ApplesFallen", root);
+    }
+
+    /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its
+    /// collider, which is also where a dropped dragon lands on it.</summary>
+    static GameObject Button(string name, GameObject parent, float x, float y)
+    {
+        GameObject button = Box(Make(name, parent), x, y, 1f, 1f, true);
+        button.AddComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
+        return button;
     }
 
     /// <summary>An object with a SpriteRenderer at (x, y) under parent.</summary>

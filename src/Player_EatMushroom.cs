@@ -76,7 +76,7 @@ public class Player_EatMushroom : MonoBehaviour {
 		};
 
 		UIEventListener.Get(_Button).onClick += delegate(GameObject go) {
-			if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.None) {
+			if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.SystemControl) {
 				return;
 			}
 			if ((m_PlayerControl._State == Player_Controller.State.Stop) || (m_PlayerControl._State == Player_Controller.State.Walk)) {

@@ -46,6 +46,9 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        /// <summary>How fast the states play; kept as state.</summary>
+        public float speed = 1f;
+
         /// <summary>Plays the named state from its start; the host sees it through Engine.Played.</summary>
         public void Play(string stateName)
         {

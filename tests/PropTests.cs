@@ -1,0 +1,53 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The props the dragon plays with, each tried from its level as a player would.</summary>
+public class PropTests : GameTest
+{
+    /// <summary>Drags the dragon over to x, drops it and lets it land.</summary>
+    void GoTo(float x)
+    {
+        DragBy(x - m_Dragon.transform.position.x, 2f, 10);
+        Host.Run(1.5f);
+    }
+
+    static float Alpha(string name)
+    {
+        return GameObject.Find(name).GetComponent<SpriteRenderer>().color.a;
+    }
+
+    [Fact]
+    public void TheDragonBumpsTheTreeAndIsBackAtItsEndSpotThreeAndAHalfSecondsLater()
+    {
+        LoadLevel("Forest");
+        GameObject button = GameObject.Find("BumpTreeButton");
+        Assert.False(button.GetComponent<Collider2D>().enabled);
+        GoTo(147f);
+        Assert.Equal(1f, Alpha("BumpTreeButton"), 3);
+        Host.Tap(button);
+        Assert.Single(TimesOf("sound started: touch_blinking"));
+        Assert.Equal(Player_Controller.ControlMode.SystemControl, m_Control._ControlMode);
+        Host.Tap(button);
+        Assert.Single(TimesOf("sound started: touch_blinking"));
+        Host.Run(0.6f);
+        Assert.Single(TimesOf("PlayerBumpTree Load plays Player_BumpTree"));
+        Assert.Single(TimesOf("AppleTree plays Player_BumpTree"));
+        Assert.False(m_Dragon.activeSelf);
+        Assert.False(GameObject.Find("TreeSprite").GetComponent<SpriteRenderer>().enabled);
+        Assert.NotNull(GameObject.Find("ApplesFallen"));
+        Assert.Null(GameObject.Find("Apples"));
+        Assert.False(Camera.main.GetComponent<CameraFollow>()._IsFollow);
+
+        Host.Run(3.6f);
+        Assert.True(m_Dragon.activeSelf);
+        AssertNear(GameObject.Find("BumpTreeEnd").transform.position, m_Dragon.transform.position);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Assert.True(GameObject.Find("TreeSprite").GetComponent<SpriteRenderer>().enabled);
+        Assert.NotNull(GameObject.Find("Apples"));
+        Assert.Null(GameObject.Find("ApplesFallen"));
+        Assert.True(Camera.main.GetComponent<CameraFollow>()._IsFollow);
+        Assert.Null(GameObject.Find("PlayerBumpTree Load"));
+        Walk(true, 0.3f);
+        Assert.Equal(Player_Controller.State.Walk, m_Control._State);
+    }
+}
