@@ -268,7 +268,7 @@ public static class Scenes
         bump._StartPos = Box(Make("BumpTreeStart", root), x - 2f, -1f, 3f, 2f, true);
         bump._EndPos = Make("BumpTreeEnd", root);
         bump._EndPos.transform.localPosition = new Vector3(x + 2f, -1f, 0f);
-        bump._Button = Button("BumpTreeButton", root, x, 1f);
+        bump._Button = Button("BumpTreeButton", root, x - 2f, 1f);
         bump._AppleTrue = Make("Apples", root);
         bump._AppleFlase = Make("ApplesFallen", root);
     }

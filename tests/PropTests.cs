@@ -22,7 +22,9 @@ public class PropTests : GameTest
         LoadLevel("Forest");
         GameObject button = GameObject.Find("BumpTreeButton");
         Assert.False(button.GetComponent<Collider2D>().enabled);
-        GoTo(147f);
+        GoTo(144f);
+        Walk(true, 0.1f);
+        Host.Run(1f);
         Assert.Equal(1f, Alpha("BumpTreeButton"), 3);
         Host.Tap(button);
         Assert.Single(TimesOf("sound started: touch_blinking"));
@@ -49,5 +51,18 @@ public class PropTests : GameTest
         Assert.Null(GameObject.Find("PlayerBumpTree Load"));
         Walk(true, 0.3f);
         Assert.Equal(Player_Controller.State.Walk, m_Control._State);
+    }
+
+    [Fact]
+    public void ADragonDroppedOnAButtonIsTakenAtOnceAndThePropStartsASecondLater()
+    {
+        LoadLevel("Forest");
+        DragBy(148f, 2f, 10);
+        Host.Run(0.2f);
+        Assert.Equal(Player_Controller.ControlMode.SystemControl, m_Control._ControlMode);
+        Assert.Empty(TimesOf("PlayerBumpTree Load plays Player_BumpTree"));
+        Host.Run(1.2f);
+        Assert.Single(TimesOf("PlayerBumpTree Load plays Player_BumpTree"));
+        Assert.Empty(TimesOf("sound started: touch_blinking"));
     }
 }
