@@ -138,6 +138,7 @@ public static class Scenes
             BuildForest(root, camera);
             BuildScenery(root);
             BuildBumpTree(root, 150f);
+            BuildJumpStakes(root, 160f, 166f);
         }
     }
 
@@ -271,6 +272,25 @@ public static class Scenes
         bump._Button = Button("BumpTreeButton", root, x - 2f, 1f);
         bump._AppleTrue = Make("Apples", root);
         bump._AppleFlase = Make("ApplesFallen", root);
+    }
+
+    /// <summary>Two stakes the dragon jumps between, each with its trigger, button and spot.</summary>
+    static void BuildJumpStakes(GameObject root, float left, float right)
+    {
+        GameObject stakes = Make("JumpStakes", root);
+        stakes.transform.localPosition = new Vector3((left + right) / 2f, 0f, 0f);
+        stakes.AddComponent<Animator>();
+        JumpStake jump = stakes.AddComponent<JumpStake>();
+        jump._TriggerLeft = Box(Make("StakeLeftTrigger", root), left, -1f, 3f, 2f, true);
+        jump._TriggerRight = Box(Make("StakeRightTrigger", root), right, -1f, 3f, 2f, true);
+        jump._ButtonLeft = Button("StakeLeftButton", root, left, 1f);
+        jump._ButtonRight = Button("StakeRightButton", root, right, 1f);
+        jump._ButtonLeft.GetComponent<Collider2D>().enabled = false;
+        jump._ButtonRight.GetComponent<Collider2D>().enabled = false;
+        jump._JumpLeftPos = Make("StakeLeft", root);
+        jump._JumpLeftPos.transform.localPosition = new Vector3(left, -1f, 0f);
+        jump._JumpRightPos = Make("StakeRight", root);
+        jump._JumpRightPos.transform.localPosition = new Vector3(right, -1f, 0f);
     }
 
     /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its

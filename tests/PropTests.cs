@@ -65,4 +65,29 @@ public class PropTests : GameTest
         Assert.Single(TimesOf("PlayerBumpTree Load plays Player_BumpTree"));
         Assert.Empty(TimesOf("sound started: touch_blinking"));
     }
+
+    [Fact]
+    public void TheDragonJumpsFromStakeToStakeAndBack()
+    {
+        LoadLevel("Forest");
+        GoTo(157f);
+        Walk(true, 0.1f);
+        Host.Run(1f);
+        Host.Tap(GameObject.Find("StakeLeftButton"));
+        Host.Run(1f);
+        Assert.Single(TimesOf("JumpStake Load plays JumpStake_Left"));
+        Assert.Equal(0.5f, GameObject.Find("JumpStake Load").GetComponent<Animator>().speed);
+        Assert.False(m_Dragon.activeSelf);
+        Host.Run(4.5f);
+        AssertNear(GameObject.Find("StakeRight").transform.position, m_Dragon.transform.position);
+        Assert.Equal(166f, Camera.main.transform.position.x, 1);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+
+        Assert.Equal(1f, Alpha("StakeRightButton"), 3);
+        Host.Tap(GameObject.Find("StakeRightButton"));
+        Host.Run(5.2f);
+        Assert.Single(TimesOf("JumpStake Load plays JumpStake_Right"));
+        AssertNear(GameObject.Find("StakeLeft").transform.position, m_Dragon.transform.position);
+        Assert.Null(GameObject.Find("JumpStake Load"));
+    }
 }
