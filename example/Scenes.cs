@@ -21,7 +21,7 @@ public static class Scenes
             case Logo: BuildLogo(root); break;
             case HomePage: BuildHomePage(root); break;
             case SelectLevel: BuildSelectLevel(root); break;
-            default: BuildIslandLevel(root, level == "Forest"); break;
+            default: BuildIslandLevel(root, level); break;
         }
         root.SetActive(true);
     }
@@ -93,9 +93,9 @@ public static class Scenes
 
     /// <summary>An island's level: the scene manager, the camera, the ground and its water, the sky
     /// where a dropped dragon falls, the dragon, and the island's scenery and props.</summary>
-    static void BuildIslandLevel(GameObject root, bool isFree)
+    static void BuildIslandLevel(GameObject root, string level)
     {
-        Make("MS_EXP", root).AddComponent<MS_EXP>()._IsFree = isFree;
+        Make("MS_EXP", root).AddComponent<MS_EXP>()._IsFree = level == "Forest";
         GameObject camera = Make("Main Camera", root);
         camera.tag = "MainCamera";
         camera.transform.localPosition = new Vector3(0f, 0f, -10f);
@@ -133,12 +133,28 @@ public static class Scenes
         control._CenterOfMass = new Vector2(0f, -0.5f);
         Box(Tagged("Foot", "Player_Foot", dragon), 0f, -0.9f, 0.6f, 0.2f, true);
 
-        if (isFree)
+        switch (level)
         {
-            BuildForest(root, camera);
-            BuildScenery(root);
-            BuildBumpTree(root, 150f);
-            BuildJumpStakes(root, 160f, 166f);
+            case "Forest":
+                BuildForest(root, camera);
+                BuildScenery(root);
+                BuildBumpTree(root, 150f);
+                BuildJumpStakes(root, 160f, 166f);
+                break;
+            case "SkyIsland":
+                BuildSeesaw(root, 15f);
+                BuildCrocodile(root, 30f);
+                BuildCottonCandy(root, 45f);
+                BuildFlowers(root, 60f);
+                BuildMushroom(root, 75f);
+                break;
+            case "Mountain":
+                BuildSandpit(root, 15f);
+                BuildSoil(root, 30f);
+                BuildSkunk(root, 45f);
+                BuildTyrannosaurus(root, 60f);
+                BuildWoodPile(root, 75f);
+                break;
         }
     }
 
@@ -293,6 +309,171 @@ public static class Scenes
         jump._JumpRightPos.transform.localPosition = new Vector3(right, -1f, 0f);
     }
 
+    /// <summary>The seesaw: its start zone, the partner's sprite and the spot where the ride ends.</summary>
+    static void BuildSeesaw(GameObject root, float x)
+    {
+        GameObject seesaw = Sprite("Seesaw", root, x, 0f);
+        seesaw.AddComponent<Animator>();
+        PlaySeesaw play = seesaw.AddComponent<PlaySeesaw>();
+        play._StartPos = Box(Make("SeesawStart", root), x - 2f, -1f, 3f, 2f, true).transform;
+        play._EndPos = Spot("SeesawEnd", root, x + 3f).transform;
+        play._Button = Button("SeesawButton", root, x - 2f, 1f);
+        play._PachycephalosaurSp = Sprite("Pachycephalosaur", root, x + 2f, -1f).GetComponent<SpriteRenderer>();
+    }
+
+    /// <summary>The crocodile: its animator on the prop, its sprite apart, so that hiding the
+    /// sprite leaves the prop running.</summary>
+    static void BuildCrocodile(GameObject root, float x)
+    {
+        GameObject prop = Make("Crocodile", root);
+        prop.AddComponent<Animator>();
+        Player_Crocodile crocodile = prop.AddComponent<Player_Crocodile>();
+        crocodile._Crocodile = Sprite("CrocodileSprite", root, x + 2f, -1f);
+        crocodile._Trigger = Box(Make("CrocodileTrigger", root), x, -1f, 5f, 2f, true);
+        crocodile._Button = ScaledButton("CrocodileButton", root, x, 1f);
+        crocodile._StartPos = Spot("CrocodileStart", root, x - 1f).transform;
+    }
+
+    /// <summary>The cotton candy machine with a spot on each side, and the prefab whose clip makes,
+    /// eats and drops the candy.</summary>
+    static void BuildCottonCandy(GameObject root, float x)
+    {
+        GameObject prop = Make("CottonCandy", root);
+        Player_EatCottonCandy eat = prop.AddComponent<Player_EatCottonCandy>();
+        eat._Tigger = Box(Make("CottonCandyTrigger", root), x, -1f, 5f, 2f, true);
+        eat._Button = ScaledButton("CottonCandyButton", root, x, 1f);
+        eat._EatCottonCandy = Sprite("CottonCandyMachine", root, x, 0f);
+        eat._LeftTr = Spot("CottonCandyLeft", root, x - 1.5f).transform;
+        eat._RightTr = Spot("CottonCandyRight", root, x + 1.5f).transform;
+
+        GameObject load = Prefab("EatCottonCandy Load", root);
+        load.AddComponent<Animator>();
+        EatCandyEvent events = load.AddComponent<EatCandyEvent>();
+        events._Candys = new GameObject[3];
+        for (int i = 0; i < events._Candys.Length; i++)
+        {
+            events._Candys[i] = Prefab("Candy" + (i + 1), root);
+            events._Candys[i].AddComponent<SpriteRenderer>();
+            events._Candys[i].AddComponent<Animator>();
+            events._Candys[i].AddComponent<Rigidbody2D>().isKinematic = true;
+        }
+        events._PlayerEat = Prefab("PlayerEat", root);
+        events._PlayerEat.AddComponent<Animator>();
+        events._EatCottonCandyLeftParent = Make("EatLeft", load);
+        events._EatCottonCandyRightParent = Make("EatRight", load);
+        events._CandyTr = Make("CandyHolder", load).transform;
+    }
+
+    /// <summary>The flower, the flowers each bite leaves, and its top, whose leaving the screen
+    /// grows it back.</summary>
+    static void BuildFlowers(GameObject root, float x)
+    {
+        GameObject prop = Make("Flowers", root);
+        Player_EatFlowers eat = prop.AddComponent<Player_EatFlowers>();
+        eat._Trigger = Box(Make("FlowerTrigger", root), x, -1f, 5f, 2f, true);
+        eat._Button = ScaledButton("FlowerButton", root, x, 1f);
+        eat._Flower = Sprite("Flower", root, x, 0f);
+        // The flower's top stays in view while the camera looks up at the bite.
+        eat._Visible = Sprite("FlowerTop", root, x, 2f);
+        eat._LeftPos = Spot("FlowerLeft", root, x - 1.5f).transform;
+        eat._RightPos = Spot("FlowerRight", root, x + 1.5f).transform;
+        eat._EatFlowerLeftParent = Spot("EatFlowerLeft", root, x - 1.5f);
+        eat._EatFlowerRightParent = Spot("EatFlowerRight", root, x + 1.5f);
+        eat._Flowers = new GameObject[4];
+        for (int i = 0; i < eat._Flowers.Length; i++)
+        {
+            eat._Flowers[i] = Prefab("Flower" + i, root);
+            eat._Flowers[i].AddComponent<SpriteRenderer>();
+        }
+    }
+
+    /// <summary>The small mushroom the dragon eats from either side.</summary>
+    static void BuildMushroom(GameObject root, float x)
+    {
+        GameObject prop = Make("MushroomPatch", root);
+        Player_EatMushroom eat = prop.AddComponent<Player_EatMushroom>();
+        eat._Trigger = Box(Make("MushroomTrigger", root), x, -1f, 5f, 2f, true);
+        eat._Button = ScaledButton("MushroomButton", root, x, 1f);
+        eat._Visible = Sprite("MushroomBed", root, x, -1.5f);
+        eat._LoadParentLeft = Spot("MushroomLeft", root, x - 1.5f).transform;
+        eat._LoadParentRight = Spot("MushroomRight", root, x + 1.5f).transform;
+        eat._SmallMushroomAni = Sprite("SmallMushroom", root, x, -1.5f).AddComponent<Animator>();
+    }
+
+    /// <summary>The sandpit, its three sand shapes, and its edge whose leaving the screen smooths
+    /// the sand again.</summary>
+    static void BuildSandpit(GameObject root, float x)
+    {
+        GameObject prop = Make("Sandpit", root);
+        Player_PlaySand play = prop.AddComponent<Player_PlaySand>();
+        play._Trigger = Box(Make("SandTrigger", root), x, -1f, 5f, 2f, true);
+        play._Button = ScaledButton("SandButton", root, x, 1f);
+        play._Sand = Sprite("Sand", root, x, -1.8f);
+        play._VisibleGo = Sprite("SandpitEdge", root, x, -1.9f);
+        play._PlayerLeftParent = Spot("SandLeft", root, x - 1.5f);
+        play._PlayerRightParent = Spot("SandRight", root, x + 1.5f);
+        play._Sands = new GameObject[3];
+        for (int i = 0; i < play._Sands.Length; i++)
+        {
+            play._Sands[i] = Prefab("SandShape" + i, root);
+            play._Sands[i].AddComponent<SpriteRenderer>();
+        }
+    }
+
+    /// <summary>The soil, which is its own trigger; the ride ends further right.</summary>
+    static void BuildSoil(GameObject root, float x)
+    {
+        GameObject soil = Box(Make("Soil", root), x, -1f, 5f, 2f, true);
+        Player_PlaySoil play = soil.AddComponent<Player_PlaySoil>();
+        play._Button = Button("SoilButton", root, x, 1f);
+        play._PlaySoilParent = Spot("SoilParent", root, x);
+        play._StartPos = Spot("SoilStart", root, x - 1.5f).transform;
+        play._EndPos = Spot("SoilEnd", root, x + 6f).transform;
+    }
+
+    /// <summary>The skunk, whose start spot is also its trigger, and the night mask it darkens.</summary>
+    static void BuildSkunk(GameObject root, float x)
+    {
+        GameObject prop = Make("Skunk", root);
+        Player_Skunk skunk = prop.AddComponent<Player_Skunk>();
+        skunk._StartPos = Box(Make("SkunkStart", root), x - 1.5f, -1f, 3f, 2f, true).transform;
+        skunk._Button = Button("SkunkButton", root, x, 1f);
+        skunk._SkunkParent = Spot("SkunkParent", root, x + 1f);
+        skunk._PlayerFaintParent = Spot("PlayerFaintParent", root, x - 1.5f);
+        skunk._SkunkScene = Sprite("SkunkScene", root, x + 1f, -1f);
+        skunk._Mask = Sprite("SkunkMask", root, x, 0f);
+        skunk._Mask.AddComponent<Ferr2DT_PathTerrain>();
+    }
+
+    /// <summary>The tyrannosaurus, its head on screen keeping its animator running.</summary>
+    static void BuildTyrannosaurus(GameObject root, float x)
+    {
+        GameObject prop = Make("Tyrannosaurus", root);
+        Player_Tyrannosaurus rex = prop.AddComponent<Player_Tyrannosaurus>();
+        rex._StartPos = Box(Make("RexStart", root), x - 2f, -1f, 3f, 2f, true);
+        rex._EndPos = Spot("RexEnd", root, x - 5f);
+        rex._Button = ScaledButton("RexButton", root, x - 2f, 1f);
+        rex._PlayerParent = Spot("RexPlayerParent", root, x - 2f);
+        rex._SceneTyrannosaurus = Sprite("RexScene", root, x + 1f, 0f);
+        rex._SceneTyrannosaurus.AddComponent<Animator>();
+        rex._TyrannosaurusHead = Sprite("RexHead", root, x + 1f, 2f);
+    }
+
+    /// <summary>The woodpile in its start and end states, with the spot the dragon ends on.</summary>
+    static void BuildWoodPile(GameObject root, float x)
+    {
+        GameObject prop = Make("WoodPile", root);
+        Player_WoodPile pile = prop.AddComponent<Player_WoodPile>();
+        pile._Trigger = Box(Make("WoodPileTrigger", root), x, -1f, 5f, 2f, true);
+        pile._Button = ScaledButton("WoodPileButton", root, x, 1f);
+        pile._WoodPileParent = Spot("WoodPileParent", root, x);
+        pile._WoodStartState = Sprite("WoodStart", root, x + 1f, -1f);
+        pile._WoodEndState = Sprite("WoodEnd", root, x + 1f, -1f);
+        pile._Visible = Sprite("WoodPileBase", root, x + 1f, -1.5f);
+        pile._StartTr = Spot("WoodPileStart", root, x - 1.5f).transform;
+        pile._EndTr = Spot("WoodPileEnd", root, x + 3f).transform;
+    }
+
     /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its
     /// collider, which is also where a dropped dragon lands on it.</summary>
     static GameObject Button(string name, GameObject parent, float x, float y)
@@ -300,6 +481,35 @@ public static class Scenes
         GameObject button = Box(Make(name, parent), x, y, 1f, 1f, true);
         button.AddComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f, 0f);
         return button;
+    }
+
+    /// <summary>A button that swells a little while shown, through its TweenScale.</summary>
+    static GameObject ScaledButton(string name, GameObject parent, float x, float y)
+    {
+        GameObject button = Button(name, parent, x, y);
+        TweenScale scale = button.AddComponent<TweenScale>();
+        scale.from = Vector3.one;
+        scale.to = new Vector3(1.2f, 1.2f, 1f);
+        return button;
+    }
+
+    /// <summary>A spot at the dragon's standing height.</summary>
+    static GameObject Spot(string name, GameObject parent, float x)
+    {
+        GameObject spot = Make(name, parent);
+        spot.transform.localPosition = new Vector3(x, -1f, 0f);
+        return spot;
+    }
+
+    /// <summary>A prefab that scripts load or copy by name, made like a scene object and kept
+    /// under an inactive holder, so that only its copies run.</summary>
+    static GameObject Prefab(string name, GameObject root)
+    {
+        GameObject holder = Make(name + " Prefab", root);
+        holder.SetActive(false);
+        GameObject prefab = Make(name, holder);
+        Resources.Add(name, prefab);
+        return prefab;
     }
 
     /// <summary>An object with a SpriteRenderer at (x, y) under parent.</summary>

@@ -64,6 +64,28 @@ public abstract class GameTest : IDisposable
         Host.Drag(m_Dragon, new Vector2(x, y) * (Screen.height / (2f * Camera.main.orthographicSize)), steps);
     }
 
+    /// <summary>Drags the dragon over to x, drops it and lets it land.</summary>
+    protected void GoTo(float x)
+    {
+        DragBy(x - m_Dragon.transform.position.x, 2f, 10);
+        Host.Run(1.5f);
+    }
+
+    protected static float Alpha(string name)
+    {
+        return GameObject.Find(name).GetComponent<SpriteRenderer>().color.a;
+    }
+
+    /// <summary>The ride is over: the dragon stands shown at the spot, under the player's control,
+    /// and the camera follows it again.</summary>
+    protected void AssertBackAt(string spot)
+    {
+        Assert.True(m_Dragon.activeSelf);
+        AssertNear(GameObject.Find(spot).transform.position, m_Dragon.transform.position);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Assert.True(Camera.main.GetComponent<CameraFollow>()._IsFollow);
+    }
+
     /// <summary>The game times at which the host reported exactly this.</summary>
     protected List<float> TimesOf(string report)
     {

@@ -4,18 +4,6 @@ using Xunit;
 /// <summary>The props the dragon plays with, each tried from its level as a player would.</summary>
 public class PropTests : GameTest
 {
-    /// <summary>Drags the dragon over to x, drops it and lets it land.</summary>
-    void GoTo(float x)
-    {
-        DragBy(x - m_Dragon.transform.position.x, 2f, 10);
-        Host.Run(1.5f);
-    }
-
-    static float Alpha(string name)
-    {
-        return GameObject.Find(name).GetComponent<SpriteRenderer>().color.a;
-    }
-
     [Fact]
     public void TheDragonBumpsTheTreeAndIsBackAtItsEndSpotThreeAndAHalfSecondsLater()
     {

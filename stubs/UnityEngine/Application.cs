@@ -69,6 +69,12 @@ namespace UnityEngine
             }
             return (T)asset;
         }
+
+        /// <summary>Hands out prefab, a host's object kept under an inactive parent, under that name.</summary>
+        public static void Add(string path, GameObject prefab)
+        {
+            s_Assets[typeof(GameObject).Name + ":" + path] = prefab;
+        }
     }
 
     public static class Time
