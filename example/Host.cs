@@ -23,6 +23,7 @@ public static class Host
         s_Report = report;
         s_Dragon = null;
         s_LastPlayed.Clear();
+        Scenes.FirstRun = true;
         Engine.BuildLevel = level =>
         {
             Report("level loaded: " + level);

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays one short session: the logo, the home page, the level select, then the forest level, where
-/// the dragon walks right and left, is tapped, is dragged up and dropped, lands and walks again.
+/// the baby dragon hatches, walks right and left, is tapped, is dragged up and dropped, lands and walks again.
 /// </summary>
 public static class Program
 {
@@ -19,7 +19,8 @@ public static class Program
         Host.Tap(GameObject.Find("Mountain"));
         Host.Run(1.5f);
         Host.Tap(GameObject.Find("Forest"));
-        Host.Run(1f);
+        // The run's first forest opens with the baby hatching; then it is the player's.
+        Host.Run(4.5f);
 
         GameObject dragon = GameObject.FindGameObjectWithTag("Player");
         GameObject ground = GameObject.Find("Ground");

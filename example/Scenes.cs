@@ -11,6 +11,10 @@ public static class Scenes
     public const string HomePage = "HomePage";
     public const string SelectLevel = "SelectLevel";
 
+    /// <summary>Whether the game has yet to open the forest: its first opening in a run is the
+    /// baby's birth (PlayerBorn's _FirstRun).</summary>
+    public static bool FirstRun = true;
+
     /// <summary>Builds the level of that name; each island's level is named after its island.</summary>
     public static void Build(string level)
     {
@@ -136,6 +140,8 @@ public static class Scenes
         switch (level)
         {
             case "Forest":
+                BuildMotherAndBaby(root, dragon, FirstRun);
+                FirstRun = false;
                 BuildForest(root, camera);
                 BuildScenery(root);
                 BuildBumpTree(root, 150f);
@@ -273,6 +279,26 @@ public static class Scenes
         }
         spring.transform.localPosition = new Vector3(138f, -2f, 0f);
         Make("Fountain", root).AddComponent<FountainEvent>();
+    }
+
+    /// <summary>The egg at the dragon's start, where it hatches on a first run, and the mother it
+    /// jumps with from either side of her zone.</summary>
+    static void BuildMotherAndBaby(GameObject root, GameObject dragon, bool firstRun)
+    {
+        PlayerBorn born = Box(Make("MotherZone", root), 3f, -1f, 4f, 2f, true).AddComponent<PlayerBorn>();
+        born._FirstRun = firstRun;
+        born._Player = dragon;
+        born._Egg = Sprite("Egg", root, 0f, -1.5f);
+        born._BornPos = Spot("BornPos", root, 0f).transform;
+        born._BornParent = Spot("BornParent", root, 0f);
+        born._Button = ScaledButton("MotherButton", root, 3f, 1f);
+        born._LeftJumpPos = Spot("MotherLeft", root, 2.5f).transform;
+        born._RightJumpPos = Spot("MotherRight", root, 3.5f).transform;
+        born._JumpLeftParent = Spot("JumpLeftParent", root, 2.5f);
+        born._JumpRightParent = Spot("JumpRightParent", root, 3.5f);
+        born._ScenePlayerMother = Sprite("Mother", root, 4.5f, 0f);
+        born._ScenePlayerMother.AddComponent<Animator>();
+        born._SceneMotherHead = Sprite("MotherHead", root, 4.5f, 1.5f);
     }
 
     /// <summary>The apple tree that the dragon bumps, its spots at the dragon's standing height.</summary>

@@ -145,9 +145,10 @@ public class PlayerBorn : MonoBehaviour {
         }
         else
         {
-            // Without the intro, the mother idles at once and the egg is removed.
+            // Without the intro, the mother idles at once, the egg is removed and the dragon shown.
             m_MotherIdle = true;
             _Egg.SetActive(false);
+            m_PlayerSp.enabled = true;
         }
     }
 

@@ -105,8 +105,8 @@ public class Player_Bask : MonoBehaviour {
 		};
 
 		UIEventListener.Get(_Button).onClick += delegate(GameObject go) {
-			// Mode None means another scene owns the character, so taps are ignored.
-			if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.None) {
+			// SystemControl means a scene owns the character, so taps are ignored.
+			if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.SystemControl) {
 				return;
 			}
 			if ((m_PlayerControl._State == Player_Controller.State.Stop) || (m_PlayerControl._State == Player_Controller.State.Walk)) {

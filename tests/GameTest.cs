@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test plays in a fresh world hosted as the example hosts it, on a store where
-/// nothing is bought; Log holds what the host reported.</summary>
+/// nothing is bought, past the game's first run; Log holds what the host reported.</summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly List<string> Log = new List<string>();
@@ -16,6 +16,8 @@ public abstract class GameTest : IDisposable
     {
         Store.SetBought(false);
         Host.Start(Log.Add);
+        // The forest opens as on a later run, without the birth, unless a test asks for it.
+        Scenes.FirstRun = false;
     }
 
     public void Dispose()

@@ -19,13 +19,6 @@ public class SceneryTests : GameTest
         };
     }
 
-    /// <summary>Drags the dragon over to x, drops it and lets it land, the camera following.</summary>
-    void GoTo(float x)
-    {
-        DragBy(x - m_Dragon.transform.position.x, 2f, 10);
-        Host.Run(1.5f);
-    }
-
     static void Send(string name, string message)
     {
         GameObject.Find(name).SendMessage(message);

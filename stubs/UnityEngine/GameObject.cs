@@ -30,6 +30,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>This object itself, as Unity 4's GameObject.gameObject gives it.</summary>
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
         public Transform transform
         {
             get { return (Transform)m_Components[0]; }

@@ -1,0 +1,27 @@
+// Stand-in for the iTween animation library: a tween put on the object turns it about z by the
+// given angle, evenly over the given seconds of game time, and then removes itself.
+using UnityEngine;
+
+public class iTween : MonoBehaviour
+{
+    float m_Angle, m_Time, m_Elapsed;
+
+    /// <summary>Turns target by amount.z degrees more about z over time seconds.</summary>
+    public static void RotateAdd(GameObject target, Vector3 amount, float time)
+    {
+        iTween tween = target.AddComponent<iTween>();
+        tween.m_Angle = amount.z;
+        tween.m_Time = time;
+    }
+
+    void Update()
+    {
+        float step = m_Time <= 0f ? 1f : Mathf.Clamp(Time.deltaTime, 0f, m_Time - m_Elapsed) / m_Time;
+        m_Elapsed += Time.deltaTime;
+        transform.Rotate(new Vector3(0f, 0f, m_Angle * step), Space.Self);
+        if (m_Elapsed >= m_Time)
+        {
+            Destroy(this);
+        }
+    }
+}
