@@ -148,18 +148,29 @@ public static class Scenes
                 BuildJumpStakes(root, 160f, 166f);
                 break;
             case "SkyIsland":
+                BuildBask(root, -5f);
                 BuildSeesaw(root, 15f);
                 BuildCrocodile(root, 30f);
                 BuildCottonCandy(root, 45f);
                 BuildFlowers(root, 60f);
                 BuildMushroom(root, 75f);
+                BuildAnkylosaurus(root, 90f);
+                BuildBarbecue(root, 105f);
+                BuildBubbleMachine(root, 120f);
+                BuildHelpDragon(root, 135f);
+                BuildJumpDown(root, 150f);
                 break;
             case "Mountain":
+                BuildSleep(root, -5f);
                 BuildSandpit(root, 15f);
                 BuildSoil(root, 30f);
                 BuildSkunk(root, 45f);
                 BuildTyrannosaurus(root, 60f);
                 BuildWoodPile(root, 75f);
+                BuildMice(root, 90f);
+                BuildBall(root, 105f);
+                BuildSpringIsland(root, 120f);
+                BuildTrampoline(root, 135f);
                 break;
         }
     }
@@ -498,6 +509,190 @@ public static class Scenes
         pile._Visible = Sprite("WoodPileBase", root, x + 1f, -1.5f);
         pile._StartTr = Spot("WoodPileStart", root, x - 1.5f).transform;
         pile._EndTr = Spot("WoodPileEnd", root, x + 3f).transform;
+    }
+
+    /// <summary>The sunshade where the dragon basks; the island opens with it basking there.</summary>
+    static void BuildBask(GameObject root, float x)
+    {
+        Player_Bask bask = Make("Bask", root).AddComponent<Player_Bask>();
+        bask._First = true;
+        bask._Trigger = Box(Make("BaskTrigger", root), x, -1f, 4f, 2f, true);
+        bask._Button = ScaledButton("BaskButton", root, x, 1f);
+        bask._Glasses = Sprite("Glasses", root, x + 2f, -0.5f);
+        bask._SunShadeAni = Sprite("SunShade", root, x, 1f).AddComponent<Animator>();
+        bask._SaskIdle = Sprite("BaskIdle", root, x - 1f, -1f);
+        bask._LoadBaskEnterParent = Spot("BaskEnterParent", root, x - 1f);
+        // The basking dragon is pressed through the collider of the loop's parent.
+        bask._LoadBaskLoopParent = Box(Make("BaskLoopParent", root), x - 1f, -1f, 2f, 1f, true);
+        bask._BaskEnterPos = Spot("BaskEnter", root, x - 1f).transform;
+        bask._BaskExitPos = Spot("BaskExit", root, x + 2f).transform;
+        // Its clip sounds the singing loop.
+        GameObject load = Prefab("Bask Load", root);
+        load.AddComponent<Animator>();
+        load.AddComponent<EnterAndExitAudio>();
+    }
+
+    /// <summary>The ankylosaurus: the dragon walks to the end spot, then to the start spot beside it.</summary>
+    static void BuildAnkylosaurus(GameObject root, float x)
+    {
+        Player_Ankylosaurus play = Make("Ankylosaurus", root).AddComponent<Player_Ankylosaurus>();
+        play._Trigger = Box(Make("AnkylosaurusTrigger", root), x, -1f, 5f, 2f, true);
+        play._Button = ScaledButton("AnkylosaurusButton", root, x, 1f);
+        play._AnkylosaurusScene = Sprite("AnkylosaurusScene", root, x + 1f, 0f);
+        play._AnkylosaurusScene.AddComponent<Animator>();
+        play._Visible = Sprite("AnkylosaurusTail", root, x + 1f, -1f);
+        play._AnkylosaurusParent = Spot("AnkylosaurusParent", root, x + 1f);
+        play._PlayerPlayParent = Spot("PlayerPlayParent", root, x);
+        play._EndTr = Spot("AnkylosaurusEnd", root, x - 1.5f).transform;
+        play._StartTr = Spot("AnkylosaurusStart", root, x + 1.5f).transform;
+        play._CameraTr = Sprite("AnkylosaurusView", root, x, 0f).transform;
+    }
+
+    /// <summary>The barbecue: its fire, the kebab and the dragon who grills with ours.</summary>
+    static void BuildBarbecue(GameObject root, float x)
+    {
+        Player_Barbecue play = Make("Barbecue", root).AddComponent<Player_Barbecue>();
+        play._Trigger = Box(Make("BarbecueTrigger", root), x, -1f, 5f, 2f, true);
+        play._Button = ScaledButton("BarbecueButton", root, x, 1f);
+        play._Dragon = Sprite("BarbecueDragon", root, x + 2f, -1f);
+        play._Dragon.AddComponent<Animator>();
+        play._Kebab = Sprite("Kebab", root, x, 0f);
+        play._Fire = Sprite("BarbecueFire", root, x, -1.5f);
+        play._Fire.AddComponent<Animator>();
+        play._PlayerBarbeuceParen = Spot("BarbecueParent", root, x);
+        play._StartTr = Spot("BarbecueStart", root, x - 1.5f).transform;
+        play._EndTr = Spot("BarbecueEnd", root, x - 3f).transform;
+    }
+
+    /// <summary>The bubble machine, which is its own trigger, with its control rod.</summary>
+    static void BuildBubbleMachine(GameObject root, float x)
+    {
+        Player_BubbleMachine play = Box(Make("BubbleMachine", root), x, -1f, 5f, 2f, true).AddComponent<Player_BubbleMachine>();
+        play._Button = ScaledButton("BubbleMachineButton", root, x, 1f);
+        play._ControlRod = Sprite("ControlRod", root, x, 0f);
+        play._StartLeft = Spot("BubbleStartLeft", root, x - 1.5f).transform;
+        play._StartRight = Spot("BubbleStartRight", root, x + 1.5f).transform;
+        play._LoadLeftParent = Spot("BubbleLeftParent", root, x - 1.5f);
+        play._LoadRightParent = Spot("BubbleRightParent", root, x + 1.5f);
+        play._EndLeft = Spot("BubbleEndLeft", root, x - 4f).transform;
+        play._EndRight = Spot("BubbleEndRight", root, x + 4f).transform;
+    }
+
+    /// <summary>The stegosaurus whose stone the dragon pushes away, and the stone moved.</summary>
+    static void BuildHelpDragon(GameObject root, float x)
+    {
+        Player_HelpDragon help = Box(Make("HelpDragon", root), x, -1f, 5f, 2f, true).AddComponent<Player_HelpDragon>();
+        help._Button = Button("HelpDragonButton", root, x, 1f);
+        help._SceneDragon = Sprite("Stegosaurus", help.gameObject, 1f, 1f);
+        help._SceneDragon.AddComponent<Animator>();
+        help._Stone = new[] { Sprite("Stone", root, x + 2f, -1.5f), Sprite("StoneMoved", root, x + 6f, -1.5f) };
+        help._LeftTra = Spot("HelpLeft", root, x - 1.5f).transform;
+        help._PlayerBow = Spot("PlayerBowParent", root, x - 1.5f);
+        help._PushStartTra = Spot("PushStart", root, x).transform;
+        help._PlayerPush = Spot("PlayerPushParent", root, x);
+        help._PushEndTra = Spot("PushEnd", root, x + 3f).transform;
+    }
+
+    /// <summary>The tree's ledge where a dragon walking right jumps down to the end spot.</summary>
+    static void BuildJumpDown(GameObject root, float x)
+    {
+        Player_JumpDown jump = Box(Make("JumpDown", root), x, -1f, 1f, 2f, true).AddComponent<Player_JumpDown>();
+        jump._PlayerJumpParent = Spot("JumpDownSpot", root, x);
+        jump._TreeSp = Sprite("JumpTree", root, x + 1f, 1f).GetComponent<SpriteRenderer>();
+        jump._CenterPos = Spot("JumpDownCenter", root, x + 2f).transform;
+        jump._EndPos = Spot("JumpDownEnd", root, x + 5f).transform;
+    }
+
+    /// <summary>The bed where the dragon sleeps; the mountain opens with it asleep there.</summary>
+    static void BuildSleep(GameObject root, float x)
+    {
+        // Its own collider is where the sleeping dragon is pressed.
+        Player_Sleep sleep = Box(Make("Sleep", root), x, -1f, 3f, 1f, true).AddComponent<Player_Sleep>();
+        sleep._First = true;
+        sleep._Trigger = Box(Make("SleepTrigger", root), x, -1f, 5f, 2f, true);
+        sleep._Button = ScaledButton("SleepButton", root, x, 1f);
+        sleep._Sleep = Sprite("SleepScene", root, x, -1f);
+        sleep._SleepTr = Spot("SleepView", root, x).transform;
+        sleep._LeftPos = Spot("SleepLeft", root, x - 1.5f).transform;
+        sleep._RightPos = Spot("SleepRight", root, x + 1.5f).transform;
+        sleep._SleepLeftParent = Spot("SleepLeftParent", root, x - 1.5f);
+        sleep._SleepRightParent = Spot("SleepRightParent", root, x + 1.5f);
+        sleep._Foods = new GameObject[3];
+        for (int i = 0; i < sleep._Foods.Length; i++)
+        {
+            sleep._Foods[i] = Prefab("DreamFood" + i, root);
+            sleep._Foods[i].AddComponent<SpriteRenderer>();
+        }
+        // Its clip snores; its child 0 is the dream bubble.
+        GameObject load = Prefab("PlayerSleep Load", root);
+        load.AddComponent<Animator>();
+        load.AddComponent<SleepEvent>();
+        Make("DreamBubble", load);
+    }
+
+    /// <summary>The mice, set lunging from either side's button.</summary>
+    static void BuildMice(GameObject root, float x)
+    {
+        Player_Mouse mice = Make("Mice", root).AddComponent<Player_Mouse>();
+        mice._MousePrefab = Prefab("Mouse", root);
+        mice._MousePrefab.AddComponent<Animator>();
+        mice._TriggerLeft = Box(Make("MiceTriggerLeft", root), x - 3f, -1f, 3f, 2f, true);
+        mice._TriggerRight = Box(Make("MiceTriggerRight", root), x + 3f, -1f, 3f, 2f, true);
+        mice._ButtonLeft = ScaledButton("MiceButtonLeft", root, x - 3f, 1f);
+        mice._ButtonRight = ScaledButton("MiceButtonRight", root, x + 3f, 1f);
+        mice._LoadPlayerParentLeft = Spot("MiceLeft", root, x - 3f);
+        mice._LoadPlayerParentRight = Spot("MiceRight", root, x + 3f);
+        mice._LoadMouseLeftParent = Sprite("MouseHoleLeft", root, x - 1f, -1.5f).transform;
+        mice._LoadMouseRightParent = Sprite("MouseHoleRight", root, x + 1f, -1.5f).transform;
+        mice._EndPosLeft = Spot("MiceEndLeft", root, x + 6f).transform;
+        mice._EndPosRight = Spot("MiceEndRight", root, x - 6f).transform;
+    }
+
+    /// <summary>The dragon who plays ball, its animator on the prop, and the ball.</summary>
+    static void BuildBall(GameObject root, float x)
+    {
+        GameObject prop = Make("BallGame", root);
+        prop.AddComponent<Animator>();
+        Player_PlayBall ball = prop.AddComponent<Player_PlayBall>();
+        ball._KuytDragon = Sprite("BallDragon", root, x + 2f, -1f);
+        ball._BallVisible = Sprite("Ball", root, x + 1f, -1.5f);
+        ball._Trigger = Box(Make("BallTrigger", root), x, -1f, 5f, 2f, true);
+        ball._Button = ScaledButton("BallButton", root, x, 1f);
+        ball._StartPos = Spot("BallStart", root, x - 1.5f).transform;
+        ball._EndPos = Spot("BallEnd", root, x + 4f).transform;
+    }
+
+    /// <summary>The spring and the island bobbing high above it.</summary>
+    static void BuildSpringIsland(GameObject root, float x)
+    {
+        Player_SpringEvent spring = Make("SpringIsland", root).AddComponent<Player_SpringEvent>();
+        spring._Island = Sprite("FloatingIsland", spring.gameObject, 0f, 9f);
+        spring._ScenePlaySpringAni = Sprite("SpringBoard", root, x, -1.5f).AddComponent<Animator>();
+        spring._Trigger = Box(Make("SpringTrigger", root), x, -1f, 5f, 2f, true);
+        spring._Button = ScaledButton("SpringButton", root, x, 1f);
+        spring._LeftTr = Spot("SpringLeft", root, x - 1.5f).transform;
+        spring._RightTr = Spot("SpringRight", root, x + 1.5f).transform;
+        spring._EndTr = Spot("SpringEnd", root, x + 4f).transform;
+        spring.transform.localPosition = new Vector3(x, 0f, 0f);
+    }
+
+    /// <summary>The trampoline, and the prefab for each side whose dragon the camera follows.</summary>
+    static void BuildTrampoline(GameObject root, float x)
+    {
+        Player_Trampoline play = Make("Trampoline", root).AddComponent<Player_Trampoline>();
+        play._Trigger = Box(Make("TrampolineTrigger", root), x, -1f, 5f, 2f, true);
+        play._Button = ScaledButton("TrampolineButton", root, x, 1f);
+        play._Trampoline = Sprite("TrampolineBed", root, x, -1.5f);
+        play._StartPosLeft = Spot("TrampolineStartLeft", root, x - 1.5f).transform;
+        play._StartPosRight = Spot("TrampolineStartRight", root, x + 1.5f).transform;
+        play._EndPosLeft = Spot("TrampolineEndLeft", root, x + 4f).transform;
+        play._EndPosRight = Spot("TrampolineEndRight", root, x - 4f).transform;
+        foreach (string side in new[] { "LoadTrampoline_Left", "LoadTrampoline_Right" })
+        {
+            GameObject load = Prefab(side, root);
+            load.AddComponent<Animator>();
+            load.AddComponent<ChangeSpriterLayer>()._Player = Sprite("TrampolineRider", load, 0f, 3f);
+        }
     }
 
     /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its

@@ -8,6 +8,10 @@ public class MountainTests : GameTest
     {
         Store.SetBought(true);
         LoadLevel("Mountain");
+        // The mountain opens with the dragon asleep; once it dreams, a press wakes it.
+        Host.Run(1.2f);
+        Host.Tap(GameObject.Find("Sleep"));
+        Host.Run(2.6f);
     }
 
     [Fact]

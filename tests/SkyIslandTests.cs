@@ -8,6 +8,9 @@ public class SkyIslandTests : GameTest
     {
         Store.SetBought(true);
         LoadLevel("SkyIsland");
+        // The island opens with the dragon basking; a press brings it out.
+        Host.Tap(GameObject.Find("BaskLoopParent"));
+        Host.Run(1.5f);
     }
 
     [Fact]
