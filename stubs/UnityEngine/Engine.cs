@@ -198,6 +198,11 @@ namespace UnityEngine
                 }
                 foreach (Component c in each.m_Components.ToArray())
                 {
+                    if (c is Rigidbody2D)
+                    {
+                        // A body leaves the physics world with its object and comes back at rest.
+                        ((Rigidbody2D)c).velocity = new Vector2(0f, 0f);
+                    }
                     if (active)
                     {
                         Activate(c);
