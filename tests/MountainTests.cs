@@ -115,4 +115,145 @@ public class MountainTests : GameTest
         Assert.Null(GameObject.Find("WoodEnd"));
         Assert.NotNull(GameObject.Find("WoodPileButton"));
     }
+
+    [Fact]
+    public void TheDragonSleepsOnTheNearerSideAndWakesOnTheOther()
+    {
+        Host.Tap(GameObject.Find("SleepButton"));
+        Host.Run(0.3f);
+        Assert.Single(TimesOf("PlayerSleep Load plays Player_SleepBerforeRight"));
+        Assert.False(m_Dragon.activeSelf);
+        Host.Run(2f);
+        Assert.Equal(-5f, Camera.main.transform.position.x, 3);
+        Assert.NotNull(GameObject.Find("DreamBubble").transform.GetChild(0));
+
+        Host.Tap(GameObject.Find("Sleep"));
+        Host.Run(0.2f);
+        Assert.Single(TimesOf("PlayerSleep Load plays Player_WakeUpRight"));
+        Assert.Throws<System.ArgumentOutOfRangeException>(() => GameObject.Find("DreamBubble").transform.GetChild(0));
+        Host.Run(2.4f);
+        AssertBackAt("SleepLeft");
+        Assert.Null(GameObject.Find("PlayerSleep Load"));
+    }
+
+    [Fact]
+    public void EitherSidesButtonSetsTheMiceLunging()
+    {
+        GoTo(85.6f);
+        Host.Tap(GameObject.Find("MiceButtonLeft"));
+        Host.Run(1f);
+        Assert.Single(TimesOf("LungingMouse Load plays LungingMouse"));
+        Assert.Single(TimesOf("Mouse plays Mouse"));
+        Assert.False(m_Dragon.activeSelf);
+        Host.Run(1.3f);
+        Assert.Equal(2, TimesOf("Mouse plays Mouse").Count);
+        Host.Run(2f);
+        AssertBackAt("MiceEndLeft");
+        Assert.Null(GameObject.Find("Mouse"));
+        Assert.Null(GameObject.Find("LungingMouse Load"));
+
+        GoTo(94.4f);
+        Host.Tap(GameObject.Find("MiceButtonRight"));
+        Host.Run(5f);
+        Assert.Equal(2, TimesOf("LungingMouse Load plays LungingMouse").Count);
+        AssertBackAt("MiceEndRight");
+    }
+
+    [Fact]
+    public void TheDragonPlaysBallWhichComesBackOnceOffScreen()
+    {
+        Host.Run(8f);
+        Assert.InRange(Log.FindAll(line => line.Contains("BallGame plays KuytDragon_Idle0")).Count, 3, 8);
+        GoTo(103f);
+        Host.Tap(GameObject.Find("BallButton"));
+        Host.Run(0.5f);
+        Assert.Single(TimesOf("Player_PlayBall Load plays Player_PlayBall"));
+        Assert.Null(GameObject.Find("BallDragon"));
+        Assert.False(m_Dragon.activeSelf);
+        Host.Run(5.5f);
+        AssertBackAt("BallEnd");
+        Assert.NotNull(GameObject.Find("Player_PlayBall Load"));
+        Assert.False(GameObject.Find("BallButton").GetComponent<Collider2D>().enabled);
+
+        GoTo(125f);
+        Assert.Null(GameObject.Find("Player_PlayBall Load"));
+        Assert.NotNull(GameObject.Find("BallDragon"));
+    }
+
+    [Fact]
+    public void TheSpringIslandBobsUntilTheSpringThrowsTheDragon()
+    {
+        Transform island = GameObject.Find("FloatingIsland").transform;
+        float low = 20f, high = 0f;
+        for (int i = 0; i < 150; i++)
+        {
+            Host.Run(0.1f);
+            low = System.Math.Min(low, island.position.y);
+            high = System.Math.Max(high, island.position.y);
+        }
+        Assert.InRange(high, 9.95f, 10.05f);
+        Assert.InRange(low, 7.95f, 8.05f);
+
+        GoTo(118f);
+        Host.Tap(GameObject.Find("SpringButton"));
+        Assert.Equal(8.31f, island.position.y, 3);
+        Host.Run(0.5f);
+        Assert.Single(TimesOf("SpringEvent Load plays Player_SpringEvent"));
+        Assert.Single(TimesOf("SpringBoard plays Player_SpringEvent"));
+        Assert.False(m_Dragon.activeSelf);
+        Host.Run(0.6f);
+        Assert.Single(TimesOf("sound started: spring_boing"));
+        Host.Run(1.2f);
+        AssertBackAt("SpringEnd");
+        float stopped = island.position.y;
+        Host.Run(1f);
+        Assert.NotEqual(stopped, island.position.y);
+    }
+
+    [Fact]
+    public void TheCameraFollowsTheTrampolinesDragonUntilOursIsBack()
+    {
+        GoTo(133f);
+        Host.Tap(GameObject.Find("TrampolineButton"));
+        Host.Run(0.5f);
+        GameObject load = GameObject.Find("LoadTrampoline_Left");
+        Assert.Single(TimesOf("LoadTrampoline_Left plays Player_TrampolineLeft"));
+        Assert.Null(GameObject.Find("TrampolineBed"));
+        Assert.Same(load.transform.GetChild(0), Camera.main.GetComponent<CameraFollow>()._Target);
+        load.SendMessage("TrampolineAfter");
+        Assert.Equal(-15, load.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder);
+        Host.Run(3f);
+        AssertBackAt("TrampolineEndLeft");
+        Assert.Same(m_Dragon.transform, Camera.main.GetComponent<CameraFollow>()._Target);
+        Assert.NotNull(GameObject.Find("TrampolineBed"));
+        Assert.Null(GameObject.Find("LoadTrampoline_Left"));
+    }
+}
+
+/// <summary>The mountain's opening: the dragon sleeps there until pressed.</summary>
+public class SleepTests : GameTest
+{
+    [Fact]
+    public void TheMountainOpensWithTheDragonAsleepAndAPressWakesIt()
+    {
+        Store.SetBought(true);
+        LoadLevel("Mountain");
+        Assert.Single(TimesOf("sound started: lake_bg_loop"));
+        Assert.Single(TimesOf("PlayerSleep Load plays Player_SleepIdle"));
+        Assert.Null(GameObject.Find("SleepScene"));
+        Assert.False(m_Dragon.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(Player_Controller.ControlMode.SystemControl, m_Control._ControlMode);
+        Host.Run(1.2f);
+        GameObject.Find("PlayerSleep Load").SendMessage("SleepAudio");
+
+        Host.Tap(GameObject.Find("Sleep"));
+        Assert.Single(TimesOf("sound started: bubble_pop"));
+        Host.Run(0.2f);
+        Assert.Single(TimesOf("PlayerSleep Load plays Player_WakeUpLeft"));
+        Assert.Single(TimesOf("sound stopped: snoring_loop"));
+        Host.Run(2.4f);
+        AssertBackAt("SleepRight");
+        Assert.True(m_Dragon.GetComponent<SpriteRenderer>().enabled);
+        Assert.NotNull(GameObject.Find("SleepButton"));
+    }
 }
