@@ -131,7 +131,6 @@ public class GravelBridgeEvent : MonoBehaviour {
 
         for ( int j = 0 ; j < m_Index ; j++ )
         {
-            // j = 0 passes both checks, so stone m is dropped twice.
             if ( m - j > -1 )
             {
                 yield return new WaitForSeconds( 0.15f );
@@ -141,7 +140,7 @@ public class GravelBridgeEvent : MonoBehaviour {
 
                 StartCoroutine( IE_Drop( m - j ) );
             }
-            if ( m + j < 6 )
+            if ( j > 0 && m + j < 6 )
             {
                 yield return new WaitForSeconds( 0.15f );
                 _Gravels[m + j].rigidbody2D.isKinematic = false;

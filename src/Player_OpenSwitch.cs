@@ -124,9 +124,9 @@ public class Player_OpenSwitch : MonoBehaviour {
 
         UIEventListener.Get(_Button).onClick += (GameObject go) =>
         {
-            // Clicks are ignored while control is NoControl. They count only when the player is
+            // Clicks are ignored while control is SystemControl. They count only when the player is
             // standing or walking, not during a drag or a reaction.
-            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.NoControl)
+            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.SystemControl)
                 return;
 
             if (m_PlayerControl._State == Player_Controller.State.Stop ||
@@ -553,7 +553,7 @@ public class Player_OpenSwitch : MonoBehaviour {
 
         UIEventListener.Get(_EatButton).onClick += (GameObject go) =>
         {
-            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.NoControl)
+            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.SystemControl)
                 return;
 
             if (m_PlayerControl._State == Player_Controller.State.Stop ||

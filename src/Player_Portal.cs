@@ -90,7 +90,7 @@ public class Player_Portal : MonoBehaviour
         };
         UIEventListener.Get(_Button).onClick += delegate (GameObject go)
         {
-            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.NoneControl) return;
+            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.SystemControl) return;
             // A click while falling, dragging or in any other state is ignored.
             if (m_PlayerControl._State == Player_Controller.State.Stop || m_PlayerControl._State == Player_Controller.State.Walk)
             {

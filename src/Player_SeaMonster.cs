@@ -80,7 +80,7 @@ public class Player_SeaMonster : MonoBehaviour
         };
         UIEventListener.Get(_Button).onClick += delegate (GameObject go)
         {
-            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.NoneControl) return;
+            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.SystemControl) return;
             if (m_PlayerControl._State == Player_Controller.State.Stop || m_PlayerControl._State == Player_Controller.State.Walk)
             {
                 OnClickButtonEvent();

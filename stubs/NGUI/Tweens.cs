@@ -114,3 +114,22 @@ public class TweenScale : UITweener
         return tween;
     }
 }
+
+/// <summary>Turns the object about z through euler angles, from its own to the target's.</summary>
+public class TweenRotation : UITweener
+{
+    public Vector3 from, to;
+
+    protected override void Sample(float factor)
+    {
+        transform.localRotation = Quaternion.Euler(0f, 0f, from.z + (to.z - from.z) * factor);
+    }
+
+    public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
+    {
+        TweenRotation tween = Begin<TweenRotation>(go, duration);
+        tween.from = go.transform.localRotation.eulerAngles;
+        tween.to = rot.eulerAngles;
+        return tween;
+    }
+}

@@ -201,7 +201,7 @@ namespace UnityEngine
                     if (c is Rigidbody2D)
                     {
                         // A body leaves the physics world with its object and comes back at rest.
-                        ((Rigidbody2D)c).velocity = new Vector2(0f, 0f);
+                        ((Rigidbody2D)c).velocity = Vector2.zero;
                     }
                     if (active)
                     {

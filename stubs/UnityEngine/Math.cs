@@ -14,8 +14,22 @@ namespace UnityEngine
             this.y = y;
         }
 
+        public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+        public static Vector2 right { get { return new Vector2(1f, 0f); } }
+
+        /// <summary>This vector at length 1, or zero when it is zero.</summary>
+        public Vector2 normalized
+        {
+            get
+            {
+                float length = (float)Math.Sqrt(x * x + y * y);
+                return length == 0f ? zero : new Vector2(x / length, y / length);
+            }
+        }
+
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -129,6 +143,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float PI = (float)Math.PI;
+
         public static float Abs(float f) { return Math.Abs(f); }
 
         /// <summary>The angle in radians whose tangent is y / x.</summary>

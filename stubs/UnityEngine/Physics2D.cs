@@ -233,6 +233,17 @@ namespace UnityEngine
         public float angularDrag = 0.05f;
 
         /// <summary>Adds force / mass over one fixed step to the velocity.</summary>
+        public Vector2 position
+        {
+            get { return transform.position; }
+        }
+
+        /// <summary>Puts the body there, keeping its depth.</summary>
+        public void MovePosition(Vector2 position)
+        {
+            transform.position = new Vector3(position.x, position.y, transform.position.z);
+        }
+
         public void AddForce(Vector2 force)
         {
             if (!isKinematic)

@@ -65,6 +65,12 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(0f, 0f, eulers.z);
         }
 
+        /// <summary>Turns by angle degrees about axis; in 2D only the axis's z direction counts.</summary>
+        public void Rotate(Vector3 axis, float angle)
+        {
+            localRotation = localRotation * Quaternion.Euler(0f, 0f, axis.z < 0f ? -angle : angle);
+        }
+
         public Transform GetChild(int index)
         {
             return m_Children[index];

@@ -1,5 +1,6 @@
 // Stand-in for the iTween animation library: a tween put on the object turns it about z by the
-// given angle, evenly over the given seconds of game time, and then removes itself.
+// given angle, or the shorter way to the given angle, evenly over the given seconds of game time,
+// and then removes itself.
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -12,6 +13,14 @@ public class iTween : MonoBehaviour
         iTween tween = target.AddComponent<iTween>();
         tween.m_Angle = amount.z;
         tween.m_Time = time;
+    }
+
+    /// <summary>Turns target the shorter way to rotation.z degrees about z over time seconds.</summary>
+    public static void RotateTo(GameObject target, Vector3 rotation, float time)
+    {
+        float turn = (rotation.z - target.transform.localRotation.eulerAngles.z) % 360f;
+        turn = turn > 180f ? turn - 360f : turn < -180f ? turn + 360f : turn;
+        RotateAdd(target, new Vector3(0f, 0f, turn), time);
     }
 
     void Update()
