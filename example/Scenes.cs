@@ -107,15 +107,15 @@ public static class Scenes
         camera.AddComponent<UICamera>();
         CameraFollow follow = camera.AddComponent<CameraFollow>();
         follow._MinXAndY = new Vector2(-15f, 0f);
-        follow._MaxXAndY = new Vector2(200f, 10f);
+        follow._MaxXAndY = new Vector2(250f, 10f);
 
         // The ground's top is at y -2, where the dragon stands at y -1; the pool at its left end
         // has a deeper bed.
-        Box(Make("Ground", root), 100f, -3f, 220f, 2f, false);
+        Box(Make("Ground", root), 125f, -3f, 270f, 2f, false);
         Box(Make("PoolBed", root), -15f, -6f, 10f, 2f, false);
-        Box(Tagged("Floor", "Floor", root), 100f, -1.9f, 220f, 0.2f, true);
+        Box(Tagged("Floor", "Floor", root), 125f, -1.9f, 270f, 0.2f, true);
         Box(Tagged("Water", "Water", root), -15f, -2.75f, 10f, 2.5f, true).AddComponent<Water>();
-        Box(Make("DragLimit", root), 95f, 11f, 230f, 20f, true).AddComponent<DragLimit>();
+        Box(Make("DragLimit", root), 120f, 11f, 280f, 20f, true).AddComponent<DragLimit>();
 
         GameObject dragon = Tagged("Player", "Player", root);
         dragon.transform.localPosition = new Vector3(0f, -1f, 0f);
@@ -146,6 +146,8 @@ public static class Scenes
                 BuildScenery(root);
                 BuildBumpTree(root, 150f);
                 BuildJumpStakes(root, 160f, 166f);
+                BuildStoneBridge(root, 175f);
+                BuildPortals(root, 190f, 198f);
                 break;
             case "SkyIsland":
                 BuildBask(root, -5f);
@@ -171,6 +173,8 @@ public static class Scenes
                 BuildBall(root, 105f);
                 BuildSpringIsland(root, 120f);
                 BuildTrampoline(root, 135f);
+                BuildSeaMonsterAndBridge(root, 150f, 175f);
+                BuildPortalLift(root, 195f);
                 break;
         }
     }
@@ -693,6 +697,93 @@ public static class Scenes
             load.AddComponent<Animator>();
             load.AddComponent<ChangeSpriterLayer>()._Player = Sprite("TrampolineRider", load, 0f, 3f);
         }
+    }
+
+    /// <summary>Six stones flush with the ground, each over its bridge collider, with a pebble under it.</summary>
+    static void BuildStoneBridge(GameObject root, float x)
+    {
+        GravelBridgeEvent bridge = Make("StoneBridge", root).AddComponent<GravelBridgeEvent>();
+        bridge._Gravels = new GameObject[6];
+        bridge._Colliders = new Collider2D[6];
+        for (int i = 0; i < 6; i++)
+        {
+            GameObject stone = Box(Make("BridgeStone" + i, bridge.gameObject), x + i, -1.8f, 1f, 0.6f, true);
+            stone.AddComponent<Rigidbody2D>().isKinematic = true;
+            GravelTriggerEvent trigger = stone.AddComponent<GravelTriggerEvent>();
+            trigger._Index = i;
+            trigger._GravelBridgeEvent = bridge;
+            GameObject pebble = Make("Pebble" + i, stone);
+            pebble.AddComponent<Rigidbody2D>().isKinematic = true;
+            trigger._ChildGravels = new[] { pebble };
+            bridge._Gravels[i] = stone;
+            bridge._Colliders[i] = Box(Make("BridgeCollider" + i, bridge.gameObject), x + i, -2.2f, 1f, 0.4f, false).GetComponent<Collider2D>();
+        }
+        bridge._Visible = Sprite("BridgeSign", root, x + 2.5f, 0f);
+    }
+
+    /// <summary>Two doors: an arrow at either walks the dragon in there and out of the other.</summary>
+    static void BuildPortals(GameObject root, float up, float down)
+    {
+        PortalEvent portal = Make("Portals", root).AddComponent<PortalEvent>();
+        portal._UpEnter = Box(Make("UpDoor", root), up, -1f, 2f, 2f, true).transform;
+        portal._DownEnter = Box(Make("DownDoor", root), down, -1f, 2f, 2f, true).transform;
+        portal._ArrowUp = Button("ArrowUp", root, up, 1.5f);
+        portal._ArrowDown = Button("ArrowDown", root, down, 1.5f);
+        portal._UpPortalPr = Prefab("UpPortal", root);
+        portal._UpPortalPr.AddComponent<Animator>();
+        portal._DownPortalPr = Prefab("DownPortal", root);
+        portal._DownPortalPr.AddComponent<Animator>();
+    }
+
+    /// <summary>The bridge that tilts about its left end by where the dragon stands, and the sea
+    /// monster patrolling past the spot where it surprises the dragon.</summary>
+    static void BuildSeaMonsterAndBridge(GameObject root, float bridgeX, float x)
+    {
+        Monster monster = Make("SeaMonsterPath", root).AddComponent<Monster>();
+        monster._Monster = Sprite("SeaMonster", monster.gameObject, 0f, 0f);
+        monster._LeftTr = Make("SeaMonsterLeft", monster.gameObject).transform;
+        monster._LeftTr.localPosition = new Vector3(-5f, 0f, 0f);
+        monster._RightTr = Make("SeaMonsterRight", monster.gameObject).transform;
+        monster._RightTr.localPosition = new Vector3(5f, 0f, 0f);
+        monster.transform.localPosition = new Vector3(x + 3f, -1.5f, 0f);
+
+        Player_SeaMonster sea = Make("SeaMonsterRide", root).AddComponent<Player_SeaMonster>();
+        sea._Monster = monster;
+        sea._Trigger = Box(Make("SeaMonsterTrigger", root), x, -1f, 5f, 2f, true);
+        sea._Button = ScaledButton("SeaMonsterButton", root, x, 1f);
+        sea._PlayerStartTr = Spot("SeaMonsterPlayerStart", root, x - 1.5f).transform;
+        sea._SeaMonsterStartTr = Sprite("SeaMonsterStart", root, x + 1f, -1.5f).transform;
+        sea._CameraTr = Sprite("SeaMonsterView", root, x + 1f, 0f).transform;
+        sea._PlayerParent = Spot("SeaMonsterPlayerParent", root, x - 1.5f);
+        sea._SeaMonsterParent = Spot("SeaMonsterParent", root, x + 1f);
+
+        RotateBridge bridge = Make("RotatingBridge", root).AddComponent<RotateBridge>();
+        bridge._PlayerAndSeaMonster = sea;
+        bridge._PointTr = bridge.transform;
+        // Tall boxes along the deck, so that a tilted deck still holds the dragon's feet.
+        bridge._BridgeCollider = Box(Make("BridgeDeck", bridge.gameObject), 7f, 0f, 14f, 6f, true);
+        bridge._BridgeTrigger = Box(Make("BridgeDrop", bridge.gameObject), 7f, 0.5f, 14f, 1f, true);
+        bridge._WailBridgeTrigger = Box(Make("BridgeTail", bridge.gameObject), 13.5f, 0f, 1f, 6f, true);
+        bridge._Visible = Sprite("BridgeBody", bridge.gameObject, 7f, 0f);
+        bridge._Button = ScaledButton("BridgeButton", root, bridgeX + 3f, 3f);
+        bridge.transform.localPosition = new Vector3(bridgeX, -1.9f, 0f);
+    }
+
+    /// <summary>The portal that drops the dragon down a shaft, whose lift carries it back up.</summary>
+    static void BuildPortalLift(GameObject root, float x)
+    {
+        Player_Portal portal = Make("PortalRide", root).AddComponent<Player_Portal>();
+        portal._Trigger = Box(Make("PortalTrigger", root), x, -1f, 5f, 2f, true);
+        portal._Button = ScaledButton("PortalButton", root, x, 1f);
+        portal._StartTr = Spot("PortalStart", root, x - 1.5f).transform;
+        portal._PlayerParent = Spot("PortalPlayerParent", root, x - 1.5f);
+        // The end spot is at the shaft's foot; the lift carries the dragon 5 units up to the ground.
+        portal._EndTr = Spot("PortalEnd", root, x + 3f).transform;
+        portal._EndTr.localPosition = new Vector3(x + 3f, -6f, 0f);
+        portal._EnterPortalPr = Prefab("EnterPortal", root);
+        portal._EnterPortalPr.AddComponent<Animator>();
+        portal._Lift = Sprite("PortalLift", Spot("PortalShaft", root, x + 3f), 0f, 0f);
+        portal._DustAni = new[] { Sprite("DustLeft", root, x + 2f, -2f).AddComponent<Animator>(), Sprite("DustRight", root, x + 4f, -2f).AddComponent<Animator>() };
     }
 
     /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its

@@ -225,14 +225,26 @@ namespace UnityEngine
         public Vector2 velocity;
         public float gravityScale = 1f;
         public float mass = 1f;
+        bool m_IsKinematic;
+
         /// <summary>A kinematic body is moved only by its velocity and its transform: no gravity, no
-        /// forces.</summary>
-        public bool isKinematic;
+        /// forces. Made kinematic, a body is taken out of physics control and stops where it is.</summary>
+        public bool isKinematic
+        {
+            get { return m_IsKinematic; }
+            set
+            {
+                if (value && !m_IsKinematic)
+                {
+                    velocity = Vector2.zero;
+                }
+                m_IsKinematic = value;
+            }
+        }
         /// <summary>No rotation dynamics run, so these are kept and change nothing.</summary>
         public bool fixedAngle;
         public float angularDrag = 0.05f;
 
-        /// <summary>Adds force / mass over one fixed step to the velocity.</summary>
         public Vector2 position
         {
             get { return transform.position; }
@@ -243,6 +255,8 @@ namespace UnityEngine
         {
             transform.position = new Vector3(position.x, position.y, transform.position.z);
         }
+
+        /// <summary>Adds force / mass over one fixed step to the velocity.</summary>
 
         public void AddForce(Vector2 force)
         {
