@@ -114,7 +114,7 @@ public static class Scenes
         Box(Make("Ground", root), 125f, -3f, 270f, 2f, false);
         Box(Make("PoolBed", root), -15f, -6f, 10f, 2f, false);
         Box(Tagged("Floor", "Floor", root), 125f, -1.9f, 270f, 0.2f, true);
-        Box(Tagged("Water", "Water", root), -15f, -2.75f, 10f, 2.5f, true).AddComponent<Water>();
+        Water water = Box(Tagged("Water", "Water", root), -15f, -3.25f, 10f, 3.5f, true).AddComponent<Water>();
         Box(Make("DragLimit", root), 120f, 11f, 280f, 20f, true).AddComponent<DragLimit>();
 
         GameObject dragon = Tagged("Player", "Player", root);
@@ -150,6 +150,7 @@ public static class Scenes
                 BuildPortals(root, 190f, 198f);
                 break;
             case "SkyIsland":
+                BuildCave(root, water);
                 BuildBask(root, -5f);
                 BuildSeesaw(root, 15f);
                 BuildCrocodile(root, 30f);
@@ -163,6 +164,8 @@ public static class Scenes
                 BuildJumpDown(root, 150f);
                 break;
             case "Mountain":
+                BuildFish(root, water);
+                BuildPearl(root, water);
                 BuildSleep(root, -5f);
                 BuildSandpit(root, 15f);
                 BuildSoil(root, 30f);
@@ -784,6 +787,52 @@ public static class Scenes
         portal._EnterPortalPr.AddComponent<Animator>();
         portal._Lift = Sprite("PortalLift", Spot("PortalShaft", root, x + 3f), 0f, 0f);
         portal._DustAni = new[] { Sprite("DustLeft", root, x + 2f, -2f).AddComponent<Animator>(), Sprite("DustRight", root, x + 4f, -2f).AddComponent<Animator>() };
+    }
+
+    /// <summary>The cave at the bottom of the pool's left end, and the bank it leaves the dragon on.</summary>
+    static void BuildCave(GameObject root, Water water)
+    {
+        Player_EnterCave cave = Make("Cave", root).AddComponent<Player_EnterCave>();
+        cave._Water = water;
+        cave._Button = ScaledButton("CaveButton", root, -11f, 0.5f);
+        cave._StartTr = Sprite("CaveStart", root, -15f, -3f).transform;
+        cave._EnterTr = Sprite("CaveMouth", root, -19f, -4f).transform;
+        cave._FallTr = Spot("CaveFall", root, -8.5f).transform;
+    }
+
+    /// <summary>The deep spot in the pool where yellow fish swim up to the dragon from both sides.</summary>
+    static void BuildFish(GameObject root, Water water)
+    {
+        Player_Fish fish = Make("FishSpot", root).AddComponent<Player_Fish>();
+        fish._Water = water;
+        fish._Button = ScaledButton("FishButton", root, -18f, 0.5f);
+        fish._TargetTr = Sprite("FishTarget", root, -15f, -3.5f).transform;
+        fish._YellowFishEvents = new YellowFishEvent[2];
+        for (int i = 0; i < 2; i++)
+        {
+            float side = i == 0 ? -1f : 1f;
+            YellowFishEvent school = Make("School" + i, root).AddComponent<YellowFishEvent>();
+            school.isLeftMove = i == 1;
+            school._BornTr = Make("SchoolBorn" + i, school.gameObject).transform;
+            school._BornTr.localPosition = new Vector3(4f * side, 0f, 0f);
+            school._TargetTr = Make("SchoolTarget" + i, school.gameObject).transform;
+            school._TargetTr.localPosition = new Vector3(1f * side, 0f, 0f);
+            school.transform.localPosition = new Vector3(-15f, -3.5f, 0f);
+            fish._YellowFishEvents[i] = school;
+        }
+    }
+
+    /// <summary>The clam with its pearl between two boats, one at each end of the pool.</summary>
+    static void BuildPearl(GameObject root, Water water)
+    {
+        Player_Pearl pearl = Make("Pearl", root).AddComponent<Player_Pearl>();
+        pearl._Water = water;
+        pearl._Button = ScaledButton("PearlButton", root, -12f, 0.5f);
+        pearl._PearlAni = Sprite("Clam", root, -15f, -4.5f).AddComponent<Animator>();
+        pearl._LoadLeft = Sprite("BoatLeft", root, -18.5f, -4f);
+        pearl._LoadRight = Sprite("BoatRight", root, -11.5f, -4f);
+        pearl._LeftEnd = Sprite("PearlEndLeft", root, -18f, -2f).transform;
+        pearl._RightEnd = Sprite("PearlEndRight", root, -12f, -2f).transform;
     }
 
     /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its

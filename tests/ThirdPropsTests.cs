@@ -157,3 +157,90 @@ public class MountainRideTests : GameTest
         Assert.Equal(-1f, m_Dragon.transform.position.y, 2);
     }
 }
+
+/// <summary>The dives from a pool's water: the cave on the sky island, the fish and the pearl on
+/// the mountain.</summary>
+public class DiveTests : GameTest
+{
+    void Open(string island)
+    {
+        Store.SetBought(true);
+        LoadLevel(island);
+        Host.Run(1.2f);
+        Host.Tap(GameObject.Find(island == "Mountain" ? "Sleep" : "BaskLoopParent"));
+        Host.Run(2.6f);
+    }
+
+    /// <summary>Drops the dragon into the pool at x and lets it swim there.</summary>
+    void SwimAt(float x)
+    {
+        DragBy(x - m_Dragon.transform.position.x, 5f, 10);
+        Host.Run(2f);
+        Assert.Equal(Player_Controller.IdleState.SwimIdle, m_Control._IdleState);
+    }
+
+    [Fact]
+    public void TheDragonDivesIntoTheCaveFromTheWaterButNotFromLand()
+    {
+        Open("SkyIsland");
+        Host.Tap(GameObject.Find("CaveButton"));
+        Host.Run(0.5f);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+
+        SwimAt(-16f);
+        Host.Tap(GameObject.Find("CaveButton"));
+        Assert.Equal(Player_Controller.State.Dive, m_Control._State);
+        Host.Run(0.9f);
+        AssertNear(GameObject.Find("CaveStart").transform.position, m_Dragon.transform.position);
+        Host.Run(2f);
+        Assert.Single(TimesOf("sound started: bubbles_underwater"));
+        AssertNear(GameObject.Find("CaveMouth").transform.position, m_Dragon.transform.position);
+        Host.Run(0.8f);
+        Assert.Single(TimesOf("sound started: swipe-collect"));
+        Host.Run(1.2f);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Assert.Equal(Player_Controller.IdleState.LandIdle, m_Control._IdleState);
+        Assert.Equal(-8.5f, m_Dragon.transform.position.x, 2);
+        Assert.Equal(Water.Type.Interaction, GameObject.Find("Water").GetComponent<Water>()._Type);
+    }
+
+    [Fact]
+    public void YellowFishSwimUpToTheDivingDragonAndBack()
+    {
+        Open("Mountain");
+        SwimAt(-16f);
+        Host.Tap(GameObject.Find("FishButton"));
+        Host.Run(1f);
+        Assert.InRange(Vector3.Distance(GameObject.Find("FishTarget").transform.position, m_Dragon.transform.position), 0f, 0.2f);
+        Assert.NotNull(GameObject.Find("YellowFish Load"));
+        Host.Run(0.5f);
+        Assert.Single(TimesOf("BitFace Load plays Player_BitFace"));
+        Assert.False(m_Dragon.activeSelf);
+        Host.Run(1.8f);
+        Assert.True(m_Dragon.activeSelf);
+        Host.Run(1f);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Assert.Single(TimesOf("sound started: water-splash_out"));
+        Assert.Equal(2, TimesOf("YellowFish Load plays YellowFish_TurnAround").Count);
+        Assert.Null(GameObject.Find("YellowFish Load"));
+    }
+
+    [Fact]
+    public void TheDragonDivesForThePearlAtTheBoatTheCodePicks()
+    {
+        Open("Mountain");
+        SwimAt(-16f);
+        Host.Tap(GameObject.Find("PearlButton"));
+        Host.Run(2f);
+        Assert.Single(TimesOf("Player_Pearl Load plays Player_Pearl"));
+        Assert.Single(TimesOf("Clam plays Pearl"));
+        Assert.Equal(GameObject.Find("BoatRight").transform, GameObject.Find("Player_Pearl Load").transform.parent);
+        Assert.False(m_Dragon.activeSelf);
+        Host.Run(3.5f);
+        Assert.Single(TimesOf("Clam plays Empty"));
+        Assert.Equal(-12f, m_Dragon.transform.position.x, 2);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Host.Run(1f);
+        Assert.Single(TimesOf("sound started: water-splash_out"));
+    }
+}
