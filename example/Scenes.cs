@@ -115,7 +115,8 @@ public static class Scenes
         Box(Make("PoolBed", root), -15f, -6f, 10f, 2f, false);
         Box(Tagged("Floor", "Floor", root), 125f, -1.9f, 270f, 0.2f, true);
         Water water = Box(Tagged("Water", "Water", root), -15f, -3.25f, 10f, 3.5f, true).AddComponent<Water>();
-        Box(Make("DragLimit", root), 120f, 11f, 280f, 20f, true).AddComponent<DragLimit>();
+        GameObject limit = Box(Make("DragLimit", root), 120f, 11f, 280f, 20f, true);
+        limit.AddComponent<DragLimit>();
 
         GameObject dragon = Tagged("Player", "Player", root);
         dragon.transform.localPosition = new Vector3(0f, -1f, 0f);
@@ -162,6 +163,8 @@ public static class Scenes
                 BuildBubbleMachine(root, 120f);
                 BuildHelpDragon(root, 135f);
                 BuildJumpDown(root, 150f);
+                BuildSlide(root, 172f);
+                BuildElevator(root, limit, 156f);
                 break;
             case "Mountain":
                 BuildFish(root, water);
@@ -833,6 +836,93 @@ public static class Scenes
         pearl._LoadRight = Sprite("BoatRight", root, -11.5f, -4f);
         pearl._LeftEnd = Sprite("PearlEndLeft", root, -18f, -2f).transform;
         pearl._RightEnd = Sprite("PearlEndRight", root, -12f, -2f).transform;
+    }
+
+    /// <summary>The slide: climbed from its foot, it ends further right; slid down from its top
+    /// spot, it ends at its foot.</summary>
+    static void BuildSlide(GameObject root, float x)
+    {
+        PlaySlideEvent slide = Make("Slide", root).AddComponent<PlaySlideEvent>();
+        slide._StartPos = Box(Make("SlideFoot", root), x, -1f, 3f, 2f, true).transform;
+        slide._DownStartPos = Box(Make("SlideTop", root), x + 8f, -1f, 3f, 2f, true).transform;
+        slide._EndPos = Spot("SlideEnd", root, x + 12f).transform;
+        // High enough that a dragon dropped beside them does not land on them.
+        slide._ButtonUp = ScaledButton("SlideUpButton", root, x, 3f);
+        slide._ButtonDown = ScaledButton("SlideDownButton", root, x + 8f, 3f);
+        slide._PlaySlideUp = Spot("SlideUpParent", root, x);
+        slide._PlaySlideDown = Spot("SlideDownParent", root, x + 8f);
+        slide._Mask = Sprite("SlideMask", root, x + 4f, 0f);
+        slide._Mask.AddComponent<Ferr2DT_PathTerrain>();
+        slide._GrassAni = Sprite("Grass", root, x + 6f, -1.5f).AddComponent<Animator>();
+        slide._FlowersAni = Sprite("Flowers", root, x + 2f, -1.5f).AddComponent<Animator>();
+        LeavesEvent leaves = Make("SlideLeaves", root).AddComponent<LeavesEvent>();
+        leaves._Leaves = new Animator[3];
+        for (int i = 0; i < leaves._Leaves.Length; i++)
+        {
+            leaves._Leaves[i] = Sprite("Leaf" + i, leaves.gameObject, x + 5f + i, 2f).AddComponent<Animator>();
+        }
+        slide._Leaves = leaves.gameObject;
+        // The dragon spins on the way down, as the climb's clip opens and closes it.
+        GameObject climb = Prefab("Player_PlaySlideUp Load", root);
+        climb.AddComponent<Animator>();
+        climb.AddComponent<PlaySlideRotate>();
+    }
+
+    /// <summary>The elevator whose right pedal lifts the dragon from the ground to the platform
+    /// 11 units up, its left pedal the counterweight; its pedal positions are local to it. The sky
+    /// over the platform is left out of the drag limit, so that the dragon can stand there.</summary>
+    static void BuildElevator(GameObject root, GameObject limit, float e)
+    {
+        limit.transform.localPosition = new Vector3(84.5f, 11f, 0f);
+        limit.GetComponent<BoxCollider2D>().size = new Vector2(209f, 20f);
+        Box(Make("DragLimitBeyond", root), 232.5f, 11f, 55f, 20f, true).AddComponent<DragLimit>();
+        Box(Make("ElevatorPlatform", root), e + 43f, 9.75f, 6f, 0.5f, false);
+
+        GameObject elevator = Make("Elevator", root);
+        Player_Elevator lift = elevator.AddComponent<Player_Elevator>();
+        lift._PedalLeft = Sprite("PedalLeft", elevator, 34.527f, 13.1f);
+        lift._PedalRight = Sprite("PedalRight", elevator, 39.722f, -1.3f);
+        lift._RopeLeft = Sprite("RopeLeft", elevator, 34.527f, 16f);
+        lift._RopeRight = Sprite("RopeRight", elevator, 39.722f, 16f);
+        lift._DownTrigger = Box(Make("ElevatorDownTrigger", elevator), 39.7f, -1f, 4f, 2f, true);
+        lift._UpTrigger = Box(Make("ElevatorUpTrigger", elevator), 43f, 11f, 4f, 2f, true);
+        lift._ButtonDown = ScaledButton("ElevatorDownButton", elevator, 39.7f, 3f);
+        lift._ButtonUp = ScaledButton("ElevatorUpButton", elevator, 43f, 14f);
+        lift._DownLeftTr = Spot("ElevatorDownLeft", elevator, 37.5f).transform;
+        lift._DownRightTr = Spot("ElevatorDownRight", elevator, 42f).transform;
+        lift._UpTr = Spot("ElevatorUp", elevator, 43f).transform;
+        lift._UpTr.localPosition = new Vector3(43f, 11f, 0f);
+        lift._CameraTr = Spot("ElevatorView", elevator, 38f).transform;
+        lift._CameraTr.localPosition = new Vector3(38f, 5f, 0f);
+        lift._SceneKuytDragonParent = Make("ElevatorRiderParent", elevator);
+        lift._SceneKuytDragon = Sprite("ElevatorRider", lift._SceneKuytDragonParent, 36f, 13f);
+        lift._SceneKuytDragon.AddComponent<Animator>();
+
+        // The rope's leaves rise and sink with it through the triggers that hide and show them.
+        SimulateRopeEvent rope = Make("Rope", elevator).AddComponent<SimulateRopeEvent>();
+        rope._StartPos = new Vector3(37f, 0f, 0f);
+        rope._EnterPos = new Vector3(37f, 8f, 0f);
+        rope._Leaves = Make("RopeLeaves", elevator);
+        rope._Leaves.transform.localPosition = rope._StartPos;
+        foreach (string tag in new[] { "Leaves", "False_Leaves" })
+        {
+            GameObject leaf = Box(Tagged(tag == "Leaves" ? "RopeLeaf" : "RopeFalseLeaf", tag, rope._Leaves), 0f, 0f, 0.5f, 0.5f, true);
+            leaf.AddComponent<SpriteRenderer>();
+            leaf.AddComponent<Rigidbody2D>().isKinematic = true;
+        }
+        lift._LeavesTriggerRight = Box(Make("LeavesTriggerRight", elevator), 37f, 4f, 1f, 1f, true);
+        lift._LeavesTriggerLeft = Box(Make("LeavesTriggerLeft", elevator), 30f, 4f, 1f, 1f, true);
+        rope._LeftTrigger = Box(Make("RopeTriggerLeft", elevator), 37f, 4f, 1f, 1f, true);
+        rope._RightTrigger = Box(Make("RopeTriggerRight", elevator), 30f, 4f, 1f, 1f, true);
+        rope._LeftGear = Sprite("GearLeft", elevator, 34.5f, 17f);
+        rope._RightGear = Sprite("GearRight", elevator, 39.7f, 17f);
+        lift.m_SimulateRopEvent = rope;
+        elevator.transform.localPosition = new Vector3(e, 0f, 0f);
+
+        // The dragon riding the pedal is the prefab's child 0.
+        GameObject jump = Prefab("PlayerJumpLift Load", root);
+        jump.AddComponent<SpriteRenderer>();
+        Sprite("LiftRider", jump, 0f, 1f).AddComponent<Animator>();
     }
 
     /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its

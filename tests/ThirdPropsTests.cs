@@ -244,3 +244,82 @@ public class DiveTests : GameTest
         Assert.Single(TimesOf("sound started: water-splash_out"));
     }
 }
+
+/// <summary>The sky island's slide and elevator.</summary>
+public class SkyRideTests : GameTest
+{
+    public SkyRideTests()
+    {
+        Store.SetBought(true);
+        LoadLevel("SkyIsland");
+        Host.Tap(GameObject.Find("BaskLoopParent"));
+        Host.Run(1.5f);
+    }
+
+    [Fact]
+    public void TheDragonClimbsAndSpinsDownTheSlideThenSlidesDownFromItsTop()
+    {
+        GoTo(171f);
+        Host.Tap(GameObject.Find("SlideUpButton"));
+        Host.Run(0.8f);
+        Assert.Equal(0.3f, Alpha("SlideMask"), 3);
+        GameObject climb = GameObject.Find("Player_PlaySlideUp Load");
+        Assert.Single(TimesOf("Player_PlaySlideUp Load plays Player_PlaySlideUp"));
+        Assert.Single(TimesOf("Flowers plays Flower_Down"));
+        Assert.Same(climb.transform, Camera.main.GetComponent<CameraFollow>()._Target);
+        climb.SendMessage("Open");
+        Host.Run(0.5f);
+        Assert.InRange(climb.transform.localRotation.eulerAngles.z, 128f, 129f);
+        climb.SendMessage("Close");
+        Host.Run(0.5f);
+        Assert.InRange(climb.transform.localRotation.eulerAngles.z, 128f, 129f);
+        Host.Run(3.3f);
+        AssertBackAt("SlideEnd");
+        Assert.Same(m_Dragon.transform, Camera.main.GetComponent<CameraFollow>()._Target);
+        Host.Run(0.5f);
+        Assert.Equal(1f, Alpha("SlideMask"), 3);
+
+        GoTo(181f);
+        Host.Tap(GameObject.Find("SlideDownButton"));
+        Host.Run(1f);
+        Assert.Single(TimesOf("Player_PlaySlideDown Load plays Player_PlaySlideDown"));
+        Assert.Single(TimesOf("Grass plays Grass_Swing"));
+        Assert.Equal(3, Log.FindAll(line => line.EndsWith(" plays Leaves_Flap")).Count);
+        Assert.Equal(1.3f, GameObject.Find("Leaf2").GetComponent<Animator>().speed);
+        Host.Run(2.7f);
+        Assert.Single(TimesOf("Grass plays Grass_Idle"));
+        AssertBackAt("SlideFoot");
+    }
+
+    [Fact]
+    public void TheElevatorLiftsTheDragonToThePlatformAndTheOtherButtonBringsItDown()
+    {
+        GoTo(194.5f);
+        Host.Tap(GameObject.Find("ElevatorDownButton"));
+        Host.Run(0.5f);
+        Assert.Single(TimesOf("LiftRider plays Elevator_PlayerJumpDownEnter"));
+        Assert.False(m_Dragon.activeSelf);
+        Assert.Null(GameObject.Find("ElevatorDownButton"));
+        Host.Run(1f);
+        Assert.Single(TimesOf("KuytDragon Load plays Elevator_DragonBefore"));
+        Host.Run(2f);
+        Assert.Single(TimesOf("sound started: rope_loop"));
+        Assert.Equal(10.17f, GameObject.Find("PedalRight").transform.position.y, 2);
+        Assert.Equal(180f, GameObject.Find("GearLeft").transform.localRotation.eulerAngles.z, 1);
+        Assert.False(GameObject.Find("RopeLeaf").GetComponent<SpriteRenderer>().enabled);
+        Assert.False(GameObject.Find("RopeFalseLeaf").GetComponent<SpriteRenderer>().enabled);
+        Host.Run(2f);
+        AssertBackAt("ElevatorUp");
+        Host.Run(1f);
+        Assert.Equal(11f, m_Dragon.transform.position.y, 2);
+
+        Host.Tap(GameObject.Find("ElevatorUpButton"));
+        Host.Run(2.5f);
+        Assert.Single(TimesOf("KuytDragon Load plays Elevator_DragonAfter"));
+        Assert.True(GameObject.Find("RopeLeaf").GetComponent<SpriteRenderer>().enabled);
+        Host.Run(2.6f);
+        AssertBackAt("ElevatorDownLeft");
+        Assert.NotNull(GameObject.Find("ElevatorDownButton"));
+        Assert.Null(GameObject.Find("ElevatorUpButton"));
+    }
+}
