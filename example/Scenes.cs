@@ -181,6 +181,7 @@ public static class Scenes
                 BuildTrampoline(root, 135f);
                 BuildSeaMonsterAndBridge(root, 150f, 175f);
                 BuildPortalLift(root, 195f);
+                BuildPrinter(root, 215f);
                 break;
         }
     }
@@ -923,6 +924,34 @@ public static class Scenes
         GameObject jump = Prefab("PlayerJumpLift Load", root);
         jump.AddComponent<SpriteRenderer>();
         Sprite("LiftRider", jump, 0f, 1f).AddComponent<Animator>();
+    }
+
+    /// <summary>The printer, which is its own trigger, with the three foods and two toys it prints;
+    /// a toy's animated part is its child 0.</summary>
+    static void BuildPrinter(GameObject root, float x)
+    {
+        GameObject printer = Box(Make("Printer", root), x, -1f, 5f, 2f, true);
+        printer.AddComponent<Animator>();
+        Player_OpenSwitch print = printer.AddComponent<Player_OpenSwitch>();
+        print._Button = ScaledButton("PrinterButton", root, x, 3f);
+        print._EatButton = ScaledButton("PrinterEatButton", root, x - 3f, 3f);
+        print._Player3DPrintTr = Spot("PrinterSwitch", root, x - 1.5f).transform;
+        print._PropTra = Sprite("PrinterTray", root, x, 0.5f).transform;
+        print._LeftTra = Spot("PrinterLeft", root, x - 2.5f).transform;
+        print._RightTra = Spot("PrinterRight", root, x + 2.5f).transform;
+        print._LoadEatFoodLeftTr = Spot("EatFoodLeft", root, x - 2.5f).transform;
+        print._LoadEatFoodRightTr = Spot("EatFoodRight", root, x + 2.5f).transform;
+        print._ScenePropSps = new[] { Sprite("PrinterLid", root, x, 1f).GetComponent<SpriteRenderer>(), Sprite("PrinterPaper", root, x, 0f).GetComponent<SpriteRenderer>() };
+        string[] props = { "IceCream", "Cake", "Cheese", "SpaceCraft", "Rockets" };
+        print._Props = new GameObject[props.Length];
+        for (int i = 0; i < props.Length; i++)
+        {
+            GameObject prop = Prefab(props[i], root);
+            GameObject shown = i < 3 ? prop : Make(props[i] + "Body", prop);
+            shown.AddComponent<SpriteRenderer>();
+            shown.AddComponent<Animator>();
+            print._Props[i] = prop;
+        }
     }
 
     /// <summary>A prop's button: hidden (alpha 0) until the prop shows it, tapped through its

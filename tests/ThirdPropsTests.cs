@@ -323,3 +323,59 @@ public class SkyRideTests : GameTest
         Assert.Null(GameObject.Find("ElevatorUpButton"));
     }
 }
+
+/// <summary>The mountain's printer, its print steps sent as its clip would.</summary>
+public class PrinterTests : GameTest
+{
+    [Fact]
+    public void ThePrinterPrintsAPropThatTheDragonEatsOrPlaysWith()
+    {
+        Store.SetBought(true);
+        LoadLevel("Mountain");
+        Host.Run(1.2f);
+        Host.Tap(GameObject.Find("Sleep"));
+        Host.Run(2.6f);
+        GoTo(213f);
+        Host.Tap(GameObject.Find("PrinterButton"));
+        Host.Run(0.5f);
+        GameObject printer = GameObject.Find("Printer");
+        Assert.Single(TimesOf("OpenSwitch Load plays Player_OpenSwitch"));
+        Assert.Single(TimesOf("Printer plays Player_OpenSwitch"));
+        Assert.Equal(0.7f, printer.GetComponent<Animator>().speed);
+        Assert.False(m_Dragon.activeSelf);
+        Assert.False(GameObject.Find("PrinterLid").GetComponent<SpriteRenderer>().enabled);
+
+        printer.SendMessage("RandomInitProp");
+        int n = printer.GetComponent<Player_OpenSwitch>().n;
+        string[] prints = { "IceCream", "Cake", "Cheese", "SpaceCraft", "Rockets" };
+        Assert.NotEmpty(Log.FindAll(line => line.EndsWith(" plays " + prints[n])));
+        printer.SendMessage("ChangeSprite");
+        printer.SendMessage("InitNewPropAndDelete");
+        printer.SendMessage("UnLoad3DPrintAni");
+        Host.Run(0.3f);
+        Assert.True(m_Dragon.activeSelf);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Assert.Equal(1f, Alpha("PrinterEatButton"), 3);
+        Assert.Null(GameObject.Find("OpenSwitch Load"));
+        Assert.True(GameObject.Find("PrinterLid").GetComponent<SpriteRenderer>().enabled);
+
+        Host.Tap(GameObject.Find("PrinterEatButton"));
+        Host.Run(1f);
+        if (n < 3)
+        {
+            Assert.Single(Log.FindAll(line => line.Contains("Player_EatFood Load plays Player_EatFood0")));
+            Assert.False(m_Dragon.activeSelf);
+            Assert.Null(GameObject.Find(prints[n]));
+        }
+        else
+        {
+            Assert.Single(TimesOf(prints[n] + "Body plays " + prints[n] + "_Start"));
+            Host.Run(0.6f);
+            Assert.Single(Log.FindAll(line => line.EndsWith("sound started: a01") || line.EndsWith("sound started: a02") || line.EndsWith("sound started: a03")));
+        }
+        Host.Run(3f);
+        Assert.True(m_Dragon.activeSelf);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
+        Assert.Null(GameObject.Find(prints[n]));
+    }
+}
