@@ -149,6 +149,7 @@ public static class Scenes
                 BuildJumpStakes(root, 160f, 166f);
                 BuildStoneBridge(root, 175f);
                 BuildPortals(root, 190f, 198f);
+                BuildDigger(root, 230f);
                 break;
             case "SkyIsland":
                 BuildCave(root, water);
@@ -951,6 +952,43 @@ public static class Scenes
             shown.AddComponent<SpriteRenderer>();
             shown.AddComponent<Animator>();
             print._Props[i] = prop;
+        }
+    }
+
+    /// <summary>The digger the dragon drives left between its marks, pushing two stones into the
+    /// collecting zone with the trigger at its front.</summary>
+    static void BuildDigger(GameObject root, float x)
+    {
+        DiggerControl digger = Make("DiggerRig", root).AddComponent<DiggerControl>();
+        digger._Trigger = Box(Make("DiggerTrigger", root), x + 2f, -1f, 3f, 2f, true);
+        digger._Button = ScaledButton("DiggerButton", root, x + 2f, 3f);
+        Box(Make("DiggerBackButton", root), x - 5f, 4f, 1f, 1f, true).AddComponent<SpriteRenderer>();
+        digger._OriginTr = Spot("DiggerOrigin", root, x + 2f).transform;
+        digger._LeftTr = Spot("DiggerLeftEnd", root, x - 18f).transform;
+        digger._RightTr = Spot("DiggerRightEnd", root, x + 2f).transform;
+
+        GameObject vehicle = Sprite("Digger", root, x, -1f);
+        digger._Transform = vehicle.transform;
+        digger._JumpDigger = Sprite("DiggerDriver", vehicle, 0f, 0.5f);
+        digger._JumpDigger.AddComponent<Animator>();
+        digger._JumpDigger.AddComponent<ChangeDiggerState>()._Rod = Sprite("DiggerRod", vehicle, 0.5f, 1f);
+        digger._CaterpillarAni = Sprite("Caterpillar", vehicle, 0f, -0.8f).AddComponent<Animator>();
+        digger._Arm01 = Sprite("DiggerArm1", vehicle, -1f, 0.5f);
+        digger._Arm02 = Sprite("DiggerArm2", vehicle, -1.5f, 0.5f);
+        digger._Arm03 = Sprite("DiggerArm3", vehicle, -2f, 0.5f);
+        digger._Top = Sprite("DiggerTop", vehicle, 0f, 1.5f);
+        digger._CameraTr = Make("DiggerView", vehicle).transform;
+        digger._TriggerAddForce = Box(Make("DiggerBlade", vehicle), -2f, 0f, 1f, 2f, true);
+        digger._TriggerFixedAngle = Box(Make("DiggerReach", vehicle), -2.5f, 0f, 2f, 2f, true);
+        digger._Visible = Sprite("DiggerSite", root, x - 8f, 2f);
+        digger._TriggerCollectStone = Box(Make("StonePile", root), x - 14f, -1f, 2f, 2f, true);
+        digger._StoneTr = new Transform[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject stone = Box(Tagged("DiggerStone" + i, "Stone", root), x - 6f - 2f * i, -1.5f, 1f, 1f, false);
+            Rigidbody2D body = stone.AddComponent<Rigidbody2D>();
+            body.fixedAngle = true;
+            digger._StoneTr[i] = stone.transform;
         }
     }
 

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +74,73 @@ public class ForestPropTests : GameTest
         Host.Run(1f);
         AssertBackAt("DownDoor");
         Assert.Null(GameObject.Find("UpPortal"));
+    }
+}
+
+/// <summary>The forest's digger, driven by fingers on either half of the screen.</summary>
+public class DiggerTests : GameTest
+{
+    GameObject m_Digger;
+
+    public DiggerTests()
+    {
+        LoadLevel("Forest");
+        GoTo(233f);
+        Host.Tap(GameObject.Find("DiggerButton"));
+        Host.Run(0.5f);
+        Assert.Single(TimesOf("DiggerDriver plays JumpUpDigger"));
+        Assert.False(m_Dragon.activeSelf);
+        m_Digger = GameObject.Find("DiggerRig");
+        GameObject.Find("DiggerDriver").SendMessage("EngineStart");
+        Host.Run(2f);
+        Assert.Single(TimesOf("sound started: engine_start"));
+        Assert.Same(GameObject.Find("DiggerView").transform, Camera.main.GetComponent<CameraFollow>()._Target);
+    }
+
+    /// <summary>A finger held on the left half of the screen for that long.</summary>
+    void DriveLeft(float seconds)
+    {
+        Vector2 left = new Vector2(100f, 300f);
+        Host.FingerDown(m_Digger, left, GameObject.Find("Ground"));
+        Host.Run(seconds);
+        Host.FingerUp(m_Digger, left);
+    }
+
+    [Fact]
+    public void TheDiggerPushesBothStonesHomeAndTheDragonJumpsDownHappy()
+    {
+        float start = GameObject.Find("Digger").transform.position.x;
+        DriveLeft(1f);
+        Assert.Single(TimesOf("sound started: digger_1_down"));
+        Assert.Single(TimesOf("DiggerDriver plays DiggerDrive"));
+        Assert.Equal(start - 2f, GameObject.Find("Digger").transform.position.x, 1);
+        Assert.True(Array.Find(App.MgrAudio.gameObject.GetComponents<AudioSource>(), a => a.clip.name == "engine_loop_low").volume > 0.4f);
+        Assert.Single(TimesOf("DiggerDriver plays DiggerIdle"));
+
+        DriveLeft(2f);
+        Assert.Equal(2, TimesOf("sound started: rocks_hit").Count);
+        Host.Run(1f);
+        Assert.Single(TimesOf("DiggerDriver plays HappyJumpDownDigger"));
+        Assert.Null(GameObject.Find("DiggerButton"));
+        Host.Run(1.3f);
+        AssertBackAt("DiggerOrigin");
+
+        GameObject.Find("DiggerDriver").SendMessage("EngineClose");
+        Assert.Single(TimesOf("sound stopped: engine_loop_low"));
+        Assert.Single(TimesOf("sound started: engine_stop"));
+    }
+
+    [Fact]
+    public void AfterTheFirstStoneTheBackButtonLetsTheDragonJumpDown()
+    {
+        DriveLeft(1.7f);
+        Host.Run(0.5f);
+        Assert.True(GameObject.Find("DiggerBackButton").GetComponent<Collider2D>().enabled);
+        Host.Tap(GameObject.Find("DiggerBackButton"));
+        Host.Run(0.6f);
+        Assert.Single(TimesOf("DiggerDriver plays JumpDownDigger"));
+        Host.Run(1.2f);
+        AssertBackAt("DiggerOrigin");
     }
 }
 
