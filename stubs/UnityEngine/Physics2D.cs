@@ -57,14 +57,23 @@ namespace UnityEngine
                 Move(body, colliders, dt);
             }
 
-            HashSet<Pair> touching = new HashSet<Pair>();
-            for (int i = 0; i < colliders.Count; i++)
+            // Each collider's box and body are worked out once for the step.
+            int count = colliders.Count;
+            Rect[] boxes = new Rect[count];
+            Rigidbody2D[] owners = new Rigidbody2D[count];
+            for (int i = 0; i < count; i++)
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                boxes[i] = colliders[i].Bounds;
+                owners[i] = colliders[i].attachedRigidbody;
+            }
+            HashSet<Pair> touching = new HashSet<Pair>();
+            for (int i = 0; i < count; i++)
+            {
+                for (int j = i + 1; j < count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ba = a.attachedRigidbody, bb = b.attachedRigidbody;
-                    if ((a.isTrigger || b.isTrigger) && (ba != null || bb != null) && !ReferenceEquals(ba, bb) && a.Overlaps(b))
+                    Rigidbody2D ba = owners[i], bb = owners[j];
+                    if ((a.isTrigger || b.isTrigger) && (ba != null || bb != null) && !ReferenceEquals(ba, bb) && Overlap(boxes[i], boxes[j]))
                     {
                         touching.Add(new Pair { A = a, B = b });
                     }
@@ -118,6 +127,11 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        internal static bool Overlap(Rect a, Rect b)
+        {
+            return a.x < b.x + b.width && b.x < a.x + a.width && a.y < b.y + b.height && b.y < a.y + a.height;
         }
 
         static void Send(Pair pair, string message)
@@ -197,8 +211,7 @@ namespace UnityEngine
 
         internal bool Overlaps(Collider2D other)
         {
-            Rect a = Bounds, b = other.Bounds;
-            return a.x < b.x + b.width && b.x < a.x + a.width && a.y < b.y + b.height && b.y < a.y + a.height;
+            return Physics2D.Overlap(Bounds, other.Bounds);
         }
     }
 
