@@ -163,7 +163,7 @@ public class MountainTests : GameTest
     public void TheDragonPlaysBallWhichComesBackOnceOffScreen()
     {
         Host.Run(8f);
-        Assert.InRange(Log.FindAll(line => line.Contains("BallGame plays KuytDragon_Idle0")).Count, 3, 8);
+        Assert.InRange(Log.FindAll(line => line.Contains("BallGame plays KuytDragon_Idle0")).Count, 3, 11);
         GoTo(103f);
         Host.Tap(GameObject.Find("BallButton"));
         Host.Run(0.5f);

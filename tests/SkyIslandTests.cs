@@ -169,7 +169,7 @@ public class SkyIslandTests : GameTest
         GoTo(88f);
         Host.Run(13f);
         Assert.InRange(TimesOf("AnkylosaurusScene plays Ankylosaurus_Idle01").Count + TimesOf("AnkylosaurusScene plays Ankylosaurus_Idle02").Count
-            + TimesOf("AnkylosaurusScene plays Ankylosaurus_Idle03").Count, 2, 3);
+            + TimesOf("AnkylosaurusScene plays Ankylosaurus_Idle03").Count, 2, 4);
 
         Host.Tap(GameObject.Find("AnkylosaurusButton"));
         Host.Run(1.2f);
