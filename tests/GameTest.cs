@@ -45,6 +45,23 @@ public abstract class GameTest : IDisposable
         m_Control = m_Dragon.GetComponent<Player_Controller>();
     }
 
+    /// <summary>Loads a paid island, bought, and brings the dragon out of the island's opening with
+    /// a press: basking on the sky island, asleep and dreaming on the mountain.</summary>
+    protected void OpenPaidIsland(string island)
+    {
+        Store.SetBought(true);
+        LoadLevel(island);
+        Host.Run(1.2f);
+        Host.Tap(GameObject.Find(island == "Mountain" ? "Sleep" : "BaskLoopParent"));
+        Host.Run(2.6f);
+    }
+
+    /// <summary>How many times the dragon's surprise sounded: a01, a02 or a03.</summary>
+    protected int Surprises()
+    {
+        return Log.FindAll(line => line.EndsWith("sound started: a01") || line.EndsWith("sound started: a02") || line.EndsWith("sound started: a03")).Count;
+    }
+
     /// <summary>A finger down this many pixels right (or left, when negative) of the dragon.</summary>
     protected Vector2 BesideDragon(float pixels)
     {

@@ -6,12 +6,7 @@ public class MountainTests : GameTest
 {
     public MountainTests()
     {
-        Store.SetBought(true);
-        LoadLevel("Mountain");
-        // The mountain opens with the dragon asleep; once it dreams, a press wakes it.
-        Host.Run(1.2f);
-        Host.Tap(GameObject.Find("Sleep"));
-        Host.Run(2.6f);
+        OpenPaidIsland("Mountain");
     }
 
     [Fact]
@@ -86,7 +81,7 @@ public class MountainTests : GameTest
         Assert.Single(TimesOf("Player_Frightened Load plays Player_Frightened"));
         Assert.False(m_Dragon.activeSelf);
         Host.Run(2.3f);
-        Assert.Single(Log.FindAll(line => line.EndsWith("sound started: a01") || line.EndsWith("sound started: a02") || line.EndsWith("sound started: a03")));
+        Assert.Equal(1, Surprises());
         Host.Run(3f);
         AssertBackAt("RexEnd");
         Assert.True(rex.enabled);

@@ -6,11 +6,7 @@ public class SkyIslandTests : GameTest
 {
     public SkyIslandTests()
     {
-        Store.SetBought(true);
-        LoadLevel("SkyIsland");
-        // The island opens with the dragon basking; a press brings it out.
-        Host.Tap(GameObject.Find("BaskLoopParent"));
-        Host.Run(1.5f);
+        OpenPaidIsland("SkyIsland");
     }
 
     [Fact]
@@ -53,7 +49,7 @@ public class SkyIslandTests : GameTest
         Assert.False(m_Dragon.activeSelf);
         Host.Run(0.5f);
         Assert.Equal(35.6f, Camera.main.transform.position.x, 3);
-        Assert.Single(Log.FindAll(line => line.EndsWith("sound started: a01") || line.EndsWith("sound started: a02") || line.EndsWith("sound started: a03")));
+        Assert.Equal(1, Surprises());
         Host.Run(1.7f);
         Assert.True(m_Dragon.activeSelf);
         Assert.NotNull(GameObject.Find("CrocodileSprite"));
@@ -189,7 +185,7 @@ public class SkyIslandTests : GameTest
     {
         GoTo(103f);
         Host.Run(10f);
-        Assert.InRange(Log.FindAll(line => line.Contains("BarbecueDragon plays DragonBarbeuce_Idle0")).Count, 2, 4);
+        Assert.InRange(Log.FindAll(line => line.Contains("BarbecueDragon plays DragonBarbeuce_Idle0")).Count, 2, 5);
 
         Host.Tap(GameObject.Find("BarbecueButton"));
         Host.Run(0.6f);

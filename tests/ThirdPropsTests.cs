@@ -149,11 +149,7 @@ public class MountainRideTests : GameTest
 {
     public MountainRideTests()
     {
-        Store.SetBought(true);
-        LoadLevel("Mountain");
-        Host.Run(1.2f);
-        Host.Tap(GameObject.Find("Sleep"));
-        Host.Run(2.6f);
+        OpenPaidIsland("Mountain");
     }
 
     static float Tilt()
@@ -196,7 +192,7 @@ public class MountainRideTests : GameTest
         Assert.Null(GameObject.Find("SeaMonster"));
         Assert.False(m_Dragon.activeSelf);
         Host.Run(4f);
-        Assert.Single(Log.FindAll(line => line.EndsWith("sound started: a01") || line.EndsWith("sound started: a02") || line.EndsWith("sound started: a03")));
+        Assert.Equal(1, Surprises());
         AssertBackAt("SeaMonsterPlayerStart");
         Assert.Equal(2f, monster._Speed);
         Assert.True(monster._Move);
@@ -230,15 +226,6 @@ public class MountainRideTests : GameTest
 /// the mountain.</summary>
 public class DiveTests : GameTest
 {
-    void Open(string island)
-    {
-        Store.SetBought(true);
-        LoadLevel(island);
-        Host.Run(1.2f);
-        Host.Tap(GameObject.Find(island == "Mountain" ? "Sleep" : "BaskLoopParent"));
-        Host.Run(2.6f);
-    }
-
     /// <summary>Drops the dragon into the pool at x and lets it swim there.</summary>
     void SwimAt(float x)
     {
@@ -250,7 +237,7 @@ public class DiveTests : GameTest
     [Fact]
     public void TheDragonDivesIntoTheCaveFromTheWaterButNotFromLand()
     {
-        Open("SkyIsland");
+        OpenPaidIsland("SkyIsland");
         Host.Tap(GameObject.Find("CaveButton"));
         Host.Run(0.5f);
         Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
@@ -275,7 +262,7 @@ public class DiveTests : GameTest
     [Fact]
     public void YellowFishSwimUpToTheDivingDragonAndBack()
     {
-        Open("Mountain");
+        OpenPaidIsland("Mountain");
         SwimAt(-16f);
         Host.Tap(GameObject.Find("FishButton"));
         Host.Run(1f);
@@ -296,7 +283,7 @@ public class DiveTests : GameTest
     [Fact]
     public void TheDragonDivesForThePearlAtTheBoatTheCodePicks()
     {
-        Open("Mountain");
+        OpenPaidIsland("Mountain");
         SwimAt(-16f);
         Host.Tap(GameObject.Find("PearlButton"));
         Host.Run(2f);
@@ -318,10 +305,7 @@ public class SkyRideTests : GameTest
 {
     public SkyRideTests()
     {
-        Store.SetBought(true);
-        LoadLevel("SkyIsland");
-        Host.Tap(GameObject.Find("BaskLoopParent"));
-        Host.Run(1.5f);
+        OpenPaidIsland("SkyIsland");
     }
 
     [Fact]
@@ -398,11 +382,7 @@ public class PrinterTests : GameTest
     [Fact]
     public void ThePrinterPrintsAPropThatTheDragonEatsOrPlaysWith()
     {
-        Store.SetBought(true);
-        LoadLevel("Mountain");
-        Host.Run(1.2f);
-        Host.Tap(GameObject.Find("Sleep"));
-        Host.Run(2.6f);
+        OpenPaidIsland("Mountain");
         GoTo(213f);
         Host.Tap(GameObject.Find("PrinterButton"));
         Host.Run(0.5f);
@@ -439,7 +419,7 @@ public class PrinterTests : GameTest
         {
             Assert.Single(TimesOf(prints[n] + "Body plays " + prints[n] + "_Start"));
             Host.Run(0.6f);
-            Assert.Single(Log.FindAll(line => line.EndsWith("sound started: a01") || line.EndsWith("sound started: a02") || line.EndsWith("sound started: a03")));
+            Assert.Equal(1, Surprises());
         }
         Host.Run(3f);
         Assert.True(m_Dragon.activeSelf);
