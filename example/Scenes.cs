@@ -771,8 +771,8 @@ public static class Scenes
         // Tall boxes along the deck, so that a tilted deck still holds the dragon's feet.
         bridge._BridgeCollider = Box(Make("BridgeDeck", bridge.gameObject), 7f, 0f, 14f, 6f, true);
         bridge._BridgeTrigger = Box(Make("BridgeDrop", bridge.gameObject), 7f, 0.5f, 14f, 1f, true);
-        bridge._WailBridgeTrigger = Box(Make("BridgeTail", bridge.gameObject), 13.5f, 0f, 1f, 6f, true);
-        bridge._Visible = Sprite("BridgeBody", bridge.gameObject, 7f, 0f);
+        bridge._WailBridgeTrigger = Box(Make("BridgeTail", bridge.gameObject), 14.75f, 0f, 1.5f, 6f, true);
+        bridge._Visible = Sprite("BridgeRail", bridge.gameObject, 10f, 4f);
         bridge._Button = ScaledButton("BridgeButton", root, bridgeX + 3f, 3f);
         bridge.transform.localPosition = new Vector3(bridgeX, -1.9f, 0f);
     }

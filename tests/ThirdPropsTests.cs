@@ -172,6 +172,8 @@ public class MountainRideTests : GameTest
         Assert.Equal((m_Dragon.transform.position.x - 150f) * 1.5f, Tilt(), 1);
         GoTo(155f);
         Assert.Equal(7.5f, Tilt(), 1);
+        GoTo(164.9f);
+        Assert.Equal(21f, Tilt(), 1);
 
         GoTo(135f);
         Assert.Equal(0f, GameObject.Find("RotatingBridge").transform.localRotation.eulerAngles.z, 3);
