@@ -428,12 +428,7 @@ public static class Scenes
         eat._RightPos = Spot("FlowerRight", root, x + 1.5f).transform;
         eat._EatFlowerLeftParent = Spot("EatFlowerLeft", root, x - 1.5f);
         eat._EatFlowerRightParent = Spot("EatFlowerRight", root, x + 1.5f);
-        eat._Flowers = new GameObject[4];
-        for (int i = 0; i < eat._Flowers.Length; i++)
-        {
-            eat._Flowers[i] = Prefab("Flower" + i, root);
-            eat._Flowers[i].AddComponent<SpriteRenderer>();
-        }
+        eat._Flowers = SpritePrefabs("Flower", 4, root);
     }
 
     /// <summary>The small mushroom the dragon eats from either side.</summary>
@@ -461,12 +456,7 @@ public static class Scenes
         play._VisibleGo = Sprite("SandpitEdge", root, x, -1.9f);
         play._PlayerLeftParent = Spot("SandLeft", root, x - 1.5f);
         play._PlayerRightParent = Spot("SandRight", root, x + 1.5f);
-        play._Sands = new GameObject[3];
-        for (int i = 0; i < play._Sands.Length; i++)
-        {
-            play._Sands[i] = Prefab("SandShape" + i, root);
-            play._Sands[i].AddComponent<SpriteRenderer>();
-        }
+        play._Sands = SpritePrefabs("SandShape", 3, root);
     }
 
     /// <summary>The soil, which is its own trigger; the ride ends further right.</summary>
@@ -629,12 +619,7 @@ public static class Scenes
         sleep._RightPos = Spot("SleepRight", root, x + 1.5f).transform;
         sleep._SleepLeftParent = Spot("SleepLeftParent", root, x - 1.5f);
         sleep._SleepRightParent = Spot("SleepRightParent", root, x + 1.5f);
-        sleep._Foods = new GameObject[3];
-        for (int i = 0; i < sleep._Foods.Length; i++)
-        {
-            sleep._Foods[i] = Prefab("DreamFood" + i, root);
-            sleep._Foods[i].AddComponent<SpriteRenderer>();
-        }
+        sleep._Foods = SpritePrefabs("DreamFood", 3, root);
         // Its clip snores; its child 0 is the dream bubble.
         GameObject load = Prefab("PlayerSleep Load", root);
         load.AddComponent<Animator>();
@@ -1028,6 +1013,18 @@ public static class Scenes
         GameObject prefab = Make(name, holder);
         Resources.Add(name, prefab);
         return prefab;
+    }
+
+    /// <summary>count plain sprite prefabs, named prefix0, prefix1 and on.</summary>
+    static GameObject[] SpritePrefabs(string prefix, int count, GameObject root)
+    {
+        GameObject[] prefabs = new GameObject[count];
+        for (int i = 0; i < count; i++)
+        {
+            prefabs[i] = Prefab(prefix + i, root);
+            prefabs[i].AddComponent<SpriteRenderer>();
+        }
+        return prefabs;
     }
 
     /// <summary>An object with a SpriteRenderer at (x, y) under parent.</summary>
