@@ -270,7 +270,6 @@ namespace UnityEngine
         }
 
         /// <summary>Adds force / mass over one fixed step to the velocity.</summary>
-
         public void AddForce(Vector2 force)
         {
             if (!isKinematic)
