@@ -115,6 +115,9 @@ public static class Scenes
         Box(Make("PoolBed", root), -15f, -6f, 10f, 2f, false);
         Box(Tagged("Floor", "Floor", root), 125f, -1.9f, 270f, 0.2f, true);
         Water water = Box(Tagged("Water", "Water", root), -15f, -3.25f, 10f, 3.5f, true).AddComponent<Water>();
+        // Just under the ground and the pool's bed: a dragon that went through them is pushed back up.
+        Box(Make("RestZone", root), 125f, -4f, 270f, 3.9f, true).AddComponent<RestPlayerPos>();
+        Box(Make("PoolRestZone", root), -15f, -7f, 10f, 3.9f, true).AddComponent<RestPlayerPos>();
         GameObject limit = Box(Make("DragLimit", root), 120f, 11f, 280f, 20f, true);
         limit.AddComponent<DragLimit>();
 
@@ -122,7 +125,7 @@ public static class Scenes
         dragon.transform.localPosition = new Vector3(0f, -1f, 0f);
         dragon.AddComponent<SpriteRenderer>();
         dragon.AddComponent<Animator>();
-        dragon.AddComponent<Rigidbody2D>().mass = 200f;
+        dragon.AddComponent<Rigidbody2D>().mass = 20f;
         dragon.AddComponent<UIDragObject>();
         dragon.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 2f);
         BoxCollider2D head = dragon.AddComponent<BoxCollider2D>();
@@ -221,9 +224,6 @@ public static class Scenes
 
         Adjust adjust = Box(Make("SoftLanding", root), 40f, 1f, 4f, 6f, true).AddComponent<Adjust>();
         adjust._FloorCollider = Box(Make("Branch", root), 40f, 2f, 3f, 0.4f, false).GetComponent<Collider2D>();
-
-        // Under the ground: a dragon that went through it is pushed back up.
-        Box(Make("RestZone", root), 48f, -4f, 8f, 3.9f, true).AddComponent<RestPlayerPos>();
 
         PlayerSurprised surprised = Box(Make("SurpriseZone", root), 61.5f, -1.9f, 3f, 0.4f, true).AddComponent<PlayerSurprised>();
         PanicMiceEvent mice = Box(Make("MiceZone", root), 60f, -1.9f, 1f, 0.4f, true).AddComponent<PanicMiceEvent>();

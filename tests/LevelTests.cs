@@ -99,8 +99,7 @@ public class LevelTests : GameTest
         LoadLevel("Forest");
         Host.Drag(m_Dragon, new Vector2(0f, 384f), 10);
         Assert.Single(TimesOf("Player plays Drag"));
-        // Five units up, less what gravity took while it was held.
-        Assert.InRange(m_Dragon.transform.position.y, 2.5f, 4f);
+        Assert.Equal(4f, m_Dragon.transform.position.y, 3);
         Assert.Equal(Player_Controller.State.DragEnd, m_Control._State);
         Assert.Equal(200, m_Dragon.GetComponent<SpriteRenderer>().sortingOrder);
     }

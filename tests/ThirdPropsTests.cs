@@ -267,7 +267,7 @@ public class DiveTests : GameTest
         OpenPaidIsland("Mountain");
         SwimAt(-16f);
         Host.Tap(GameObject.Find("FishButton"));
-        Host.Run(1f);
+        Host.Run(1.3f);
         Assert.InRange(Vector3.Distance(GameObject.Find("FishTarget").transform.position, m_Dragon.transform.position), 0f, 0.2f);
         Assert.NotNull(GameObject.Find("YellowFish Load"));
         Host.Run(0.5f);

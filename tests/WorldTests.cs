@@ -88,28 +88,22 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void ADragIsHeldAtTheLimitAndADropInTheZoneHandsTheDragonToGravity()
+    public void ADragIsHeldAtTheLimitADropInTheZoneHandsTheDragonToGravityAndTheNextPressIsFree()
     {
-        Vector2 was = Physics2D.gravity;
-        Physics2D.gravity = new Vector2(0f, 0f);
-        try
-        {
-            DragBy(0f, 5f, 5);
-            float lifted = m_Dragon.transform.position.y;
-            DragBy(0f, -3f, 10);
-            Assert.True(m_Dragon.GetComponent<UIDragObject>()._isLimit);
-            // One step's move gets through before the limit holds; what is left is the speed it had.
-            Assert.InRange(m_Dragon.transform.position.y, lifted - 0.5f, lifted);
-        }
-        finally
-        {
-            Physics2D.gravity = was;
-        }
+        DragBy(0f, 5f, 5);
+        Assert.Equal(4f, m_Dragon.transform.position.y, 3);
+        DragBy(0f, -3f, 10);
+        Assert.True(m_Dragon.GetComponent<UIDragObject>()._isLimit);
+        // The first step's move gets through before the limit holds; each step in it lifts it 0.01.
+        Assert.Equal(4f - 0.3f + 10 * 0.01f, m_Dragon.transform.position.y, 3);
         Host.Run(Engine.FrameTime);
         Assert.Equal(Player_Controller.State.DragEnd, m_Control._State);
         Assert.Equal(3f, m_Dragon.rigidbody2D.gravityScale);
         Assert.All(m_Dragon.GetComponents<Collider2D>(), c => Assert.True(c.isTrigger));
         Assert.False(m_Dragon.rigidbody2D.isKinematic);
+        float y = m_Dragon.transform.position.y;
+        DragBy(0f, 2f, 5);
+        Assert.Equal(y + 2f, m_Dragon.transform.position.y, 3);
     }
 }
 
@@ -136,17 +130,21 @@ public class ZoneTests : GameTest
     }
 
     [Fact]
-    public void AFootDraggedUnderTheGroundIsPushedUpOnReleaseAndUpright()
+    public void ADragonDraggedIntoTheGroundAnywhereIsPushedUpUprightAndLandsAgain()
     {
-        DragBy(48f, 0f, 10);
+        DragBy(100f, 0f, 10);
         m_Dragon.transform.rotation = Quaternion.Euler(0f, 0f, 30f);
-        DragBy(0f, -2f, 1);
-        float v = m_Dragon.rigidbody2D.velocity.y;
+        DragBy(0f, -2.2f, 1);
         Host.Run(Engine.FrameTime);
-        float gravity = 9.81f * m_Dragon.rigidbody2D.gravityScale * Engine.FrameTime;
-        // 24000 over the fixed step on a body of 200: 2.4 units/s up.
-        Assert.Equal(v - gravity + 2.4f, m_Dragon.rigidbody2D.velocity.y, 2);
+        // 24000 over the fixed step on a body of 20: 24 units/s up.
+        Assert.InRange(m_Dragon.rigidbody2D.velocity.y, 23f, 24f);
         Assert.Equal(0f, m_Dragon.transform.rotation.eulerAngles.z, 3);
+        Host.Run(0.5f);
+        Assert.Equal(Player_Controller.State.DragEnd, m_Control._State);
+        Assert.True(m_Dragon.transform.position.y > 1f);
+        Host.Run(2f);
+        Assert.Equal(Player_Controller.State.Stop, m_Control._State);
+        Assert.Equal(-1f, m_Dragon.transform.position.y, 3);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIDragObject, with the game's own fields: while dragging is allowed, each
-// OnDrag step moves the object by the finger's move; a disabled one does nothing.
+// OnDrag step moves the object by the finger's move, and while pressed its body is kinematic, so
+// the finger carries it; a disabled one does nothing.
 using UnityEngine;
 
 public class UIDragObject : MonoBehaviour
@@ -16,6 +17,11 @@ public class UIDragObject : MonoBehaviour
     /// <summary>A limit holds the object: drag steps do not move it.</summary>
     public bool _isLimit;
 
+    Rigidbody2D m_Held;
+    bool m_WasKinematic;
+
+    /// <summary>A press starts without the limit and holds the body still; the release gives the
+    /// body back as it was.</summary>
     void OnPress(bool pressed)
     {
         if (!enabled)
@@ -23,6 +29,21 @@ public class UIDragObject : MonoBehaviour
             return;
         }
         _IsMove = pressed && _Move;
+        if (m_Held != null)
+        {
+            m_Held.isKinematic = m_WasKinematic;
+            m_Held = null;
+        }
+        if (_IsMove)
+        {
+            _isLimit = false;
+            m_Held = GetComponent<Rigidbody2D>();
+            if (m_Held != null)
+            {
+                m_WasKinematic = m_Held.isKinematic;
+                m_Held.isKinematic = true;
+            }
+        }
     }
 
     /// <summary>delta is the finger's move on screen, in pixels.</summary>
