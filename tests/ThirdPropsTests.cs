@@ -122,19 +122,27 @@ public class DiggerTests : GameTest
         Host.Run(1f);
         Assert.Single(TimesOf("DiggerDriver plays HappyJumpDownDigger"));
         Assert.Null(GameObject.Find("DiggerButton"));
-        Host.Run(1.3f);
+        Host.Run(2f);
         AssertBackAt("DiggerOrigin");
 
         GameObject.Find("DiggerDriver").SendMessage("EngineClose");
         Assert.Single(TimesOf("sound stopped: engine_loop_low"));
         Assert.Single(TimesOf("sound started: engine_stop"));
+
+        // Out of sight, the site is set up again, and the stones stay where they are put.
+        GoTo(120f);
+        GoTo(233f);
+        Assert.Equal(224f, GameObject.Find("DiggerStone0").transform.position.x, 3);
+        Host.Tap(GameObject.Find("DiggerButton"));
+        Host.Run(0.5f);
+        Assert.Equal(2, TimesOf("DiggerDriver plays JumpUpDigger").Count);
     }
 
     [Fact]
     public void AfterTheFirstStoneTheBackButtonLetsTheDragonJumpDown()
     {
         DriveLeft(1.7f);
-        Host.Run(0.5f);
+        Host.Run(1f);
         Assert.True(GameObject.Find("DiggerBackButton").GetComponent<Collider2D>().enabled);
         Host.Tap(GameObject.Find("DiggerBackButton"));
         Host.Run(0.6f);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's engine: the 2D physics components, and plain physics run each fixed step
 // after FixedUpdate: gravity, velocity and forces move the bodies, a falling body's solid collider
 // stops on a solid collider that no moving body carries, and overlapping colliders send trigger
-// messages. Colliders are axis-aligned boxes; no rotation dynamics, friction or joints.
+// messages. A body resting on a solid collider loses sideways speed by friction (Unity's default
+// 0.4 x its gravity), down to 0. Colliders are axis-aligned boxes; no rotation dynamics or joints.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -27,7 +28,8 @@ namespace UnityEngine
             s_Touching.Clear();
         }
 
-        /// <summary>One fixed step: moves the bodies, lands the falling ones, then sends
+        /// <summary>One fixed step: moves the bodies, lands the falling ones and slows those that rest
+        /// by friction, then sends
         /// OnTriggerEnter2D, OnTriggerStay2D and OnTriggerExit2D for the pairs whose overlap began,
         /// went on or ended.</summary>
         internal static void Simulate(float dt)
@@ -105,6 +107,7 @@ namespace UnityEngine
             {
                 return;
             }
+            bool rests = false;
             foreach (Collider2D own in colliders)
             {
                 if (own.isTrigger || !ReferenceEquals(own.attachedRigidbody, body))
@@ -124,8 +127,14 @@ namespace UnityEngine
                     {
                         body.transform.position += new Vector3(0f, under.yMax - mine.yMin, 0f);
                         body.velocity = new Vector2(body.velocity.x, 0f);
+                        rests = true;
                     }
                 }
+            }
+            if (rests)
+            {
+                float slow = 0.4f * Math.Abs(gravity.y * body.gravityScale) * dt;
+                body.velocity = new Vector2(Math.Sign(body.velocity.x) * Math.Max(Math.Abs(body.velocity.x) - slow, 0f), 0f);
             }
         }
 
