@@ -246,6 +246,7 @@ public static class Scenes
         big.m_LimitMinX = -5f;
         big.m_LimitMaxX = 5f;
         big._TargetGo = Make("FishTarget", sea);
+        big._TargetGo.transform.localPosition = Vector3.zero;
         big._SmallFishs = new SmallFish[2];
         for (int i = 0; i < big._SmallFishs.Length; i++)
         {

@@ -51,6 +51,12 @@ public class SceneryTests : GameTest
         BigFish big = GameObject.Find("BigFish").GetComponent<BigFish>();
         Transform target = big._TargetGo.transform;
         Vector3 start = big.transform.localPosition;
+        // A small fish seen before the big fish swims to the big fish's first target; the wait
+        // keeps the big fish's four-second beat where it was.
+        GoTo(77.8f);
+        Assert.False(big.renderer.isVisible);
+        Host.Run(2.3f);
+        Assert.InRange(Vector3.Distance(big._SmallFishs[0].transform.position, target.position), 0f, 4f);
         GoTo(85f);
         Vector3 first = target.localPosition;
         Assert.True(Vector3.Distance(first, start) >= 3f);
