@@ -621,9 +621,10 @@ public static class Scenes
         sleep._SleepLeftParent = Spot("SleepLeftParent", root, x - 1.5f);
         sleep._SleepRightParent = Spot("SleepRightParent", root, x + 1.5f);
         sleep._Foods = SpritePrefabs("DreamFood", 3, root);
-        // Its clip snores; its child 0 is the dream bubble.
+        // Its clip snores and changes its draw order; its child 0 is the dream bubble.
         GameObject load = Prefab("PlayerSleep Load", root);
         load.AddComponent<Animator>();
+        load.AddComponent<SpriteRenderer>();
         load.AddComponent<SleepEvent>();
         Make("DreamBubble", load);
     }

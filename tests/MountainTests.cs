@@ -121,6 +121,11 @@ public class MountainTests : GameTest
         Host.Run(2f);
         Assert.Equal(-5f, Camera.main.transform.position.x, 3);
         Assert.NotNull(GameObject.Find("DreamBubble").transform.GetChild(0));
+        GameObject load = GameObject.Find("PlayerSleep Load");
+        load.SendMessage("ChangeSprite35");
+        Assert.Equal(35, load.GetComponent<SpriteRenderer>().sortingOrder);
+        load.SendMessage("ChangeSprite40");
+        Assert.Equal(40, load.GetComponent<SpriteRenderer>().sortingOrder);
 
         Host.Tap(GameObject.Find("Sleep"));
         Host.Run(0.2f);
@@ -240,6 +245,7 @@ public class SleepTests : GameTest
         Assert.Equal(Player_Controller.ControlMode.SystemControl, m_Control._ControlMode);
         Host.Run(1.2f);
         GameObject.Find("PlayerSleep Load").SendMessage("SleepAudio");
+        GameObject.Find("PlayerSleep Load").SendMessage("ChangeSprite35");
 
         Host.Tap(GameObject.Find("Sleep"));
         Assert.Single(TimesOf("sound started: bubble_pop"));
