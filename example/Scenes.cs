@@ -467,8 +467,11 @@ public static class Scenes
         Player_PlaySoil play = soil.AddComponent<Player_PlaySoil>();
         play._Button = Button("SoilButton", root, x, 1f);
         play._PlaySoilParent = Spot("SoilParent", root, x);
-        play._StartPos = Spot("SoilStart", root, x - 1.5f).transform;
-        play._EndPos = Spot("SoilEnd", root, x + 6f).transform;
+        // Its spots mirror with it: from the left (scale x -1) they lie at x - 1.5 and x + 6.
+        play._StartPos = Make("SoilStart", soil).transform;
+        play._StartPos.localPosition = new Vector3(1.5f, 0f, 0f);
+        play._EndPos = Make("SoilEnd", soil).transform;
+        play._EndPos.localPosition = new Vector3(-6f, 0f, 0f);
     }
 
     /// <summary>The skunk, whose start spot is also its trigger, and the night mask it darkens.</summary>

@@ -46,6 +46,13 @@ public class MountainTests : GameTest
         Host.Run(0.6f);
         AssertBackAt("SoilEnd");
         Assert.Null(GameObject.Find("PlaySoil Load"));
+
+        // From the right the soil and its spots mirror: the dragon comes out on the left.
+        Walk(false, 1f);
+        Host.Tap(GameObject.Find("SoilButton"));
+        Host.Run(8f);
+        Assert.Equal(24f, m_Dragon.transform.position.x, 3);
+        AssertBackAt("SoilEnd");
     }
 
     [Fact]
