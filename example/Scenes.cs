@@ -662,6 +662,7 @@ public static class Scenes
         ball._Button = ScaledButton("BallButton", root, x, 1f);
         ball._StartPos = Spot("BallStart", root, x - 1.5f).transform;
         ball._EndPos = Spot("BallEnd", root, x + 4f).transform;
+        prop.transform.localPosition = new Vector3(x, 0f, 0f);
     }
 
     /// <summary>The spring and the island bobbing high above it.</summary>
@@ -695,6 +696,7 @@ public static class Scenes
             load.AddComponent<Animator>();
             load.AddComponent<ChangeSpriterLayer>()._Player = Sprite("TrampolineRider", load, 0f, 3f);
         }
+        play.transform.localPosition = new Vector3(x, 0f, 0f);
     }
 
     /// <summary>Six stones flush with the ground, each over its bridge collider, with a pebble under it.</summary>

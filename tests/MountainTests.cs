@@ -175,6 +175,7 @@ public class MountainTests : GameTest
         Host.Tap(GameObject.Find("BallButton"));
         Host.Run(0.5f);
         Assert.Single(TimesOf("Player_PlayBall Load plays Player_PlayBall"));
+        Assert.True(GameObject.Find("Player_PlayBall Load").renderer.isVisible);
         Assert.Null(GameObject.Find("BallDragon"));
         Assert.False(m_Dragon.activeSelf);
         Host.Run(5.5f);
@@ -229,7 +230,9 @@ public class MountainTests : GameTest
         Assert.Same(load.transform.GetChild(0), Camera.main.GetComponent<CameraFollow>()._Target);
         load.SendMessage("TrampolineAfter");
         Assert.Equal(-15, load.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder);
-        Host.Run(3f);
+        Host.Run(1f);
+        Assert.Equal(135f, Camera.main.transform.position.x, 3);
+        Host.Run(2f);
         AssertBackAt("TrampolineEndLeft");
         Assert.Same(m_Dragon.transform, Camera.main.GetComponent<CameraFollow>()._Target);
         Assert.NotNull(GameObject.Find("TrampolineBed"));
