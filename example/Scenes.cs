@@ -871,6 +871,7 @@ public static class Scenes
         limit.GetComponent<BoxCollider2D>().size = new Vector2(209f, 20f);
         Box(Make("DragLimitBeyond", root), 232.5f, 11f, 55f, 20f, true).AddComponent<DragLimit>();
         Box(Make("ElevatorPlatform", root), e + 43f, 9.75f, 6f, 0.5f, false);
+        Box(Tagged("ElevatorPlatformFloor", "Floor", root), e + 43f, 10.1f, 6f, 0.2f, true);
 
         GameObject elevator = Make("Elevator", root);
         Player_Elevator lift = elevator.AddComponent<Player_Elevator>();

@@ -383,6 +383,12 @@ public class SkyRideTests : GameTest
         AssertBackAt("ElevatorDownLeft");
         Assert.NotNull(GameObject.Find("ElevatorDownButton"));
         Assert.Null(GameObject.Find("ElevatorUpButton"));
+
+        // Dropped on the platform, it lands there.
+        DragBy(5.5f, 14f, 10);
+        Host.Run(1.5f);
+        Assert.Equal(Player_Controller.State.Stop, m_Control._State);
+        Assert.Equal(11f, m_Dragon.transform.position.y, 3);
     }
 }
 
