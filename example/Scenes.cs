@@ -760,11 +760,12 @@ public static class Scenes
         RotateBridge bridge = Make("RotatingBridge", root).AddComponent<RotateBridge>();
         bridge._PlayerAndSeaMonster = sea;
         bridge._PointTr = bridge.transform;
-        // Tall boxes along the deck, so that a tilted deck still holds the dragon's feet.
+        // Tall boxes along the deck and past its end, so that a tilted deck still holds the dragon's
+        // feet and body; the rail rises with the deck's end, so it is seen wherever the dragon stands.
         bridge._BridgeCollider = Box(Make("BridgeDeck", bridge.gameObject), 7f, 0f, 14f, 6f, true);
-        bridge._BridgeTrigger = Box(Make("BridgeDrop", bridge.gameObject), 7f, 0.5f, 14f, 1f, true);
-        bridge._WailBridgeTrigger = Box(Make("BridgeTail", bridge.gameObject), 14.75f, 0f, 1.5f, 6f, true);
-        bridge._Visible = Sprite("BridgeRail", bridge.gameObject, 10f, 4f);
+        bridge._BridgeTrigger = Box(Make("BridgeDrop", bridge.gameObject), 7f, 0f, 14f, 6f, true);
+        bridge._WailBridgeTrigger = Box(Make("BridgeTail", bridge.gameObject), 14.75f, 0f, 1.5f, 12f, true);
+        bridge._Visible = Sprite("BridgeRail", bridge.gameObject, 6.3f, 6.5f);
         bridge._Button = ScaledButton("BridgeButton", root, bridgeX + 3f, 3f);
         bridge.transform.localPosition = new Vector3(bridgeX, -1.9f, 0f);
     }

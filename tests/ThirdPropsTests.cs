@@ -180,7 +180,16 @@ public class MountainRideTests : GameTest
         Assert.Equal((m_Dragon.transform.position.x - 150f) * 1.5f, Tilt(), 1);
         GoTo(155f);
         Assert.Equal(7.5f, Tilt(), 1);
-        GoTo(164.9f);
+
+        // Dropped onto the tilted bridge near its pivot, it turns the bridge there.
+        DragBy(-3f, 4f, 10);
+        Host.Run(0.6f);
+        Assert.Equal(Player_Controller.ControlMode.SystemControl, m_Control._ControlMode);
+        Host.Run(0.9f);
+        Assert.Equal(3f, Tilt(), 1);
+        // Walked to the end, the tail tips it all the way.
+        Walk(true, 2.1f);
+        Host.Run(1.5f);
         Assert.Equal(21f, Tilt(), 1);
 
         GoTo(135f);
