@@ -246,7 +246,6 @@ public static class Scenes
         big.m_LimitMinX = -5f;
         big.m_LimitMaxX = 5f;
         big._TargetGo = Make("FishTarget", sea);
-        big._TargetGo.transform.localPosition = Vector3.zero;
         big._SmallFishs = new SmallFish[2];
         for (int i = 0; i < big._SmallFishs.Length; i++)
         {
@@ -1062,10 +1061,12 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A new object at its parent's place, as the editor makes a child.</summary>
     static GameObject Make(string name, GameObject parent)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
+        go.transform.localPosition = Vector3.zero;
         return go;
     }
 }

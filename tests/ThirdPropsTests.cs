@@ -95,6 +95,7 @@ public class DiggerTests : GameTest
         Host.Run(2f);
         Assert.Single(TimesOf("sound started: engine_start"));
         Assert.Same(GameObject.Find("DiggerView").transform, Camera.main.GetComponent<CameraFollow>()._Target);
+        Assert.Equal(230f, Camera.main.transform.position.x, 3);
     }
 
     /// <summary>A finger held on the left half of the screen for that long.</summary>
