@@ -26,9 +26,10 @@ public class iTween : MonoBehaviour
                 Destroy(running);
             }
         }
-        float turn = (rotation.z - target.transform.localRotation.eulerAngles.z) % 360f;
+        float from = target.transform.localRotation.eulerAngles.z;
+        float turn = (rotation.z - from) % 360f;
         turn = turn > 180f ? turn - 360f : turn < -180f ? turn + 360f : turn;
-        Rotate(target, turn, time, true).m_From = target.transform.localRotation.eulerAngles.z;
+        Rotate(target, turn, time, true).m_From = from;
     }
 
     static iTween Rotate(GameObject target, float angle, float time, bool to)
