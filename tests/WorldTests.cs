@@ -136,8 +136,10 @@ public class ZoneTests : GameTest
         m_Dragon.transform.rotation = Quaternion.Euler(0f, 0f, 30f);
         DragBy(0f, -2.2f, 1);
         Host.Run(Engine.FrameTime);
-        // 24000 over the fixed step on a body of 20: 24 units/s up.
-        Assert.InRange(m_Dragon.rigidbody2D.velocity.y, 23f, 24f);
+        // Held still, then 24000 over the fixed step on a body of 20: 24 units/s up, less one step's
+        // gravity.
+        float gravity = 9.81f * m_Dragon.rigidbody2D.gravityScale * Engine.FrameTime;
+        Assert.Equal(24f - gravity, m_Dragon.rigidbody2D.velocity.y, 2);
         Assert.Equal(0f, m_Dragon.transform.rotation.eulerAngles.z, 3);
         Host.Run(0.5f);
         Assert.Equal(Player_Controller.State.DragEnd, m_Control._State);
