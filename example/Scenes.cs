@@ -794,7 +794,9 @@ public static class Scenes
         cave._Button = ScaledButton("CaveButton", root, -11f, 0.5f);
         cave._StartTr = Sprite("CaveStart", root, -15f, -3f).transform;
         cave._EnterTr = Sprite("CaveMouth", root, -19f, -4f).transform;
+        // The dragon falls out of the cave onto the bank, so the fall starts above it.
         cave._FallTr = Spot("CaveFall", root, -8.5f).transform;
+        cave._FallTr.localPosition = new Vector3(-8.5f, 1.5f, 0f);
     }
 
     /// <summary>The deep spot in the pool where yellow fish swim up to the dragon from both sides.</summary>

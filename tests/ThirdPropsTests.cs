@@ -276,6 +276,8 @@ public class DiveTests : GameTest
         Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
         Assert.Equal(Player_Controller.IdleState.LandIdle, m_Control._IdleState);
         Assert.Equal(-8.5f, m_Dragon.transform.position.x, 2);
+        Assert.Equal(-1f, m_Dragon.transform.position.y, 2);
+        Assert.Equal(Player_Controller.State.Stop, m_Control._State);
         Assert.Equal(Water.Type.Interaction, GameObject.Find("Water").GetComponent<Water>()._Type);
     }
 
