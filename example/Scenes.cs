@@ -778,8 +778,7 @@ public static class Scenes
         portal._StartTr = Spot("PortalStart", root, x - 1.5f).transform;
         portal._PlayerParent = Spot("PortalPlayerParent", root, x - 1.5f);
         // The end spot is at the shaft's foot; the lift carries the dragon 5 units up to the ground.
-        portal._EndTr = Spot("PortalEnd", root, x + 3f).transform;
-        portal._EndTr.localPosition = new Vector3(x + 3f, -6f, 0f);
+        portal._EndTr = Spot("PortalEnd", root, x + 3f, -6f).transform;
         portal._EnterPortalPr = Prefab("EnterPortal", root);
         portal._EnterPortalPr.AddComponent<Animator>();
         portal._Lift = Sprite("PortalLift", Spot("PortalShaft", root, x + 3f), 0f, 0f);
@@ -795,8 +794,7 @@ public static class Scenes
         cave._StartTr = Sprite("CaveStart", root, -15f, -3f).transform;
         cave._EnterTr = Sprite("CaveMouth", root, -19f, -4f).transform;
         // The dragon falls out of the cave onto the bank, so the fall starts above it.
-        cave._FallTr = Spot("CaveFall", root, -8.5f).transform;
-        cave._FallTr.localPosition = new Vector3(-8.5f, 1.5f, 0f);
+        cave._FallTr = Spot("CaveFall", root, -8.5f, 1.5f).transform;
     }
 
     /// <summary>The deep spot in the pool where yellow fish swim up to the dragon from both sides.</summary>
@@ -887,10 +885,8 @@ public static class Scenes
         lift._ButtonUp = ScaledButton("ElevatorUpButton", elevator, 43f, 14f);
         lift._DownLeftTr = Spot("ElevatorDownLeft", elevator, 37.5f).transform;
         lift._DownRightTr = Spot("ElevatorDownRight", elevator, 42f).transform;
-        lift._UpTr = Spot("ElevatorUp", elevator, 43f).transform;
-        lift._UpTr.localPosition = new Vector3(43f, 11f, 0f);
-        lift._CameraTr = Spot("ElevatorView", elevator, 38f).transform;
-        lift._CameraTr.localPosition = new Vector3(38f, 5f, 0f);
+        lift._UpTr = Spot("ElevatorUp", elevator, 43f, 11f).transform;
+        lift._CameraTr = Spot("ElevatorView", elevator, 38f, 5f).transform;
         lift._SceneKuytDragonParent = Make("ElevatorRiderParent", elevator);
         lift._SceneKuytDragon = Sprite("ElevatorRider", lift._SceneKuytDragonParent, 36f, 13f);
         lift._SceneKuytDragon.AddComponent<Animator>();
@@ -1006,11 +1002,11 @@ public static class Scenes
         return button;
     }
 
-    /// <summary>A spot at the dragon's standing height.</summary>
-    static GameObject Spot(string name, GameObject parent, float x)
+    /// <summary>A spot at the dragon's standing height, or at y where it is given.</summary>
+    static GameObject Spot(string name, GameObject parent, float x, float y = -1f)
     {
         GameObject spot = Make(name, parent);
-        spot.transform.localPosition = new Vector3(x, -1f, 0f);
+        spot.transform.localPosition = new Vector3(x, y, 0f);
         return spot;
     }
 
