@@ -145,14 +145,15 @@ public class DiggerControl : MonoBehaviour {
 				App.MgrAudio.MultPlay("rocks_hit",1f,1f);
 			}
 			if(other.tag == "EnterStone" && _CanControl){
-				// m_EnterStoneIndex pairs each enter with one exit, so the arm tilt (-4,8,-2)
-				// applied on entry is undone exactly once by (4,-8,2) on exit.
+				// m_EnterStoneIndex pairs each enter with one exit (2 when the entry tilted the
+				// arm), so the arm tilt (-4,8,-2) applied on entry is undone exactly once by
+				// (4,-8,2) on exit.
 				if(m_EnterStoneIndex == 0){
 					if(m_Left){
 						RotateArm(-4f,8f,-2f);
 					}
 					m_EnterStone = true;
-					m_EnterStoneIndex = 1;
+					m_EnterStoneIndex = m_Left ? 2 : 1;
 				}
 			}
 		};
@@ -161,8 +162,8 @@ public class DiggerControl : MonoBehaviour {
 			delegate(GameObject go, Collider2D other) {
 				
 			if(other.tag == "EnterStone" && _CanControl){
-					if(m_EnterStoneIndex == 1){
-					if(m_Right){
+					if(m_EnterStoneIndex > 0){
+					if(m_EnterStoneIndex == 2){
 						RotateArm(4f,-8f,2f);
 					}
 					m_EnterStone = false;
@@ -251,7 +252,7 @@ public class DiggerControl : MonoBehaviour {
 				App.MgrTool.TweenShake(m_BackButton,0f);
 				App.MgrAudio.Play("touch_blinking",false,1f,1f);
 				// Lifting the arm is skipped while it touches an EnterStone so that the enter/exit
-				// tilt pair stays balanced.
+				// tilt pair stays balanced; the arm then stays down, and so does m_IsLeft.
 				if(m_IsArmRotate){
 					if(!m_EnterStone){
 						if(m_IsLeft){
@@ -264,8 +265,8 @@ public class DiggerControl : MonoBehaviour {
 							}
 							
 						}
+						m_IsLeft = false;
 					}
-					m_IsLeft = false;
 				}
 				StartCoroutine(IE_JumpDown());		
 				m_isBack = false;
@@ -593,9 +594,9 @@ public class DiggerControl : MonoBehaviour {
 		yield return new WaitForSeconds(0.9f);
 		m_Player.transform.position = _OriginTr.position;
 
-		// An all-zero quaternion is assigned here, unlike IE_HappyJumpDown, which copies
+		// The rotation is reset to none here, unlike IE_HappyJumpDown, which copies
 		// _OriginTr.localRotation.
-		m_Player.transform.localRotation = new Quaternion(0,0,0,0);
+		m_Player.transform.localRotation = Quaternion.identity;
 		m_Player.transform.localScale = new Vector3(-1,1,1);
 		m_Player.SetActive(true);
 

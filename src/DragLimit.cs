@@ -72,7 +72,7 @@ public class DragLimit : MonoBehaviour
                 {
                     // Rotation is reset only under player control, so a teleport in progress is
                     // not disturbed.
-                    m_Player.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                    m_Player.transform.localRotation = Quaternion.identity;
                     m_Player.rigidbody2D.fixedAngle = true;
 
                     m_Player.rigidbody2D.isKinematic = false;

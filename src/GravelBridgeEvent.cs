@@ -188,6 +188,7 @@ public class GravelBridgeEvent : MonoBehaviour {
 
             //石頭位置
             _Gravels[i].transform.localPosition = _GravelPos[i];
+            _Gravels[i].transform.localRotation = _GravelRots[i];
             //開啟所有橋梁碰撞
             _Colliders[i].enabled = true;
 

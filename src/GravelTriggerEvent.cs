@@ -120,6 +120,8 @@ public class GravelTriggerEvent : MonoBehaviour {
     /// </summary>
     public void RestChildTranform()
     {
+        // A drop still waiting would let the reset stones fall again.
+        StopAllCoroutines();
         for ( int i = 0 ; i < _ChildGravels.Length ; i++ )
         {
 

@@ -11,8 +11,8 @@ public class Logo : MonoBehaviour {
     bool _CanControl = true;
 	// Use this for initialization
 	void Start () {
-        // The level loads after 2.5 seconds, or sooner on a tap; the flag guards only the tap, so
-        // a tap can load it a second time.
+        // The level loads after 2.5 seconds, or sooner on a tap; the flag lets only the first of
+        // the two load it.
         StartCoroutine( IE_LogoAni() );
 
         UIEventListener.Get( this.gameObject ).onPress += ( go, down ) =>
@@ -38,7 +38,11 @@ public class Logo : MonoBehaviour {
     IEnumerator IE_LogoAni()
     {
         yield return new WaitForSeconds( 2.5f );
-        App.MgrLevel.Load( _NextLevelName, 0f, LoadType.StreamAsync );
+        if ( _CanControl )
+        {
+            App.MgrLevel.Load( _NextLevelName, 0f, LoadType.StreamAsync );
+            _CanControl = false;
+        }
         
 
 

@@ -75,17 +75,17 @@ public class PanicMiceEvent : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps only the latest mouse in m_Mice; a second spawn within 1.3 s makes both coroutines
-    /// unload the newer one.
+    /// Keeps only the latest mouse in m_Mice; each coroutine unloads the mouse it was started for.
     /// </summary>
     private IEnumerator IE_DestoryMice()
     {
+        GameObject mice = m_Mice;
         yield return new WaitForSeconds(1f);
 
         App.MgrAudio.MultPlay("mouse_down", 1, 1);
         yield return new WaitForSeconds(0.3f);
 
-        App.MgrPrefab.Unload(m_Mice);
+        App.MgrPrefab.Unload(mice);
     }
 
     private void ChangOR()

@@ -347,8 +347,8 @@ public class PlaySlideEvent : MonoBehaviour
             {
                 _PlaySlidLoad = go;
                 _PlaySlidLoad.transform.localPosition = new Vector3(0, 0, 0);
-                // All-zero quaternion as written; Open in PlaySlideRotate uses the same value.
-                _PlaySlidLoad.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                // No rotation; Open in PlaySlideRotate resets to the same value.
+                _PlaySlidLoad.transform.localRotation = Quaternion.identity;
                 m_LoadPlaySlideUpAni = _PlaySlidLoad.GetComponent<Animator>();
                 m_LoadPlaySlideUpAni.Play("Player_PlaySlideUp");
                 m_Player.SetActive(false);
@@ -392,7 +392,7 @@ public class PlaySlideEvent : MonoBehaviour
             {
                 _PlaySlidLoad = go;
                 _PlaySlidLoad.transform.localPosition = new Vector3(0, 0, 0);
-                _PlaySlidLoad.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                _PlaySlidLoad.transform.localRotation = Quaternion.identity;
                 m_LoadPlaySlideDownAni = _PlaySlidLoad.GetComponent<Animator>();
                 m_LoadPlaySlideDownAni.Play("Player_PlaySlideDown");
                 m_Player.SetActive(false);

@@ -26,7 +26,7 @@ public class PlaySlideRotate : MonoBehaviour
 
     public void Open()
     {
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = Quaternion.identity;
         _IsRotate = true;
     }
 

@@ -166,7 +166,7 @@ public class Player_Ankylosaurus : MonoBehaviour
                 // Snaps to _StartTr so the hidden player matches where the loaded PlayerPlay
                 // animation begins.
                 m_Player.transform.position = _StartTr.position;
-                m_Player.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+                m_Player.transform.localRotation = Quaternion.identity;
                 // Relies on the prefab callbacks from OnClickButtonEvent having already set both
                 // animators; if loading has not finished by arrival, these are null.
                 m_LoadAnkylosaurusAni.Play("Ankylosaurus_LyingDown");
@@ -256,7 +256,7 @@ public class Player_Ankylosaurus : MonoBehaviour
         // happens with the camera already at _EndTr.
         yield return new WaitForSeconds(0.7f);
         m_Player.transform.position = _EndTr.position;
-        m_Player.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        m_Player.transform.localRotation = Quaternion.identity;
         m_Player.GetComponent<SpriteRenderer>().sortingOrder = 50;
         m_Player.SetActive(true);
         _AnkylosaurusScene.SetActive(true);

@@ -119,7 +119,7 @@ public class Player_Barbecue : MonoBehaviour {
                 m_PlayerControl._State = Player_Controller.State.Stop;
                 m_PlayerControl._PlayerAnimator.Play("Idle");
                 m_Player.transform.position = _StartTr.position;
-                m_Player.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+                m_Player.transform.localRotation = Quaternion.identity;
                 m_Player.transform.localScale = new Vector3(1f, 1f, 1f);
                 m_Open = false;
                 // The player prefab is loaded only on arrival, and IE_UnloadAni starts from its
@@ -160,7 +160,7 @@ public class Player_Barbecue : MonoBehaviour {
             m_PlayerControl._State = Player_Controller.State.Stop;
             m_PlayerControl._PlayerAnimator.Play("Idle");
             m_Player.transform.position = _StartTr.position;
-            m_Player.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            m_Player.transform.localRotation = Quaternion.identity;
             m_Player.transform.localScale = new Vector3(1f, 1f, 1f);
             App.MgrPrefab.Create(_PlayerBarbeuceParen, "PlayerBarbecue Load", delegate (GameObject playerBarbeuce)
             {
@@ -236,7 +236,7 @@ public class Player_Barbecue : MonoBehaviour {
         // Waits slightly longer than the 0.8 s tween before showing the player at _EndTr.
         yield return new WaitForSeconds(1f);
         m_Player.transform.position = _EndTr.position;
-        m_Player.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        m_Player.transform.localRotation = Quaternion.identity;
         m_Player.transform.localScale = new Vector3(1f, 1f, 1f);
         m_Player.SetActive(true);
         _Dragon.SetActive(true);

@@ -177,9 +177,8 @@ public class Player_Bask : MonoBehaviour {
 			_SunShadeAni.Play("SunShade_Open");
 
 			m_Player.transform.position = _BaskExitPos.position;
-			// All four components zero is not a unit quaternion; the scene relies on it acting as
-			// no rotation.
-			m_Player.transform.localRotation = new Quaternion(0, 0, 0, 0);
+			// The scene relies on the player standing with no rotation.
+			m_Player.transform.localRotation = Quaternion.identity;
 			// An x scale of -1 mirrors the character so it faces the same way as the bask
 			// animation.
 			m_Player.transform.localScale = new Vector3(-1, 1, 1);
@@ -239,7 +238,7 @@ public class Player_Bask : MonoBehaviour {
 		m_PlayerControl._State = Player_Controller.State.Stop;
 		m_PlayerControl._PlayerAnimator.Play("Idle");
 		m_Player.transform.position = _BaskEnterPos.position;
-		m_Player.transform.localRotation = new Quaternion(0, 0, 0, 0);
+		m_Player.transform.localRotation = Quaternion.identity;
 		m_Player.transform.localScale = new Vector3(-1, 1, 1);
 
 		App.MgrPrefab.Create(_LoadBaskEnterParent, "Bask_Enter Load", delegate(GameObject bask) {
@@ -302,7 +301,7 @@ public class Player_Bask : MonoBehaviour {
 		yield return new WaitForSeconds(0.8f);
 
 		m_Player.transform.position = _BaskExitPos.position;
-		m_Player.transform.localRotation = new Quaternion(0, 0, 0, 0);
+		m_Player.transform.localRotation = Quaternion.identity;
 		m_Player.transform.localScale = new Vector3(-1, 1, 1);
 
 		_Glasses.SetActive(true);

@@ -514,14 +514,14 @@ public class Player_Controller : MonoBehaviour {
     void CorrectionRotate()
     {
 
-        // eulerAngles.z is always in 0 to 360, so the check for less than -60 never passes.
-        if ( m_Transform.transform.localRotation.eulerAngles.z > 60f )
+        // eulerAngles.z runs from 0 to 360: a tilt past -60 reads between 180 and 300.
+        if ( m_Transform.transform.localRotation.eulerAngles.z > 60f && m_Transform.transform.localRotation.eulerAngles.z <= 180f )
         {
-            m_Transform.transform.localRotation = new Quaternion( 0f, 0f, 60f, 0f );
+            m_Transform.transform.localRotation = Quaternion.Euler( 0f, 0f, 60f );
         }
-        else if ( m_Transform.transform.localRotation.eulerAngles.z < -60f )
+        else if ( m_Transform.transform.localRotation.eulerAngles.z > 180f && m_Transform.transform.localRotation.eulerAngles.z < 300f )
         {
-            m_Transform.transform.localRotation = new Quaternion( 0f, 0f, -60f, 0f );
+            m_Transform.transform.localRotation = Quaternion.Euler( 0f, 0f, -60f );
         }
 
     }

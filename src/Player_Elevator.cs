@@ -393,12 +393,16 @@ public class Player_Elevator : MonoBehaviour
 		}
 		else
 		{
-			// Past the boarding spot on the right, walk left; otherwise the controller's existing
-			// direction flags are left as they are.
+			// Past the boarding spot on the right, walk left; otherwise walk right.
 			if (m_Player.transform.position.x > _UpTr.position.x)
 			{
 				m_PlayerControl._Left = true;
 				m_PlayerControl._Right = false;
+			}
+			else
+			{
+				m_PlayerControl._Right = true;
+				m_PlayerControl._Left = false;
 			}
 
 			// FixedUpdate then walks the player each physics step until within m_MinDis of the

@@ -301,8 +301,7 @@ public class Player_HelpDragon : MonoBehaviour {
         App.MgrPrefab.Unload(_LoadDragon, 0);
 
         // These handlers are added on every completed push, so repeated runs stack extra
-        // subscriptions. Only the dinosaur's invisible event checks both flags, so the dinosaur
-        // must be the last of the two to leave view.
+        // subscriptions. Whichever of the two leaves view last resets the task.
         VisibleEvent.Get(_SceneDragon.gameObject).Event_BecameInvisible += () => {
             m_StegosaurusRest = true;
             if (m_StoneRest && m_StegosaurusRest) {
@@ -316,6 +315,9 @@ public class Player_HelpDragon : MonoBehaviour {
         
         VisibleEvent.Get(_Stone [1]).Event_BecameInvisible += () => {
             m_StoneRest = true;
+            if (m_StoneRest && m_StegosaurusRest) {
+                Rest();
+            }
         };
         
         VisibleEvent.Get(_Stone [1]).Event_BecameVisible += () => {

@@ -210,9 +210,8 @@ public class Player_Mouse : MonoBehaviour
 					m_PlayerControl._State = Player_Controller.State.Stop;
 					m_PlayerControl._PlayerAnimator.Play("Idle");
 					m_Player.transform.position = _LoadPlayerParentLeft.transform.position;
-					// A quaternion with all four parts zero is not a unit rotation; it is kept
-					// exactly as it stands in the other places that set it.
-					m_Player.transform.localRotation = new Quaternion(0,0,0,0);
+					// No rotation, as in the other places that set it.
+					m_Player.transform.localRotation = Quaternion.identity;
 					m_Player.transform.localScale = new Vector3(1,1,1);
 					
 					m_LoadMouseLeft = Instantiate(_MousePrefab) as GameObject;
@@ -250,7 +249,7 @@ public class Player_Mouse : MonoBehaviour
 					m_PlayerControl._State = Player_Controller.State.Stop;
 					m_PlayerControl._PlayerAnimator.Play("Idle");
 					m_Player.transform.position = _LoadPlayerParentRight.transform.position;
-					m_Player.transform.localRotation = new Quaternion(0,0,0,0);
+					m_Player.transform.localRotation = Quaternion.identity;
 					// The right-hand scene mirrors the player and both mice with a -1 x scale; the
 					// lunging mouse stays at +1 on both sides.
 					m_Player.transform.localScale = new Vector3(-1,1,1);
@@ -305,7 +304,7 @@ public class Player_Mouse : MonoBehaviour
 			m_PlayerControl._State = Player_Controller.State.Stop;
 			m_PlayerControl._PlayerAnimator.Play("Idle");
 			m_Player.transform.position = _LoadPlayerParentLeft.transform.position;
-			m_Player.transform.localRotation = new Quaternion(0,0,0,0);
+			m_Player.transform.localRotation = Quaternion.identity;
 			m_Player.transform.localScale = new Vector3(1,1,1);
 			
 			m_LoadMouseLeft = Instantiate(_MousePrefab) as GameObject;
@@ -368,7 +367,7 @@ public class Player_Mouse : MonoBehaviour
 			m_PlayerControl._State = Player_Controller.State.Stop;
 			m_PlayerControl._PlayerAnimator.Play("Idle");
 			m_Player.transform.position = _LoadPlayerParentRight.transform.position;
-			m_Player.transform.localRotation = new Quaternion(0,0,0,0);
+			m_Player.transform.localRotation = Quaternion.identity;
 			m_Player.transform.localScale = new Vector3(-1,1,1);
 			
 			m_LoadMouseLeft = Instantiate(_MousePrefab) as GameObject;
@@ -448,7 +447,7 @@ public class Player_Mouse : MonoBehaviour
 			// Moves the player while it is still inactive, so it shows up at the end position with
 			// no visible jump.
 			m_Player.transform.position = _EndPosLeft.position;
-			m_Player.transform.localRotation = new Quaternion(0,0,0,0);
+			m_Player.transform.localRotation = Quaternion.identity;
 			m_Player.transform.localScale = new Vector3(1,1,1);
 			m_Player.SetActive(true);
 
@@ -490,7 +489,7 @@ public class Player_Mouse : MonoBehaviour
 			Destroy(m_LoadMouseRight);
 			
 			m_Player.transform.position = _EndPosRight.position;
-			m_Player.transform.localRotation = new Quaternion(0,0,0,0);
+			m_Player.transform.localRotation = Quaternion.identity;
 			m_Player.transform.localScale = new Vector3(-1,1,1);
 			m_Player.SetActive(true);
 

@@ -205,8 +205,8 @@ public class Player_Pearl : MonoBehaviour
         //右邊物件和玩家的距離
         float dis2 = Vector3.Distance(m_Player.transform.position, _LoadRight.transform.position);
 
-        //判斷dis1是否小於dis2
-        if (Mathf.Abs(dis1) < Mathf.Abs(dis2))
+        //判斷dis2是否小於dis1
+        if (Mathf.Abs(dis2) < Mathf.Abs(dis1))
         {
             //位置在右
             m_Right = true;

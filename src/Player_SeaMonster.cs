@@ -117,7 +117,7 @@ public class Player_SeaMonster : MonoBehaviour
                 m_PlayerControl._PlayerAnimator.Play("Idle");
                 m_Player.transform.position = _PlayerStartTr.position;
                 m_Player.transform.localScale = new Vector3(-1, 1, 1);
-                m_Player.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                m_Player.transform.localRotation = Quaternion.identity;
                 // The scene later calls m_LoadPlayerAni from the sea monster callback, so it
                 // relies on this load having already run its callback by then.
                 App.MgrPrefab.Create(_PlayerParent, "Player_SeaMonster Load", (player) =>
@@ -183,7 +183,7 @@ public class Player_SeaMonster : MonoBehaviour
             m_PlayerControl._PlayerAnimator.Play("Idle");
             m_Player.transform.position = _PlayerStartTr.position;
             m_Player.transform.localScale = new Vector3(-1, 1, 1);
-            m_Player.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            m_Player.transform.localRotation = Quaternion.identity;
             App.MgrPrefab.Create(_PlayerParent, "Player_SeaMonster Load", (player) =>
             {
                 m_LoadPlayer = player;

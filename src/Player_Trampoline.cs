@@ -270,8 +270,8 @@ public class Player_Trampoline : MonoBehaviour {
             yield return new WaitForSeconds(2.9f);
 
             m_Player.transform.position = _EndPosLeft.position;
-            // The all-zero quaternion is what this code writes as the player's reset rotation.
-            m_Player.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            // The player's rotation is reset to none.
+            m_Player.transform.localRotation = Quaternion.identity;
             m_Player.transform.localScale = new Vector3(1f,1f,1f);
             m_Player.SetActive(true);
 
@@ -293,7 +293,7 @@ public class Player_Trampoline : MonoBehaviour {
             yield return new WaitForSeconds(3.6f);
 
             m_Player.transform.position = _EndPosRight.position;
-            m_Player.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            m_Player.transform.localRotation = Quaternion.identity;
             m_Player.transform.localScale = new Vector3(-1f, 1f, 1f);
             m_Player.SetActive(true);
             _Trampoline.SetActive(true);

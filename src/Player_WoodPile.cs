@@ -79,9 +79,9 @@ public class Player_WoodPile : MonoBehaviour {
 
         UIEventListener.Get(_Button).onClick += delegate(GameObject go)
         {
-           // Unlike the springboard, clicks are gated only on _Disable, not on the control mode or
-           // state.
-           if (!m_PlayerControl._Disable)
+           // Unlike the springboard, clicks are gated only on _Disable and the control mode, not on
+           // the state, so a click during the drop's one-second wait starts nothing more.
+           if (!m_PlayerControl._Disable && m_PlayerControl._ControlMode != Player_Controller.ControlMode.SystemControl)
             {
                 OnClickButtonEvent();
                 App.MgrAudio.Play("touch_blinking", false, 1f, 1f);

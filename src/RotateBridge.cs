@@ -36,7 +36,7 @@ public class RotateBridge : MonoBehaviour {
             // Going off screen resets the bridge flat and hands the trigger back to
             // _PlayerAndSeaMonster.
             ButtonHideAndShow(true,1);
-            m_Transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            m_Transform.localRotation = Quaternion.identity;
             _PlayerAndSeaMonster.m_isTrigger = true;
             m_OpenBridge = false;
         };
@@ -59,7 +59,7 @@ public class RotateBridge : MonoBehaviour {
                     if (m_Dis < 0.2f)
                     {
                         ButtonHideAndShow(true,1);
-                        m_Transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+                        m_Transform.localRotation = Quaternion.identity;
                         _PlayerAndSeaMonster.m_isTrigger = true;
                         m_OpenBridge = false;
                     }
@@ -96,7 +96,7 @@ public class RotateBridge : MonoBehaviour {
                         if (m_Dis < 0.2f)
                         {
                             ButtonHideAndShow(true,1);
-                            m_Transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+                            m_Transform.localRotation = Quaternion.identity;
                             m_OpenBridge = false;
                             _PlayerAndSeaMonster.m_isTrigger = true;
                         }

@@ -69,8 +69,8 @@ public class SimulateRopeEvent : MonoBehaviour {
     {
         m_isUp = false;
         TweenPosition.Begin( _Leaves , m_MoveTime , _StartPos , false );
-        TweenRotation.Begin( _LeftGear , m_MoveTime , new Quaternion( 0f , 0f , 0f , 0f ));
-        TweenRotation.Begin( _RightGear , m_MoveTime , new Quaternion( 0f , 0f , 0f , 0f ));
+        TweenRotation.Begin( _LeftGear , m_MoveTime , Quaternion.identity);
+        TweenRotation.Begin( _RightGear , m_MoveTime , Quaternion.identity);
 
     }
 }

@@ -303,7 +303,7 @@ public class DiveTests : GameTest
     }
 
     [Fact]
-    public void TheDragonDivesForThePearlAtTheBoatTheCodePicks()
+    public void TheDragonDivesForThePearlAtTheNearerBoat()
     {
         OpenPaidIsland("Mountain");
         SwimAt(-16f);
@@ -311,11 +311,11 @@ public class DiveTests : GameTest
         Host.Run(2f);
         Assert.Single(TimesOf("Player_Pearl Load plays Player_Pearl"));
         Assert.Single(TimesOf("Clam plays Pearl"));
-        Assert.Equal(GameObject.Find("BoatRight").transform, GameObject.Find("Player_Pearl Load").transform.parent);
+        Assert.Equal(GameObject.Find("BoatLeft").transform, GameObject.Find("Player_Pearl Load").transform.parent);
         Assert.False(m_Dragon.activeSelf);
         Host.Run(3.5f);
         Assert.Single(TimesOf("Clam plays Empty"));
-        Assert.Equal(-12f, m_Dragon.transform.position.x, 2);
+        Assert.Equal(-18f, m_Dragon.transform.position.x, 2);
         Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
         Host.Run(1f);
         Assert.Single(TimesOf("sound started: water-splash_out"));
