@@ -116,6 +116,14 @@ public class MountainTests : GameTest
         Assert.NotNull(GameObject.Find("WoodStart"));
         Assert.Null(GameObject.Find("WoodEnd"));
         Assert.NotNull(GameObject.Find("WoodPileButton"));
+
+        // Dropped on the button, it starts once, though tapped during the drop's wait.
+        GoTo(73f);
+        DragBy(2f, 0.7f, 10);
+        Host.Run(0.1f);
+        Host.Tap(GameObject.Find("WoodPileButton"));
+        Host.Run(2f);
+        Assert.Equal(2, TimesOf("Player_WoodPile Load plays Player_WoodPile").Count);
     }
 
     [Fact]

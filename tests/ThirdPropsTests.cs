@@ -239,6 +239,14 @@ public class MountainRideTests : GameTest
         Host.Run(1f);
         Assert.Equal(198f, m_Dragon.transform.position.x, 3);
         Assert.Equal(-1f, m_Dragon.transform.position.y, 2);
+
+        // Dropped on the button, it rides once, though tapped once landed, during the drop's wait.
+        GoTo(193f);
+        DragBy(2f, 0.7f, 10);
+        Host.Run(0.4f);
+        Host.Tap(GameObject.Find("PortalButton"));
+        Host.Run(2f);
+        Assert.Equal(2, TimesOf("EnterPortal plays Player_EnterPortal").Count);
     }
 }
 
@@ -387,8 +395,11 @@ public class SkyRideTests : GameTest
         Host.Run(1f);
         Assert.Equal(11f, m_Dragon.transform.position.y, 2);
 
+        // From left of its spot, the dragon walks right to it.
+        Walk(false, 0.3f);
+        Assert.True(m_Dragon.transform.position.x < 198.5f);
         Host.Tap(GameObject.Find("ElevatorUpButton"));
-        Host.Run(2.5f);
+        Host.Run(2.8f);
         Assert.Single(TimesOf("KuytDragon Load plays Elevator_DragonAfter"));
         Assert.True(GameObject.Find("RopeLeaf").GetComponent<SpriteRenderer>().enabled);
         Host.Run(2.6f);

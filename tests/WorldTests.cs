@@ -185,6 +185,20 @@ public class ZoneTests : GameTest
     }
 
     [Fact]
+    public void EachOfTwoMiceInQuickSuccessionGoesAgain()
+    {
+        DragBy(57.5f, 2f, 10);
+        Host.Run(1.5f);
+        // In and out of the mice's zone, short of the surprise, and in again.
+        Walk(true, 0.48f);
+        Walk(false, 0.3f);
+        Walk(true, 0.5f);
+        Host.Run(2f);
+        Assert.Equal(2, TimesOf("Mice Load plays Mice_Panic").Count);
+        Assert.Null(GameObject.Find("Mice Load"));
+    }
+
+    [Fact]
     public void TheDoorFadesWhileTheDragonIsInIt()
     {
         SpriteRenderer door = GameObject.Find("Door").GetComponent<SpriteRenderer>();
