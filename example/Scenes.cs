@@ -973,6 +973,8 @@ public static class Scenes
         digger._TriggerFixedAngle = Box(Make("DiggerReach", vehicle), -2.5f, 0f, 2f, 2f, true);
         digger._Visible = Sprite("DiggerSite", root, x - 8f, 2f);
         digger._TriggerCollectStone = Box(Make("StonePile", root), x - 14f, -1f, 2f, 2f, true);
+        // A stone set in the ground, which tilts the arm while the blade passes over it.
+        Box(Tagged("DiggerEnterStone", "EnterStone", root), x - 5.5f, -1.5f, 1f, 1f, true).AddComponent<Rigidbody2D>().isKinematic = true;
         digger._StoneTr = new Transform[2];
         for (int i = 0; i < 2; i++)
         {

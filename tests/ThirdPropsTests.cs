@@ -98,27 +98,27 @@ public class DiggerTests : GameTest
         Assert.Equal(230f, Camera.main.transform.position.x, 3);
     }
 
-    /// <summary>A finger held on the left half of the screen for that long.</summary>
-    void DriveLeft(float seconds)
+    /// <summary>A finger held on the left (or right) half of the screen for that long.</summary>
+    void Drive(bool left, float seconds)
     {
-        Vector2 left = new Vector2(100f, 300f);
-        Host.FingerDown(m_Digger, left, GameObject.Find("Ground"));
+        Vector2 at = new Vector2(left ? 100f : Screen.width - 100f, 300f);
+        Host.FingerDown(m_Digger, at, GameObject.Find("Ground"));
         Host.Run(seconds);
-        Host.FingerUp(m_Digger, left);
+        Host.FingerUp(m_Digger, at);
     }
 
     [Fact]
     public void TheDiggerPushesBothStonesHomeAndTheDragonJumpsDownHappy()
     {
         float start = GameObject.Find("Digger").transform.position.x;
-        DriveLeft(1f);
+        Drive(true, 1f);
         Assert.Single(TimesOf("sound started: digger_1_down"));
         Assert.Single(TimesOf("DiggerDriver plays DiggerDrive"));
         Assert.Equal(start - 2f, GameObject.Find("Digger").transform.position.x, 1);
         Assert.True(Array.Find(App.MgrAudio.gameObject.GetComponents<AudioSource>(), a => a.clip.name == "engine_loop_low").volume > 0.4f);
         Assert.Single(TimesOf("DiggerDriver plays DiggerIdle"));
 
-        DriveLeft(2f);
+        Drive(true, 2f);
         Assert.Equal(2, TimesOf("sound started: rocks_hit").Count);
         Host.Run(1f);
         Assert.Single(TimesOf("DiggerDriver plays HappyJumpDownDigger"));
@@ -142,7 +142,7 @@ public class DiggerTests : GameTest
     [Fact]
     public void AfterTheFirstStoneTheBackButtonLetsTheDragonJumpDown()
     {
-        DriveLeft(1.7f);
+        Drive(true, 1.7f);
         Host.Run(1f);
         Assert.True(GameObject.Find("DiggerBackButton").GetComponent<Collider2D>().enabled);
         Host.Tap(GameObject.Find("DiggerBackButton"));
@@ -150,6 +150,15 @@ public class DiggerTests : GameTest
         Assert.Single(TimesOf("DiggerDriver plays JumpDownDigger"));
         Host.Run(1.2f);
         AssertBackAt("DiggerOrigin");
+
+        // It jumped off with the arm lowered onto the stone in the ground: back on board, off the
+        // stone and driving right, the arm comes up again.
+        Host.Tap(GameObject.Find("DiggerButton"));
+        Host.Run(2.5f);
+        Drive(false, 0.5f);
+        Drive(false, 0.5f);
+        Host.Run(0.3f);
+        Assert.Equal(0f, GameObject.Find("DiggerArm1").transform.localRotation.z, 3);
     }
 }
 
