@@ -93,6 +93,8 @@ public class PlayerBorn : MonoBehaviour {
         };
 
         UIEventListener.Get(_Button).onClick += (GameObject go) => {
+            // Ignored while a drop's one-second wait or a jump holds the player.
+            if (m_PlayerControl._ControlMode == Player_Controller.ControlMode.SystemControl) return;
             OnClickButtonEvent();
             App.MgrAudio.Play("touch_blinking");
         };

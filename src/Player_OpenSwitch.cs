@@ -534,7 +534,8 @@ public class Player_OpenSwitch : MonoBehaviour {
 
         // These handlers are added each time this method runs and are never removed. After the
         // second prop, one drag release or click on the eat button runs the handler once per
-        // earlier call.
+        // earlier call; all but the first find m_OpenPassiveTrigger or the control mode already
+        // set by it and return.
         Collider2DEvent.Get(_EatButton).Event_TriggerStay2D += (GameObject go, Collider2D other) =>
         {
             if (other.tag == "Player")
