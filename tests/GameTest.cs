@@ -83,6 +83,16 @@ public abstract class GameTest : IDisposable
         Host.Drag(m_Dragon, new Vector2(x, y) * (Screen.height / (2f * Camera.main.orthographicSize)), steps);
     }
 
+    /// <summary>Drops the dragon by x onto a prop's button and taps the button once it has landed,
+    /// during the drop's one-second wait, then lets the prop play.</summary>
+    protected void DropOnAndTap(string button, float x)
+    {
+        DragBy(x, 0.7f, 10);
+        Host.Run(0.4f);
+        Host.Tap(GameObject.Find(button));
+        Host.Run(2f);
+    }
+
     /// <summary>Drags the dragon over to x, drops it and lets it land.</summary>
     protected void GoTo(float x)
     {

@@ -43,11 +43,8 @@ public class MotherTests : GameTest
         AssertBackAt("BornPos");
         Assert.Null(GameObject.Find("WithMotherPlay Load"));
 
-        // Dropped on the button, it jumps once, though tapped once landed, during the drop's wait.
-        DragBy(3f, 0.7f, 10);
-        Host.Run(0.4f);
-        Host.Tap(GameObject.Find("MotherButton"));
-        Host.Run(2f);
+        // Dropped on the button, it jumps once, though tapped during the drop's wait.
+        DropOnAndTap("MotherButton", 3f);
         Assert.Equal(2, Log.FindAll(line => line.Contains("WithMotherPlay Load plays PlayerJump_")).Count);
     }
 

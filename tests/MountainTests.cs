@@ -119,10 +119,7 @@ public class MountainTests : GameTest
 
         // Dropped on the button, it starts once, though tapped during the drop's wait.
         GoTo(73f);
-        DragBy(2f, 0.7f, 10);
-        Host.Run(0.1f);
-        Host.Tap(GameObject.Find("WoodPileButton"));
-        Host.Run(2f);
+        DropOnAndTap("WoodPileButton", 2f);
         Assert.Equal(2, TimesOf("Player_WoodPile Load plays Player_WoodPile").Count);
     }
 

@@ -249,12 +249,9 @@ public class MountainRideTests : GameTest
         Assert.Equal(198f, m_Dragon.transform.position.x, 3);
         Assert.Equal(-1f, m_Dragon.transform.position.y, 2);
 
-        // Dropped on the button, it rides once, though tapped once landed, during the drop's wait.
+        // Dropped on the button, it rides once, though tapped during the drop's wait.
         GoTo(193f);
-        DragBy(2f, 0.7f, 10);
-        Host.Run(0.4f);
-        Host.Tap(GameObject.Find("PortalButton"));
-        Host.Run(2f);
+        DropOnAndTap("PortalButton", 2f);
         Assert.Equal(2, TimesOf("EnterPortal plays Player_EnterPortal").Count);
     }
 }
