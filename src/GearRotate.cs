@@ -11,15 +11,13 @@ public class GearRotate : MonoBehaviour {
 	/// </summary>
 	public bool _Open {
 		set{
-			bool on = true;
 			if(value != m_Open){
-				bool open = value;
-				if(open == false){
+				if(value == false){
 					if(App.MgrAudio.IsPlaying("small_gear_loop")){
 						App.MgrAudio.Stop("small_gear_loop");
 					}
 				}
-				else if(open == on){
+				else{
 					App.MgrAudio.Play("small_gear_loop",true,1f,1f);
 				}
 				m_Open = value;
