@@ -227,11 +227,11 @@ public class Player_Crocodile : MonoBehaviour
         m_Player.SetActive(true);
         _Crocodile.SetActive(true);
         App.MgrPrefab.Unload(m_LoadPlayer);
-        Vector3 cameraPos1 = new Vector3(_StartPos.position.x, _StartPos.position.y,
+        Vector3 cameraPos = new Vector3(_StartPos.position.x, _StartPos.position.y,
            m_CameraFollow.transform.position.z);
         // Camera returns to the start in 0.3 s; the 0.4 s wait lets it land before following
         // resumes.
-        TweenPosition.Begin(m_CameraFollow.gameObject, 0.3f, cameraPos1);
+        TweenPosition.Begin(m_CameraFollow.gameObject, 0.3f, cameraPos);
 
         yield return new WaitForSeconds(0.4f);
         m_State = CrocodileState.Idle;

@@ -123,8 +123,8 @@ public class Player_Portal : MonoBehaviour
             // Forced every step so the controller keeps walking in the direction set by _Left and
             // _Right.
             m_PlayerControl._State = Player_Controller.State.Walk;
-            float m_Dis = Vector3.Distance(m_Player.transform.position, _StartTr.position);
-            if (Mathf.Abs(m_Dis) < m_MinDis)
+            float dis = Vector3.Distance(m_Player.transform.position, _StartTr.position);
+            if (Mathf.Abs(dis) < m_MinDis)
             {
                 m_Player.transform.position = _StartTr.position;
                 m_Player.transform.localScale = new Vector3(-1, 1, 1);
@@ -142,8 +142,8 @@ public class Player_Portal : MonoBehaviour
                 // its place under _PlayerParent.
                 m_Player.SetActive(false);
                 m_CameraFollow._IsFollow = false;
-                Vector3 m_PlayerPos = new Vector3(_EndTr.position.x, _EndTr.position.y, m_CameraFollow.transform.position.z);
-                TweenPosition.Begin(m_CameraFollow.gameObject, 0.6f, m_PlayerPos);
+                Vector3 cameraPos = new Vector3(_EndTr.position.x, _EndTr.position.y, m_CameraFollow.transform.position.z);
+                TweenPosition.Begin(m_CameraFollow.gameObject, 0.6f, cameraPos);
                 // Lift moves to local y = -5 in 0.6 s, the same time the camera takes to reach
                 // _EndTr.
                 TweenPosition.Begin(_Lift, 0.6f, new Vector3(0, -5f, 0));
@@ -168,8 +168,8 @@ public class Player_Portal : MonoBehaviour
         m_ButtonScale.enabled = false;
         TweenAlpha.Begin(_Button, 0.2f, 0);
         m_PlayerControl._ControlMode = Player_Controller.ControlMode.SystemControl;
-        float m_Dis = Vector3.Distance(m_Player.transform.position, _StartTr.position);
-        if (Mathf.Abs(m_Dis) < m_MinDis)
+        float dis = Vector3.Distance(m_Player.transform.position, _StartTr.position);
+        if (Mathf.Abs(dis) < m_MinDis)
         {
             m_Player.transform.position = _StartTr.position;
             m_Player.transform.localScale = new Vector3(-1, 1, 1);
@@ -185,8 +185,8 @@ public class Player_Portal : MonoBehaviour
             App.MgrAudio.Play("jump", false, 1, 1);
             m_Player.SetActive(false);
             m_CameraFollow._IsFollow = false;
-            Vector3 m_PlayerPos = new Vector3(_EndTr.position.x, _EndTr.position.y, m_CameraFollow.transform.position.z);
-            TweenPosition.Begin(m_CameraFollow.gameObject, 0.6f, m_PlayerPos);
+            Vector3 cameraPos = new Vector3(_EndTr.position.x, _EndTr.position.y, m_CameraFollow.transform.position.z);
+            TweenPosition.Begin(m_CameraFollow.gameObject, 0.6f, cameraPos);
             TweenPosition.Begin(_Lift, 0.6f, new Vector3(0, -5f, 0));
             StartCoroutine(IE_LoadAnimation());
         }
@@ -231,18 +231,18 @@ public class Player_Portal : MonoBehaviour
         yield return new WaitForSeconds(0.2F);
         TweenPosition.Begin(_Lift, 1f, new Vector3(0, 1.2f, 0), false);
         // Taken from the position just set to _EndTr, so the ride ends 5 units above _EndTr.
-        Vector3 m_PlayerPos = new Vector3(m_Player.transform.position.x, m_Player.transform.position.y + 6.2F, m_Player.transform.position.z);
-        TweenPosition.Begin(m_Player, 1f, m_PlayerPos);
+        Vector3 upPos = new Vector3(m_Player.transform.position.x, m_Player.transform.position.y + 6.2F, m_Player.transform.position.z);
+        TweenPosition.Begin(m_Player, 1f, upPos);
         App.MgrAudio.Play("robot-movement", false, 1, 1);
         yield return new WaitForSeconds(1.1F);
         TweenPosition.Begin(_Lift, 0.4f, new Vector3(0, 0, 0), false);
-        Vector3 m_PlayerPos2 = new Vector3(m_Player.transform.position.x, m_Player.transform.position.y - 1.2F, m_Player.transform.position.z);
-        TweenPosition.Begin(m_Player, 0.4f, m_PlayerPos2);
+        Vector3 downPos = new Vector3(m_Player.transform.position.x, m_Player.transform.position.y - 1.2F, m_Player.transform.position.z);
+        TweenPosition.Begin(m_Player, 0.4f, downPos);
         yield return new WaitForSeconds(0.4F);
         App.MgrAudio.Play("falling-deflating-hit", false, 1, 1);
-        foreach(Animator m_Dust in _DustAni)
+        foreach(Animator dust in _DustAni)
         { 
-            m_Dust.Play("Dust");
+            dust.Play("Dust");
         }
         m_Player.GetComponent<SpriteRenderer>().sortingOrder = 50;
         m_Player.GetComponent<Rigidbody2D>().isKinematic = false;

@@ -110,8 +110,8 @@ public class Player_SeaMonster : MonoBehaviour
         if (m_Open == true)
         {
             m_PlayerControl._State = Player_Controller.State.Walk;
-            float m_Dis = Vector3.Distance(m_Player.transform.position, _PlayerStartTr.position);
-            if (Mathf.Abs(m_Dis) < m_MinDis)
+            float dis = Vector3.Distance(m_Player.transform.position, _PlayerStartTr.position);
+            if (Mathf.Abs(dis) < m_MinDis)
             {
                 m_PlayerControl._State = Player_Controller.State.Stop;
                 m_PlayerControl._PlayerAnimator.Play("Idle");
@@ -128,8 +128,8 @@ public class Player_SeaMonster : MonoBehaviour
                     m_LoadPlayerAni = m_LoadPlayer.GetComponent<Animator>();
                 }, PrefabFrom.Auto);
                 m_CameraFollow._IsFollow = false;
-                Vector3 m_PlayerPos = new Vector3(_CameraTr.position.x, _CameraTr.position.y, m_CameraFollow.transform.position.z);
-                TweenPosition.Begin(m_CameraFollow.gameObject, 0.5f, m_PlayerPos);
+                Vector3 cameraPos = new Vector3(_CameraTr.position.x, _CameraTr.position.y, m_CameraFollow.transform.position.z);
+                TweenPosition.Begin(m_CameraFollow.gameObject, 0.5f, cameraPos);
                 // Called after the camera tween starts so the monster either begins its scene now
                 // or starts moving toward its start point.
                 SeaMonsterEvent();
@@ -138,8 +138,8 @@ public class Player_SeaMonster : MonoBehaviour
         }
         if (m_SeaMove == true)
         {
-            float m_Dis = Vector3.Distance(_Monster._Monster.transform.position, _SeaMonsterStartTr.position);
-            if (Mathf.Abs(m_Dis) < m_MinDis)
+            float dis = Vector3.Distance(_Monster._Monster.transform.position, _SeaMonsterStartTr.position);
+            if (Mathf.Abs(dis) < m_MinDis)
             {
                 _Monster._Monster.transform.localScale = new Vector3(1, 1, 1);
                 _Monster._Right = true;
@@ -176,8 +176,8 @@ public class Player_SeaMonster : MonoBehaviour
     {
         ButtonHideAndShow(false, 0);
         m_PlayerControl._ControlMode = Player_Controller.ControlMode.SystemControl;
-        float m_Dis = Vector3.Distance(m_Player.transform.position, _PlayerStartTr.position);
-        if (Mathf.Abs(m_Dis) < m_MinDis)
+        float dis = Vector3.Distance(m_Player.transform.position, _PlayerStartTr.position);
+        if (Mathf.Abs(dis) < m_MinDis)
         {
             m_PlayerControl._State = Player_Controller.State.Stop;
             m_PlayerControl._PlayerAnimator.Play("Idle");
@@ -192,8 +192,8 @@ public class Player_SeaMonster : MonoBehaviour
                 m_LoadPlayerAni = m_LoadPlayer.GetComponent<Animator>();
             }, PrefabFrom.Auto);
             m_CameraFollow._IsFollow = false;
-            Vector3 m_PlayerPos = new Vector3(_CameraTr.position.x, _CameraTr.position.y, m_CameraFollow.transform.position.z);
-            TweenPosition.Begin(m_CameraFollow.gameObject, 0.5f, m_PlayerPos);
+            Vector3 cameraPos = new Vector3(_CameraTr.position.x, _CameraTr.position.y, m_CameraFollow.transform.position.z);
+            TweenPosition.Begin(m_CameraFollow.gameObject, 0.5f, cameraPos);
             SeaMonsterEvent();
         }
         else
@@ -217,8 +217,8 @@ public class Player_SeaMonster : MonoBehaviour
     /// </summary>
     void SeaMonsterEvent()
     {
-        float m_Dis = Vector3.Distance(_Monster._Monster.transform.position, _SeaMonsterStartTr.position);
-        if (Mathf.Abs(m_Dis) < m_MinDis)
+        float dis = Vector3.Distance(_Monster._Monster.transform.position, _SeaMonsterStartTr.position);
+        if (Mathf.Abs(dis) < m_MinDis)
         {
             _Monster._Monster.transform.localScale = new Vector3(1, 1, 1);
             _Monster._Right = true;
@@ -259,14 +259,14 @@ public class Player_SeaMonster : MonoBehaviour
         }
     }
     /// <summary>
-    /// Show enables the button's collider and scale tween; m_alpha is the target alpha, 1 to show
+    /// show enables the button's collider and scale tween; alpha is the target alpha, 1 to show
     /// and 0 to hide.
     /// </summary>
-    public void ButtonHideAndShow(bool Show, int m_alpha)
+    public void ButtonHideAndShow(bool show, int alpha)
     {
-        m_ButtonCo.enabled = Show;
-        m_ButtonScale.enabled = Show;
-        TweenAlpha.Begin(_Button, 0.2f, m_alpha);
+        m_ButtonCo.enabled = show;
+        m_ButtonScale.enabled = show;
+        TweenAlpha.Begin(_Button, 0.2f, alpha);
     }
     #endregion
 
@@ -288,8 +288,8 @@ public class Player_SeaMonster : MonoBehaviour
         yield return new WaitForSeconds(1.2F);
         m_Player.SetActive(true);
         App.MgrPrefab.Unload(m_LoadPlayer, 0);
-        Vector3 m_PlayerPos = new Vector3(_PlayerStartTr.position.x, _PlayerStartTr.position.y, m_CameraFollow.transform.position.z);
-        TweenPosition.Begin(m_CameraFollow.gameObject, 0.5f, m_PlayerPos);
+        Vector3 cameraPos = new Vector3(_PlayerStartTr.position.x, _PlayerStartTr.position.y, m_CameraFollow.transform.position.z);
+        TweenPosition.Begin(m_CameraFollow.gameObject, 0.5f, cameraPos);
         yield return new WaitForSeconds(0.5F);
         // Reopened last, after control and camera follow are restored, so a drop cannot restart
         // the scene mid-way.

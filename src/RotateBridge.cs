@@ -162,13 +162,13 @@ public class RotateBridge : MonoBehaviour {
     }
 
     /// <summary>
-    /// Show turns on the button's collider and scale tween; m_alpha sets the target alpha, 1 shown
+    /// show turns on the button's collider and scale tween; alpha sets the target alpha, 1 shown
     /// or 0 hidden.
     /// </summary>
-    public void ButtonHideAndShow(bool Show, int m_alpha)
+    public void ButtonHideAndShow(bool show, int alpha)
     {
-        m_ButtonCo.enabled = Show;
-        m_ButtonScale.enabled = Show;
-        TweenAlpha.Begin(_Button, 0.2f, m_alpha);
+        m_ButtonCo.enabled = show;
+        m_ButtonScale.enabled = show;
+        TweenAlpha.Begin(_Button, 0.2f, alpha);
     }
 }
