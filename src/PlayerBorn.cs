@@ -52,7 +52,7 @@ public class PlayerBorn : MonoBehaviour {
     /// Seconds to wait before the next mother idle animation; starts at 2 so the first one comes
     /// soon, then is re-rolled between 8 and 14.
     /// </summary>
-    private int n = 2;
+    private int m_IdleWait = 2;
     private bool m_Open;
     private bool m_MotherIdle;
     private bool m_IsLeftPos = true;
@@ -199,9 +199,9 @@ public class PlayerBorn : MonoBehaviour {
         // Random mother idles play only while her head is on screen and no jump is running, so
         // they cannot cut across the jump animation.
         if(m_MotherIdle && _SceneMotherHead.renderer.isVisible){
-            if (m_TempTime > n) {
+            if (m_TempTime > m_IdleWait) {
                 m_TempTime = 0;
-                n = Random.Range(8, 15);
+                m_IdleWait = Random.Range(8, 15);
                 m_ScenePlayerMotherAni.Play ("Player_MotherIdle");
             }
             else {

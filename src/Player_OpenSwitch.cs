@@ -32,7 +32,7 @@ public class Player_OpenSwitch : MonoBehaviour {
     [HideInInspector]
     public PropType _Type;
     [HideInInspector]
-    public int n;
+    public int _PropIndex;
 
     private GameObject m_Prop;
     private GameObject m_EatGo;
@@ -390,12 +390,12 @@ public class Player_OpenSwitch : MonoBehaviour {
     private void RandomInitProp()
     {
         //随机创建道具
-        n = UnityEngine.Random.Range(0, 5);
-        m_Prop = GameObject.Instantiate(_Props[n]) as GameObject;
+        _PropIndex = UnityEngine.Random.Range(0, 5);
+        m_Prop = GameObject.Instantiate(_Props[_PropIndex]) as GameObject;
         m_Prop.transform.parent = _PropTra;
         m_Prop.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-        if (n == 0)
+        if (_PropIndex == 0)
         {
             Animator ani = m_Prop.GetComponent<Animator>();
             ani.speed = 0.7f;
@@ -403,7 +403,7 @@ public class Player_OpenSwitch : MonoBehaviour {
 
             _Type = PropType.Food;
         }
-        else if (n == 1)
+        else if (_PropIndex == 1)
         {
             Animator ani = m_Prop.GetComponent<Animator>();
             ani.speed = 0.7f;
@@ -411,7 +411,7 @@ public class Player_OpenSwitch : MonoBehaviour {
 
             _Type = PropType.Food;
         }
-        else if(n == 2)
+        else if(_PropIndex == 2)
         {
             Animator ani = m_Prop.GetComponent<Animator>();
             ani.speed = 0.7f;
@@ -419,7 +419,7 @@ public class Player_OpenSwitch : MonoBehaviour {
 
             _Type = PropType.Food;
         }
-        else if(n == 3)
+        else if(_PropIndex == 3)
         {
             // Toy prefabs keep their Animator and SpriteRenderer on the first child, not the root.
             // ChangeSprite, InitNewPropAndDelete and IE_EatFoodDelaty read child 0 for toys too.
@@ -429,7 +429,7 @@ public class Player_OpenSwitch : MonoBehaviour {
 
             _Type = PropType.Toy;
         }
-        else if(n == 4)
+        else if(_PropIndex == 4)
         {
             Animator ani = m_Prop.transform.GetChild(0).GetComponent<Animator>();
             ani.speed = 0.7f;
@@ -464,7 +464,7 @@ public class Player_OpenSwitch : MonoBehaviour {
     public void InitNewPropAndDelete()
     {
         //创建新的占位道具
-        m_EatGo = GameObject.Instantiate(_Props[n]) as GameObject;
+        m_EatGo = GameObject.Instantiate(_Props[_PropIndex]) as GameObject;
         m_EatGo.transform.position = _PropTra.transform.position;
         m_EatGo.transform.parent = transform;
 
@@ -838,9 +838,9 @@ public class Player_OpenSwitch : MonoBehaviour {
             // not set off trigger handlers during the reaction.
             m_EatGo.GetComponent<Collider2D>().enabled = false;
 
-            // n is the field from RandomInitProp: 3 and 4 are the two toy prefabs. They differ
+            // _PropIndex comes from RandomInitProp: 3 and 4 are the two toy prefabs. They differ
             // only in clip name and in how long before the surprise, 0.5 s or 0.8 s.
-            if (n == 3)
+            if (_PropIndex == 3)
             {
                 ani.Play("SpaceCraft_Start");
 
@@ -860,7 +860,7 @@ public class Player_OpenSwitch : MonoBehaviour {
                 m_PlayerControl._State = Player_Controller.State.Stop;
                 m_PlayerControl._PlayerAnimator.Play("Idle");
             }
-            else if (n == 4)
+            else if (_PropIndex == 4)
             {
                 ani.Play("Rockets_Start");
 
@@ -888,9 +888,8 @@ public class Player_OpenSwitch : MonoBehaviour {
     /// </summary>
     private void SelectEatAni()
     {
-        // Shadows the field n; the field still holds the prop index chosen by RandomInitProp, and
-        // IE_EatFoodDelaty's toy branch relies on that field. Random.Range with ints excludes the
-        // upper bound, so this picks one of three eating animations, 0 to 2.
+        // Random.Range with ints excludes the upper bound, so this picks one of three eating
+        // animations, 0 to 2.
         int n = UnityEngine.Random.Range(0, 3);
 
         if (n == 0)

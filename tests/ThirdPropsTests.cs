@@ -439,7 +439,7 @@ public class PrinterTests : GameTest
         Assert.False(GameObject.Find("PrinterLid").GetComponent<SpriteRenderer>().enabled);
 
         printer.SendMessage("RandomInitProp");
-        int n = printer.GetComponent<Player_OpenSwitch>().n;
+        int n = printer.GetComponent<Player_OpenSwitch>()._PropIndex;
         string[] prints = { "IceCream", "Cake", "Cheese", "SpaceCraft", "Rockets" };
         Assert.NotEmpty(Log.FindAll(line => line.EndsWith(" plays " + prints[n])));
         printer.SendMessage("ChangeSprite");
