@@ -149,7 +149,7 @@ public class Player_EnterCave : MonoBehaviour
                 //改變Player的位置
                 m_Player.transform.position = _StartTr.position;
 
-                //iTwenn-旋轉
+                //iTween-旋轉
                 iTween.RotateTo(m_Player, new Vector3(0f, 0f, 0f), 0.5f);
 
                 //停止游動
@@ -179,7 +179,7 @@ public class Player_EnterCave : MonoBehaviour
                 //改變原本Player頭的原始Player的排序
                 m_PlayerControl._HeadSp.sortingOrder = 21;
 
-                //iTwenn-旋轉
+                //iTween-旋轉
                 iTween.RotateTo(m_Player, new Vector3(0f, 0f, 0f), 0.2f);
 
                 //停止播放游泳的音效

@@ -203,7 +203,7 @@ public class Player_PlayBall : MonoBehaviour
         }, 1f, 3f);
     }
 
-    //FixUpdata-負責剛體
+    //FixedUpdate-負責剛體
     private void FixedUpdate()
     {
         //走向開始位置
