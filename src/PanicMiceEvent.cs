@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class PanicMiceEvent : MonoBehaviour
 {
-    public enum OR
+    public enum Order
     {
         Before,
         After,
@@ -17,7 +17,7 @@ public class PanicMiceEvent : MonoBehaviour
     /// Before raises the mouse sprite and its first two children above the default sorting; After
     /// leaves the prefab's own order.
     /// </summary>
-    public OR _OR = OR.After;
+    public Order _OR = Order.After;
 
     public PlayerSurprised _PlayerSurprised;
     public GameObject _LoadMiceParent;
@@ -42,7 +42,7 @@ public class PanicMiceEvent : MonoBehaviour
                 App.MgrPrefab.Create(_LoadMiceParent, "Mice Load", (mice) =>
                 {
                     m_Mice = mice;
-                    ChangOR();
+                    ChangeOrder();
 
                     m_Mice.transform.localScale = new Vector3(-1f, 1f, 1f);
                     m_MiceAni = m_Mice.GetComponent<Animator>();
@@ -60,7 +60,7 @@ public class PanicMiceEvent : MonoBehaviour
                 App.MgrPrefab.Create(_LoadMiceParent, "Mice Load", (mice) =>
                 {
                     m_Mice = mice;
-                    ChangOR();
+                    ChangeOrder();
 
                     m_Mice.transform.localScale = new Vector3(1f, 1f, 1f);
                     m_MiceAni = m_Mice.GetComponent<Animator>();
@@ -88,11 +88,11 @@ public class PanicMiceEvent : MonoBehaviour
         App.MgrPrefab.Unload(mice);
     }
 
-    private void ChangOR()
+    private void ChangeOrder()
     {
         switch (_OR)
         {
-            case OR.Before:
+            case Order.Before:
                 m_Mice.GetComponent<SpriteRenderer>().sortingOrder = 70;
                 // Assumes the mouse prefab has at least two children with SpriteRenderers;
                 // GetChild throws otherwise.
@@ -102,7 +102,7 @@ public class PanicMiceEvent : MonoBehaviour
                 }
                 break;
 
-            case OR.After:
+            case Order.After:
                 break;
         }
     }

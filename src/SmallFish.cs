@@ -58,7 +58,7 @@ public class SmallFish : MonoBehaviour {
     private float Y;
     private float m_RandomValue;
     private float m_RandomTime;
-    private int m_RandomOr;
+    private int m_RandomOrder;
 
     private Vector3 m_v3 = Vector3.zero;
     private float m_MoveTime = 4f;
@@ -69,8 +69,8 @@ public class SmallFish : MonoBehaviour {
         m_Sp = GetComponent<SpriteRenderer>();
         // Random.Range with ints excludes the upper bound. The sorting order is 11 to 23 and the
         // scale is 0.3 to 0.7.
-        m_RandomOr = Random.Range( 11, 24 );
-        m_Sp.sortingOrder = m_RandomOr;
+        m_RandomOrder = Random.Range( 11, 24 );
+        m_Sp.sortingOrder = m_RandomOrder;
         m_Dir = SmallFish.Direction.Right;
         m_SmallFishAni = GetComponent<Animator>();
         m_RandomValue = Random.Range( 3, 8) *0.1f;
