@@ -19,7 +19,7 @@ public class Player_Trampoline : MonoBehaviour {
     private Animator m_LoadTrampolineAni;
     private ChangeSpriterLayer m_LoadChangeSpriter;
     private Player_Controller m_PlayerControl;
-    private CameraFollow m_CamraFollow;
+    private CameraFollow m_CameraFollow;
     private Collider2D m_ButtonCo;
     private TweenScale m_ButtonScale;
 
@@ -100,7 +100,7 @@ public class Player_Trampoline : MonoBehaviour {
         m_PlayerControl = m_Player.GetComponent<Player_Controller>();
         m_ButtonCo = _Button.GetComponent<Collider2D>();
         m_ButtonScale = _Button.GetComponent<TweenScale>();
-        m_CamraFollow = Camera.main.GetComponent<CameraFollow>();
+        m_CameraFollow = Camera.main.GetComponent<CameraFollow>();
         m_ButtonCo.enabled = false;
         m_ButtonScale.enabled = false;
     }
@@ -233,7 +233,7 @@ public class Player_Trampoline : MonoBehaviour {
                m_LoadTrampolineAni = m_LoadTrampoline.GetComponent<Animator>();
                m_LoadChangeSpriter = m_LoadTrampoline.GetComponent<ChangeSpriterLayer>();
 
-               m_CamraFollow._Target = m_LoadChangeSpriter._Player.transform;
+               m_CameraFollow._Target = m_LoadChangeSpriter._Player.transform;
 
                m_LoadTrampolineAni.Play("Player_TrampolineLeft");
                m_Player.SetActive(false);
@@ -251,7 +251,7 @@ public class Player_Trampoline : MonoBehaviour {
                m_LoadTrampolineAni = m_LoadTrampoline.GetComponent<Animator>();
                m_LoadChangeSpriter = m_LoadTrampoline.GetComponent<ChangeSpriterLayer>();
 
-               m_CamraFollow._Target = m_LoadChangeSpriter._Player.transform;
+               m_CameraFollow._Target = m_LoadChangeSpriter._Player.transform;
 
                m_LoadTrampolineAni.Play("Player_TrampolineRight");
                m_Player.SetActive(false);
@@ -276,7 +276,7 @@ public class Player_Trampoline : MonoBehaviour {
             m_Player.SetActive(true);
 
             _Trampoline.SetActive(true);
-            m_CamraFollow._Target = m_Player.transform;
+            m_CameraFollow._Target = m_Player.transform;
 
             App.MgrPrefab.Unload(m_LoadTrampoline, 0f);
 
@@ -297,9 +297,9 @@ public class Player_Trampoline : MonoBehaviour {
             m_Player.transform.localScale = new Vector3(-1f, 1f, 1f);
             m_Player.SetActive(true);
             _Trampoline.SetActive(true);
-            m_CamraFollow._Target = m_Player.transform;
+            m_CameraFollow._Target = m_Player.transform;
             // Only the right-side branch sets _IsFollow again.
-            m_CamraFollow._IsFollow = true;
+            m_CameraFollow._IsFollow = true;
 
             App.MgrPrefab.Unload(m_LoadTrampoline, 0f);
 
