@@ -766,9 +766,8 @@ public class Player_Controller : MonoBehaviour {
     void PlayerSupriseLandAudio()
     {
 
-        AudioSource audiosource = App.MgrAudio.Play( "jump_land", false, 1f, 1f );
         // Playback starts 0.8 seconds into the clip; this needs Play to return a non-null source.
-        audiosource.time = 0.8f;
+        App.MgrAudio.Play( "jump_land", false, 1f, 1f ).time = 0.8f;
 
     }
 

@@ -302,14 +302,14 @@ public class Player_HelpDragon : MonoBehaviour {
 
         // These handlers are added on every completed push, so repeated runs stack extra
         // subscriptions. Whichever of the two leaves view last resets the task.
-        VisibleEvent.Get(_SceneDragon.gameObject).Event_BecameInvisible += () => {
+        VisibleEvent.Get(_SceneDragon).Event_BecameInvisible += () => {
             m_StegosaurusRest = true;
             if (m_StoneRest && m_StegosaurusRest) {
                 Rest();
             }
         };
 
-        VisibleEvent.Get(_SceneDragon.gameObject).Event_BecameVisible += () => {
+        VisibleEvent.Get(_SceneDragon).Event_BecameVisible += () => {
             m_StegosaurusRest = false;
         };
         

@@ -103,7 +103,7 @@ public class PortalEvent : MonoBehaviour
 	void Start()
 	{
         // 玩家
-		m_Player = GameObject.FindGameObjectWithTag("Player").gameObject;
+		m_Player = GameObject.FindGameObjectWithTag("Player");
 
         // 玩家控制器
 		m_PlayerControl = m_Player.GetComponent<Player_Controller>();
