@@ -91,8 +91,8 @@ public class Player_EatCottonCandy : MonoBehaviour
 	
 	void Init()
 	{
-		m_ButtonCo = _Button.GetComponent<Collider2D>() as Collider2D;
-		m_ButtonScale = _Button.GetComponent<TweenScale>() as TweenScale;
+		m_ButtonCo = _Button.GetComponent<Collider2D>();
+		m_ButtonScale = _Button.GetComponent<TweenScale>();
 		m_Player = GameObject.FindGameObjectWithTag("Player");
 		m_PlayerControl = m_Player.GetComponent<Player_Controller>();
 		m_ButtonScale.enabled = false;

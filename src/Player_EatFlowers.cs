@@ -114,8 +114,8 @@ public class Player_EatFlowers : MonoBehaviour
 	
 	void Init()
 	{
-		m_ButtonCo = _Button.GetComponent<Collider2D>() as Collider2D;
-		m_ButtonScale = _Button.GetComponent<TweenScale>() as TweenScale;
+		m_ButtonCo = _Button.GetComponent<Collider2D>();
+		m_ButtonScale = _Button.GetComponent<TweenScale>();
 		m_Player = GameObject.FindGameObjectWithTag("Player");
 		m_PlayerControl = m_Player.GetComponent<Player_Controller>();
 		m_CameraFollow = Camera.main.GetComponent<CameraFollow>();
@@ -252,7 +252,7 @@ public class Player_EatFlowers : MonoBehaviour
 				m_LoadEatFlower = eatFlower;
 				m_LoadEatFlower.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 				m_LoadEatFlower.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
-				m_LoadEatFlowerAni = m_LoadEatFlower.GetComponent<Animator>() as Animator;
+				m_LoadEatFlowerAni = m_LoadEatFlower.GetComponent<Animator>();
 				m_LoadEatFlowerAni.Play("PlayerEatFlower");
 				// The player object is hidden while the prefab plays in its place, and the camera
 				// stops following so it can be panned by hand.
@@ -269,7 +269,7 @@ public class Player_EatFlowers : MonoBehaviour
 				m_LoadEatFlower = eatFlower;
 				m_LoadEatFlower.transform.localPosition = new Vector3(0.0f,0.0f,0.0f);
 				m_LoadEatFlower.transform.localScale = new Vector3(1.0f,1.0f,1.0f);
-				m_LoadEatFlowerAni = m_LoadEatFlower.GetComponent<Animator>() as Animator;
+				m_LoadEatFlowerAni = m_LoadEatFlower.GetComponent<Animator>();
 				m_LoadEatFlowerAni.Play("PlayerEatFlower");
 				m_Player.SetActive(false);
 				m_CameraFollow._IsFollow = false;
