@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// On each "Water"-tagged trigger. While _UsePhysics, it holds up the floating bodies inside it, so
-/// that a swimming dragon does not sink; scripts switch it off, and to Animation, while the dragon
-/// is dragged over it or dives.
+/// that a swimming dragon does not sink, and brings up those that lie deeper; scripts switch it
+/// off, and to Animation, while the dragon is dragged over it or dives.
 /// </summary>
 public class Water : MonoBehaviour
 {
@@ -15,6 +15,9 @@ public class Water : MonoBehaviour
 
     public Type _Type = Type.Interaction;
     public bool _UsePhysics = true;
+
+    // How fast each collider wholly under the water lifts its body, in units a second.
+    float m_RiseSpeed = 6f;
 
     void OnTriggerStay2D(Collider2D other)
     {
@@ -28,6 +31,13 @@ public class Water : MonoBehaviour
         if (body.velocity.y < hold)
         {
             body.velocity = new Vector2(body.velocity.x, hold);
+        }
+        // Deeper than a dropped body floats, with this collider wholly under the water's top, it
+        // rises till that collider reaches the top: a dived dragon surfaces.
+        float depth = GetComponent<Collider2D>().bounds.max.y - other.bounds.max.y;
+        if (depth > 0f)
+        {
+            body.MovePosition(body.position + new Vector2(0f, Mathf.Clamp(depth, 0f, m_RiseSpeed * Time.fixedDeltaTime)));
         }
     }
 }

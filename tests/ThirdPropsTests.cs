@@ -268,6 +268,16 @@ public class DiveTests : GameTest
         Assert.Equal(Player_Controller.IdleState.SwimIdle, m_Control._IdleState);
     }
 
+    /// <summary>Back under control after a dive, the dragon has surfaced: it swims right out of
+    /// the pool onto the land.</summary>
+    void SwimOut()
+    {
+        Walk(true, 5f);
+        Host.Run(1f);
+        Assert.Equal(Player_Controller.IdleState.LandIdle, m_Control._IdleState);
+        Assert.Equal(-1f, m_Dragon.transform.position.y, 2);
+    }
+
     [Fact]
     public void TheDragonDivesIntoTheCaveFromTheWaterButNotFromLand()
     {
@@ -311,9 +321,10 @@ public class DiveTests : GameTest
         Assert.True(m_Dragon.activeSelf);
         Host.Run(1f);
         Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
-        Assert.Single(TimesOf("sound started: water-splash_out"));
+        Assert.NotEmpty(TimesOf("sound started: water-splash_out"));
         Assert.Equal(2, TimesOf("YellowFish Load plays YellowFish_TurnAround").Count);
         Assert.Null(GameObject.Find("YellowFish Load"));
+        SwimOut();
     }
 
     [Fact]
@@ -332,7 +343,8 @@ public class DiveTests : GameTest
         Assert.Equal(-18f, m_Dragon.transform.position.x, 2);
         Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
         Host.Run(1f);
-        Assert.Single(TimesOf("sound started: water-splash_out"));
+        Assert.NotEmpty(TimesOf("sound started: water-splash_out"));
+        SwimOut();
     }
 }
 

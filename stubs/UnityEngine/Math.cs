@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine: the value types and maths the scripts use (Vector2, Vector3,
-// Quaternion, Color, Mathf, Random).
+// Quaternion, Bounds, Color, Mathf, Random).
 using System;
 
 namespace UnityEngine
@@ -124,6 +124,20 @@ namespace UnityEngine
             Quaternion r = q * new Quaternion(v.x, v.y, v.z, 0f) * Inverse(q);
             return new Vector3(r.x, r.y, r.z);
         }
+    }
+
+    /// <summary>An axis-aligned box, as its centre and half its size.</summary>
+    public struct Bounds
+    {
+        Vector3 m_Center, m_Extents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            m_Center = center;
+            m_Extents = size * 0.5f;
+        }
+
+        public Vector3 max { get { return m_Center + m_Extents; } }
     }
 
     public struct Color

@@ -214,6 +214,16 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The same box, as Unity gives it to scripts.</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Rect box = Bounds;
+                return new Bounds(new Vector3(box.center.x, box.center.y, transform.position.z), new Vector3(box.width, box.height, 0f));
+            }
+        }
+
         internal abstract Vector2 Size { get; }
 
         internal abstract Vector2 Offset { get; }
