@@ -16,7 +16,7 @@ public class Water : MonoBehaviour
     public Type _Type = Type.Interaction;
     public bool _UsePhysics = true;
 
-    // How fast each collider wholly under the water lifts its body, in units a second.
+    // How fast a body with a collider wholly under the water rises, in units a second.
     float m_RiseSpeed = 6f;
 
     void OnTriggerStay2D(Collider2D other)

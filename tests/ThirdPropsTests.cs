@@ -278,6 +278,13 @@ public class DiveTests : GameTest
         Assert.Equal(-1f, m_Dragon.transform.position.y, 2);
     }
 
+    /// <summary>The cave puts the dragon at the spot on arrival, and the MovePosition it asked for
+    /// in that step lands after, as in Unity: the dragon is within one step's move (0.1) of it.</summary>
+    void AssertWithinAStep(string spot)
+    {
+        Assert.InRange(Vector3.Distance(GameObject.Find(spot).transform.position, m_Dragon.transform.position), 0f, 0.1f);
+    }
+
     [Fact]
     public void TheDragonDivesIntoTheCaveFromTheWaterButNotFromLand()
     {
@@ -290,10 +297,10 @@ public class DiveTests : GameTest
         Host.Tap(GameObject.Find("CaveButton"));
         Assert.Equal(Player_Controller.State.Dive, m_Control._State);
         Host.Run(0.9f);
-        AssertNear(GameObject.Find("CaveStart").transform.position, m_Dragon.transform.position);
+        AssertWithinAStep("CaveStart");
         Host.Run(2f);
         Assert.Single(TimesOf("sound started: bubbles_underwater"));
-        AssertNear(GameObject.Find("CaveMouth").transform.position, m_Dragon.transform.position);
+        AssertWithinAStep("CaveMouth");
         Host.Run(0.8f);
         Assert.Single(TimesOf("sound started: swipe-collect"));
         Host.Run(1.2f);
@@ -345,6 +352,21 @@ public class DiveTests : GameTest
         Host.Run(1f);
         Assert.NotEmpty(TimesOf("sound started: water-splash_out"));
         SwimOut();
+    }
+
+    [Fact]
+    public void ThePearlTappedDuringTheFishDiveRidesAndTheBiteStillGivesControlBack()
+    {
+        OpenPaidIsland("Mountain");
+        SwimAt(-14f);
+        Host.Tap(GameObject.Find("FishButton"));
+        Host.Run(0.5f);
+        Host.Tap(GameObject.Find("PearlButton"));
+        Host.Run(12f);
+        Assert.Single(TimesOf("Clam plays Pearl"));
+        Assert.Single(TimesOf("BitFace Load plays Player_BitFace"));
+        Assert.True(m_Dragon.activeSelf);
+        Assert.Equal(Player_Controller.ControlMode.PlayerControl, m_Control._ControlMode);
     }
 }
 

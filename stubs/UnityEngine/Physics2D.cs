@@ -28,8 +28,8 @@ namespace UnityEngine
             s_Touching.Clear();
         }
 
-        /// <summary>One fixed step: moves the bodies, lands the falling ones and slows those that rest
-        /// by friction, then sends
+        /// <summary>One fixed step: moves the bodies (each first to where MovePosition asked), lands
+        /// the falling ones and slows those that rest by friction, then sends
         /// OnTriggerEnter2D, OnTriggerStay2D and OnTriggerExit2D for the pairs whose overlap began,
         /// went on or ended.</summary>
         internal static void Simulate(float dt)
@@ -98,6 +98,11 @@ namespace UnityEngine
 
         static void Move(Rigidbody2D body, List<Collider2D> colliders, float dt)
         {
+            if (body.m_MoveTo.HasValue)
+            {
+                body.transform.position = new Vector3(body.m_MoveTo.Value.x, body.m_MoveTo.Value.y, body.transform.position.z);
+                body.m_MoveTo = null;
+            }
             if (!body.isKinematic)
             {
                 body.velocity += gravity * (body.gravityScale * dt);
@@ -282,10 +287,13 @@ namespace UnityEngine
             get { return transform.position; }
         }
 
-        /// <summary>Puts the body there, keeping its depth.</summary>
+        internal Vector2? m_MoveTo;
+
+        /// <summary>Puts the body there, keeping its depth, in its next physics step; of several
+        /// calls before that step, the last is used.</summary>
         public void MovePosition(Vector2 position)
         {
-            transform.position = new Vector3(position.x, position.y, transform.position.z);
+            m_MoveTo = position;
         }
 
         /// <summary>Adds force / mass over one fixed step to the velocity.</summary>
